@@ -121,7 +121,7 @@ public abstract class MissionAway : BaseMission
         if (m_Square.m_state == MapSquare.MapSquareState.MapSquareState_NoSpy)
         {
             m_Square.m_state = MapSquare.MapSquareState.MapSquareState_Spy;
-            MapPositionEventDispatch(BaseMission.EventId.Detected);
+            MapPositionEventDispatch(EventId.Detected);
         }
     }
 
@@ -141,7 +141,7 @@ public abstract class MissionAway : BaseMission
 
             // 玩家是否重伤
             var isInjure = UnityEngine.Random.Range(0, 100) < injureProp ? true : false;
-            player.UpdatePlayerState(isInjure ? Player.PlayerState.PlayerState_Injure : Player.PlayerState.PlayerState_Death);
+            player.UpdatePlayerState(isInjure ? Player.PlayerState.PlayerState_Injured : Player.PlayerState.PlayerState_Death);
 
             if (isInjure)
             {
@@ -427,7 +427,7 @@ class MissionAwayFortify : MissionAway
     public override void FinishMission()
     {
         // The recover event is sent before the base finish runs.
-        MapPositionEventDispatch(BaseMission.EventId.Recover);
+        MapPositionEventDispatch(EventId.Recover);
         base.FinishMission();
     }
 }
@@ -921,7 +921,7 @@ public class MissionAwayScout : MissionAway
         if (m_Square.m_state == MapSquare.MapSquareState.MapSquareState_NoSpy)
         {
             m_Square.m_state = MapSquare.MapSquareState.MapSquareState_Spy;
-            MapPositionEventDispatch(BaseMission.EventId.Detected);
+            MapPositionEventDispatch(EventId.Detected);
         }
         
         // -1 means no special square type matched, so the general branches below are used.

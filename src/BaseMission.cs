@@ -190,8 +190,8 @@ public abstract class BaseMission : IRun
     public virtual ErrorCode EditExecutorList(Player player)
     {
         // Toggles the player in or out of m_Executors. m_EditExecutors keeps the players touched
-        // since the last confirm so ExecutorEditCancel can undo them. A removal is recorded, and
-        // touching a recorded player again takes it off the record.
+        // since the last confirm so ExecutorEditCancel can undo them. An add or a removal is
+        // recorded, and touching a recorded player again takes it off the record.
         if (!CanEditExecutor)
         {
             return ErrorCode.ErrorCode_CouldNotUpdateExecutor;
@@ -215,7 +215,7 @@ public abstract class BaseMission : IRun
         }
         if (!m_EditExecutors.Contains(player))
         {
-            if (errCode == ErrorCode.ErrorCode_NoneExecutor || errCode == ErrorCode.ErrorCode_Remove_Success)
+            if (errCode == ErrorCode.ErrorCode_Add_Success || errCode == ErrorCode.ErrorCode_Remove_Success)
             {
                 m_EditExecutors.Add(player);
             }

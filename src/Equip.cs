@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ZalvoTra;
 using DG.Tweening;
 using System;
-using SuperScrollView;
 using LitJson;
 
 [System.Serializable]

@@ -100,16 +100,17 @@ class GameManager
         if (CreateGameManager.m_isLoadGame)
         {  
             // InitData runs before the saved values are copied in, so the values loaded below
-            // replace the ones it set.
-            GameData.InitData();
+            // replace the ones it set. The difficulty is set first: the starting housing
+            // InitData sets depends on it.
             Save loadData = CreateGameManager.m_LoadData;
+            GameData.G_Difficulty = (GameData.GameDifficulty)loadData.m_GameData.iGameDifficulty;
+            GameData.InitData();
             GameData.G_iDay = loadData.m_GameData.day;
             GameData.finalMission = loadData.m_GameData.finalMission;
             GameData.G_iFoods = loadData.m_GameData.iFoods;
             GameData.G_iHappiness = loadData.m_GameData.iHappiness;
             GameData.g_iAddFoods = loadData.m_GameData.iAddFoods;
             GameData.G_fPlayerDefRatio = loadData.m_GameData.fPlayerDefRatio;
-            GameData.G_Difficulty = (GameData.GameDifficulty)loadData.m_GameData.iGameDifficulty;
             GameData.G_City_Size = loadData.m_GameData.iMapSize;
             GameData.G_City_Name = loadData.m_GameData.strCityName;
 

@@ -1,5 +1,8 @@
 using UnityEngine;
 
+public enum ImgItemType { }
+public enum ImgItemState { }
+
 public struct ImgItem
 {
     public ImgItem(ImgItemType type, ImgItemState state, object target)

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Map cell state. m_iSizeMultiplier is NonSerialized, so after deserialization it reads (0,0), and
-/// the graveyard nest missions in GetBuildMenuItems stay hidden until it is set again.
+/// Map cell state. m_iSizeMultiplier is NonSerialized; MapSquareManager sets it again from the
+/// template when a save is loaded.
 /// </summary>
 [System.Serializable]
 public class MapSquare

@@ -62,7 +62,8 @@ public class MapSquareManager
 	}
 
 	/// <summary>
-	/// Rebuilds the held and border lists from the restored grid's states. The max-people and
+	/// Restores each square's size multiplier, which is not saved, from its template, then
+	/// rebuilds the held and border lists from the restored grid's states. The max-people and
 	/// minimum-happiness contributions of held squares are re-added, since they live in GameData
 	/// and are not saved here. Every grid cell is expected to be non-null.
 	/// </summary>
@@ -76,6 +77,7 @@ public class MapSquareManager
 			for (int j = 0; j < length2; j++)
 			{
 				MapSquare mapSquare = array[i, j];
+				mapSquare.m_iSizeMultiplier = new Vector2Int(mapSquare.m_TemplateData.wide, mapSquare.m_TemplateData.high);
 				if (mapSquare.m_state == MapSquare.MapSquareState.MapSquareState_Have && !this.m_listHaveSquare.Contains(mapSquare))
 				{
 					this.m_listHaveSquare.Add(mapSquare);
@@ -305,7 +307,7 @@ public class MapSquareManager
 		this.mapSquares[i, j].m_TemplateData = buildItem;
 		this.mapSquares[i, j].m_iSizeMultiplier = new Vector2Int(buildItem.wide, buildItem.high);
 		this.mapSquares[i, j].m_iNumZombies = squareDropElement.m_iNumZombies + GameData.extraSquareStartingZombies;
-		this.mapSquares[i, j].m_iNumFoods = squareDropElement.m_iNumFoods + GameData.extraSquareStartingZombies;
+		this.mapSquares[i, j].m_iNumFoods = squareDropElement.m_iNumFoods;
 		// A 1x1 building skips this loop because cell [i,j] is already set.
 		if (buildItem.wide != 1 || buildItem.high != 1)
 		{

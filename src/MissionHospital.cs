@@ -94,10 +94,11 @@ public class MissionHospital : BaseMission
         // hospital square (5) from any other (4).
         if (LostThisSquare)
         {
-            for (int i = 0; i < m_Executors.Count; i++)
+            // Backwards, since a death takes the player off m_Executors.
+            for (int i = m_Executors.Count - 1; i >= 0; i--)
             {
-                m_Executors[i].UpdatePlayerState(Player.PlayerState.PlayerState_Death);
                 m_ResultData.m_DeathPlayers.Add(m_Executors[i]);
+                m_Executors[i].UpdatePlayerState(Player.PlayerState.PlayerState_Death);
 
             }
 

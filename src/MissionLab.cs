@@ -1,10 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using ZalvoTra;
 using DG.Tweening;
 using System;
-using SuperScrollView;
 using LitJson;
 
 /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UIContent;
 using UnityEngine;
-using UnityTimer;
 using static UnityEngine.Random;
 
 /// <summary>

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using System;
 using UnityEngine.EventSystems;
-using IGG;
 
 namespace GameUI
 {

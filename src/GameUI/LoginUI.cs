@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using Spine;
 using Spine.Unity;
-using Spine.Unity.Playables;
 
 namespace GameUI
 {

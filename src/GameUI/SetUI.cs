@@ -67,12 +67,12 @@ namespace GameUI
 
 
         /// <summary>
-        /// In the Normal game state only Quit is visible. In any other state Save and Return are
+        /// In the Login game state only Quit is visible. In any other state Save and Return are
         /// shown and Quit is hidden.
         /// </summary>
         public void InitButtonState()
         {
-            if (UISingletonBase<GameUIManager>.Instance.gameState == GameState.Normal)
+            if (UISingletonBase<GameUIManager>.Instance.gameState == GameState.Login)
             {
                 SwitchButton(false);
             }

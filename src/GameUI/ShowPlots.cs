@@ -40,6 +40,9 @@ namespace GameUI
             {
                 spinePlots[i] = Bind<Transform>(iu, $"Spines/SpinePlot{i + 1}").gameObject;
                 txtDescribe[i] = Bind<Text>(iu, $"Texts/TxtDescribe{i+1}");
+                // 剧情图与文字初始隐藏，播放到时才显示
+                spinePlots[i].SetActive(false);
+                txtDescribe[i].enabled = false;
             }
             txtTip = Bind<Text>(iu, "TxtTip");
             btnClickScreen = Bind<Button>(iu, "BtnClickScreen");
@@ -132,16 +135,16 @@ namespace GameUI
                 // "animation".
                 if (player.m_Sex == Player.PlayerSex.PlayerSex_Male)
                 {
-                    StartCoroutine(Utils.PlaySpine(spine, new string[] { "animation2" }, false));
+                    StartCoroutine(Utils.PlaySpine(spine, new string[] { "animation2" }, false, false));
                 }
                 else
                 {
-                    StartCoroutine(Utils.PlaySpine(spine, new string[] { "animation" }, false));
+                    StartCoroutine(Utils.PlaySpine(spine, new string[] { "animation" }, false, false));
                 }
             }
             else
             {
-                StartCoroutine(Utils.PlaySpine(spine, new string[] { "animation" }, false));
+                StartCoroutine(Utils.PlaySpine(spine, new string[] { "animation" }, false, false));
             }
             // Each plot advances on its own after 10 s unless a tap comes first. TypeWriter
             // finishes typing in about 9 s, so the caption is complete before then.

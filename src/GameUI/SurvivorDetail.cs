@@ -197,9 +197,8 @@ namespace GameUI
             // states.
             _survivorDetailData = _content.RequirSurvivorData();    //请求一个新的幸存者的数据，目标是将该数据存储到temps的父节点content上面.
             SortSurvivors();
-            // The item count comes from the raw player list, but items are filled from
-            // listPlayers. The two match only when every player has one of the four sorted states.
-            CteatSurvivorTemp(_survivorDetailData.players.Count);
+            // Items are filled from listPlayers, so the count comes from it too.
+            CteatSurvivorTemp(listPlayers.Count);
             InitFirstSelect();
 
         }
@@ -209,8 +208,8 @@ namespace GameUI
         /// </summary>
         private void SortSurvivors()
         {
-            // Players are ordered by state: Normal, then Execute, then Injured, then Death. Order
-            // within each group keeps the source order.
+            // Players are ordered by state: Normal or Idle, then Execute, then Injured, then Death.
+            // Order within each group keeps the source order.
             listPlayers.Clear();
             int count = _survivorDetailData.players.Count;
             List<Player> normalList = new List<Player>();
@@ -219,7 +218,7 @@ namespace GameUI
             List<Player> deathList = new List<Player>();
             for (int i = 0; i < count; i++)
             {
-                if (_survivorDetailData.players[i].m_State == Player.PlayerState.PlayerState_Normal)
+                if (_survivorDetailData.players[i].m_State == Player.PlayerState.PlayerState_Normal || _survivorDetailData.players[i].m_State == Player.PlayerState.PlayerState_Idle)
                 {
                     normalList.Add(_survivorDetailData.players[i]);
                 }
@@ -356,7 +355,7 @@ namespace GameUI
             }
             // The highlight follows the action. Equipping selects the item, and unequipping leaves
             // it unselected.
-            if (GetUpOrDown == EquipChange.GetUp)   //穿戴上
+            if (GetUpOrDown == EquipChange.GETUP)   //穿戴上
             {
                 item.ShowSelect();
             }
@@ -366,7 +365,7 @@ namespace GameUI
             }
             currentItem = item;
             bool result;
-            if (GetUpOrDown == EquipChange.GetUp)
+            if (GetUpOrDown == EquipChange.GETUP)
             {
                 // On success the list is rebuilt so the item moves into its new group.
                 // currentEquip keeps it highlighted there.

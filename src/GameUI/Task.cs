@@ -146,7 +146,7 @@ namespace GameUI
             InitTag(_taskData.MapSquare.m_TemplateData.name);
 
             //战斗界面初始化
-            if (_taskData.MapSquare.m_state == MapSquare.MapSquareState.MapSquareState_None)
+            if (_taskData.MapSquare.m_state == MapSquare.MapSquareState.MapSquareState_NoSpy)
             {
                 InitNotExplore();
             } else if (_taskData.MapSquare.m_state == MapSquare.MapSquareState.MapSquareState_Spy)
@@ -173,7 +173,7 @@ namespace GameUI
 
         private void GuideMessage()
         {
-            if (_taskData.MapSquare.m_state == MapSquare.MapSquareState.MapSquareState_None)
+            if (_taskData.MapSquare.m_state == MapSquare.MapSquareState.MapSquareState_NoSpy)
             {
                 UISingletonBase<UIGameConfig>.Instance.ShowGameGuide(GuideType.TASK, "10002", 1);
             }

@@ -144,7 +144,12 @@ namespace UnityEngine
             foreach (Component c in components)
                 if (type.IsInstanceOfType(c)) return c;
             if (placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
-                return AddComponent(type);
+            {
+                Component added = AddComponent(type);
+                // The art's picture: a blank sprite named after the object, so `show` lists it.
+                if (added is UI.Image) ((UI.Image)added).sprite = new Sprite { name = name };
+                return added;
+            }
             return null;
         }
 

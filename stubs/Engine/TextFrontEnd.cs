@@ -59,6 +59,8 @@ namespace UnityEngine
                 output.WriteLine(result);
                 output.Flush();
             }
+            // The program ends: as Unity does on quitting, every object is destroyed (OnDisable, OnDestroy).
+            foreach (GameObject go in Roots()) EngineLoop.DestroyNow(go);
         }
 
         static List<GameObject> Roots()

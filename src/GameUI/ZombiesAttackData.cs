@@ -1,0 +1,10 @@
+namespace GameUI
+{
+    /// <summary>
+    /// 僵尸袭击界面的数据
+    /// </summary>
+    public class ZombiesAttackData
+    {
+        public FormData formData;
+    }
+}

@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using GameUI;
+using UIContent;
+using UnityEngine;
+using Xunit;
+
+public class UIEventTests
+{
+    static GameUIManager Start()
+    {
+        EngineLoop.Reset();
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "uievent-" + Guid.NewGuid().ToString("N")));
+        GameUIManager root = UISingletonBase<GameUIManager>.Instance;
+        EngineLoop.Frame();
+        return root;
+    }
+
+    [Fact]
+    public void PopMessageShowsAToastThatFadesAfterItsDelay()
+    {
+        Start();
+        UIEventCenter.Instance.EventSend(UIEventID.UIEventID_PopMessage, new PopMessageEvent("食物不足", 2f));
+        EngineLoop.Frame();
+        Assert.Contains("\"食物不足\"", TextFrontEnd.Execute("show"));
+        TextFrontEnd.Execute("wait 2");
+        Assert.Contains("\"食物不足\"", TextFrontEnd.Execute("show"));
+        TextFrontEnd.Execute("wait 1");
+        Assert.DoesNotContain("食物不足", TextFrontEnd.Execute("show"));
+    }
+
+    [Fact]
+    public void PopUpWindowRunsTheCallbackOfItsButtonAndCloses()
+    {
+        GameUIManager root = Start();
+        List<string> calls = new List<string>();
+        root.PageOperation(UIPage.PopUpWindowsUI, true, new PopMessageData("覆盖存档？", () => calls.Add("ok"), () => calls.Add("no")));
+        Assert.Contains("UIRoot/PopUpWindowsUI/TxtTag \"覆盖存档？\"", TextFrontEnd.Execute("show"));
+        TextFrontEnd.Execute("click UIRoot/PopUpWindowsUI/BtnOk");
+        Assert.Equal(new[] { "ok" }, calls);
+        Assert.DoesNotContain("PopUpWindowsUI", TextFrontEnd.Execute("show"));
+
+        root.PageOperation(UIPage.PopUpWindowsUI, true, new PopMessageData("覆盖存档？", () => calls.Add("ok"), () => calls.Add("no")));
+        TextFrontEnd.Execute("click UIRoot/PopUpWindowsUI/BtnNo");
+        Assert.Equal(new[] { "ok", "no" }, calls);
+        Assert.DoesNotContain("PopUpWindowsUI", TextFrontEnd.Execute("show"));
+    }
+
+    [Fact]
+    public void EventCenterDeliversOnTheNextFrameToTheFirstListenerOnce()
+    {
+        Start();
+        List<string> got = new List<string>();
+        UIEventCenter center = UISingletonBase<UIEventCenter>.Instance;
+        center.AddEventListen(UIEventID.UIEventID_StartNext, e => got.Add("first " + (e == null ? "null" : ((PopMessageEvent)e).StrContent)));
+        center.AddEventListen(UIEventID.UIEventID_StartNext, e => got.Add("second"));
+        center.EventSend(UIEventID.UIEventID_StartNext, new PopMessageEvent("a"));
+        Assert.Empty(got);
+        EngineLoop.Frame();
+        center.EventSend(UIEventID.UIEventID_StartNext);
+        EngineLoop.Frame();
+        Assert.Equal(new[] { "first a", "first null" }, got);
+
+        center.RemoveEventListen(UIEventID.UIEventID_StartNext);
+        center.EventSend(UIEventID.UIEventID_StartNext);
+        EngineLoop.Frame();
+        Assert.Equal(2, got.Count);
+    }
+
+    [Fact]
+    public void SingletonIsOneInstanceAndIsRecreatedAfterDestroy()
+    {
+        Start();
+        UIEventCenter first = UISingletonBase<UIEventCenter>.Instance;
+        Assert.Same(first, UIEventCenter.Instance);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(UIEventCenter)));
+
+        first.DestroyInstance();
+        EngineLoop.Frame();
+        UIEventCenter second = UIEventCenter.Instance;
+        Assert.NotSame(first, second);
+        Assert.True(second != null);
+    }
+}
