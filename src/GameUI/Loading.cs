@@ -42,11 +42,11 @@ namespace GameUI
         private float LoadingSpeed = 1f;        //设置进度条速度
         public void LoadScene()
         {
-            if (GameUIManager.Instance.gameState == GameState.Login)
+            if (GameUIManager.Instance.gameState == GameState.Game)
             {
                 txtTip.text = "正在返回登陆界面，请不要关闭游戏";
             }
-            else if (GameUIManager.Instance.gameState == GameState.Game)
+            else if (GameUIManager.Instance.gameState == GameState.Login)
             {
                 txtTip.text = "正在加载游戏，请不要关闭游戏";
             }
