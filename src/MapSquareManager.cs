@@ -1008,9 +1008,9 @@ public class MapSquareManager
 		{
 			return list;
 		}
+		list.Add(this.mapSquares[posx, posy]);
 		for (int i = 0; i < 5; i++)
 		{
-			list.Add(this.mapSquares[posx, posy]);
 			List<MapSquare> mapSquaresHaveRound = this.GetMapSquaresHaveRound(posx, posy);
 			for (int j = 0; j < mapSquaresHaveRound.Count; j++)
 			{

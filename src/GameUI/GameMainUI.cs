@@ -44,14 +44,6 @@ namespace GameUI
             mapView = Bind<MapView>(iu, "Map");
         }
 
-        protected override void InitData()
-        {
-            base.InitData();
-            // 引导界面要先建好（隐藏），才能收到引导事件
-            UISingletonBase<GameUIManager>.Instance.PageOperation(UIPage.GameGuide, true);
-            UISingletonBase<GameUIManager>.Instance.PageOperation(UIPage.GameGuide, false);
-        }
-
         protected override void CreatContent()
         {
             _content = new GameMainUIContent(this);

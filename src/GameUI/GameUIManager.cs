@@ -13,6 +13,7 @@ namespace GameUI
         public bool IsGameUpdate;
 
         private Dictionary<UIPage, UIBehaviour> m_Pages = new Dictionary<UIPage, UIBehaviour>();
+        private readonly UIPage[] m_EventPages = { UIPage.GameGuide, UIPage.TaskSettleView, UIPage.RandomEventView, UIPage.GameOverTips, UIPage.ZombiesAttack, UIPage.GameOverView };
 
         protected override void Awake()
         {
@@ -44,6 +45,16 @@ namespace GameUI
             {
                 gameState = GameState.Game;
                 PageOperation(UIPage.GameMainUI, true);
+                // 接收事件的界面先建好（隐藏），事件到来时由其Content打开
+                foreach (UIPage page in m_EventPages)
+                {
+                    UIBehaviour view;
+                    if (m_Pages.TryGetValue(page, out view) && view != null)
+                        continue;
+                    view = CreatePage(page);
+                    m_Pages[page] = view;
+                    view.HidePage();
+                }
             }
         }
 

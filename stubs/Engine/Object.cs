@@ -145,7 +145,9 @@ namespace UnityEngine
                 if (type.IsInstanceOfType(c)) return c;
             if (placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
             {
-                Component added = AddComponent(type);
+                // The art's component would have been awake since the object was made.
+                Component added = Attach(type);
+                if (activeSelf) EngineLoop.Wake(added);
                 // The art's picture: a blank sprite named after the object, so `show` lists it.
                 if (added is UI.Image) ((UI.Image)added).sprite = new Sprite { name = name };
                 return added;
