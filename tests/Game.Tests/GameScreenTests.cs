@@ -18,16 +18,7 @@ public class GameScreenTests
     const string Map = "UIRoot/GameMainUI/iu/Map/iu/Content/";
     const string Guide = "UIRoot/GameGuide/iu/";
 
-    /// <summary>The host's start in a fresh data folder: scene "Login", the UI root, a frame.</summary>
-    static string Start()
-    {
-        string dir = Path.Combine(Path.GetTempPath(), "game-screen-" + Guid.NewGuid().ToString("N"));
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-        EngineLoop.Reset();
-        GameUIManager root = UISingletonBase<GameUIManager>.Instance;
-        EngineLoop.Frame();
-        return dir;
-    }
+    static string Start() { return Host.Start(); }
 
     static string Show() { return TextFrontEnd.Execute("show"); }
     static void Click(string path) { TextFrontEnd.Execute("click " + path); }

@@ -19,22 +19,9 @@ public class MissionScreenTests
     const string Event = "UIRoot/RandomEventView/iu/";
     const string Raid = "UIRoot/ZombiesAttack/iu/";
 
-    /// <summary>A new game as the setup screen starts it, then the game scene.</summary>
     static void StartGame()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "mission-screens-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-        EngineLoop.Reset();
-        GameUIManager root = UISingletonBase<GameUIManager>.Instance;
-        EngineLoop.Frame();
-        CreateGameManager.UICreateLeadPlayer();
-        CreateGameManager.UISetLeadPlayerClass(Player.PlayerSex.PlayerSex_Male, Player.PlayerClass.PlayerClass_Worker);
-        CreateGameManager.UISetLeadPlayerEquip(2001);
-        CreateGameManager.SetCityAttribute("临江", 0, 1);
-        CreateGameManager.StartGame();
-        SceneManager.LoadSceneAsync("GameScene");
-        EngineLoop.Run(1);
+        Host.StartGame(Player.PlayerClass.PlayerClass_Worker);
     }
 
     static string Do(string command)

@@ -10,8 +10,6 @@ public class PlotAndRaidTests
     static GameDriver Start(int seed)
     {
         GameDriver game = new GameDriver();
-        // Held churches and bars raise this floor, and a new game keeps it (GameData.InitData).
-        GameData.m_iMinHappinessValue = 0;
         UnityEngine.Random.InitState(seed);
         GameDriver.NewGame(0, 0, 1);
         return game;
@@ -424,7 +422,6 @@ public class PlotAndRaidTests
         Assert.Equal(100, GameData.G_iHappiness);
         Assert.Equal(GameOverType.Win_OccupationAll, game.Over);
         Assert.Equal(1, PlayerPrefs.GetInt("Win_OccupationAll"));
-        GameData.m_iMinHappinessValue = 0;
     }
 
     [Fact]

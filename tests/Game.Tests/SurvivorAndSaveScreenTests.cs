@@ -12,23 +12,9 @@ public class SurvivorAndSaveScreenTests
     const string Slots = "UIRoot/SaveGameData/ScrollRect/ContentMask/Content/";
     const string LoadSlots = "UIRoot/LoadGameData/ScrollRect/ContentMask/Content/";
 
-    /// <summary>The host's start, then a new game as the setup screen starts it, up to the game screen.</summary>
     static void StartGame()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "survivor-save-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-        EngineLoop.Reset();
-        GameUIManager root = UISingletonBase<GameUIManager>.Instance;
-        EngineLoop.Frame();
-        CreateGameManager.UICreateLeadPlayer();
-        CreateGameManager.UISetLeadPlayerClass(Player.PlayerSex.PlayerSex_Male, Player.PlayerClass.PlayerClass_Police);
-        CreateGameManager.UISetLeadPlayerEquip(2001);
-        CreateGameManager.SetCityAttribute("临江", 0, 1);
-        root.PageOperation(UIPage.LoginUI, false);
-        root.PageOperation(UIPage.Loading, true);
-        CreateGameManager.StartGame();
-        TextFrontEnd.Execute("wait 10");
+        Host.StartGame(Player.PlayerClass.PlayerClass_Police);
     }
 
     static string Show()

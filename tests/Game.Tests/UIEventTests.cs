@@ -10,11 +10,8 @@ public class UIEventTests
 {
     static GameUIManager Start()
     {
-        EngineLoop.Reset();
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "uievent-" + Guid.NewGuid().ToString("N")));
-        GameUIManager root = UISingletonBase<GameUIManager>.Instance;
-        EngineLoop.Frame();
-        return root;
+        Host.Start();
+        return UISingletonBase<GameUIManager>.Instance;
     }
 
     [Fact]

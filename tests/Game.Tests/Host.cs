@@ -1,0 +1,37 @@
+using System;
+using System.IO;
+using GameUI;
+using UnityEngine;
+
+/// <summary>
+/// The host's start (host/Program.cs) in a fresh data folder, and a new game from it as the setup
+/// screen and the story's end start one.
+/// </summary>
+static class Host
+{
+    /// <summary>Scene "Login", the UI root, a frame; returns the data folder.</summary>
+    public static string Start()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+        EngineLoop.Reset();
+        GameUIManager root = UISingletonBase<GameUIManager>.Instance;
+        EngineLoop.Frame();
+        return dir;
+    }
+
+    /// <summary>The setup screen's calls, then Loading and StartGame as ShowPlots ends, up to the game screen.</summary>
+    public static void StartGame(Player.PlayerClass leaderClass)
+    {
+        Start();
+        GameUIManager root = UISingletonBase<GameUIManager>.Instance;
+        CreateGameManager.UICreateLeadPlayer();
+        CreateGameManager.UISetLeadPlayerClass(Player.PlayerSex.PlayerSex_Male, leaderClass);
+        CreateGameManager.UISetLeadPlayerEquip(2001);
+        CreateGameManager.SetCityAttribute("临江", 0, 1);
+        root.PageOperation(UIPage.LoginUI, false);
+        root.PageOperation(UIPage.Loading, true);
+        CreateGameManager.StartGame();
+        TextFrontEnd.Execute("wait 10");
+    }
+}
