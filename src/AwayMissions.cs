@@ -103,7 +103,7 @@ public abstract class MissionAway : BaseMission
             List<Player> temp = new List<Player>();
             for (int i = 0; i < injureCount; i++)
             {
-                var player = Tools.RandomListItem(m_Executors);
+                var player = Tools.RandomListItem(m_Executors.FindAll(p => !temp.Contains(p)));
                 if (player == null) continue;
                 temp.Add(player);
             }
