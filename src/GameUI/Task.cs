@@ -87,6 +87,9 @@ namespace GameUI
             txtDay            = Bind<Text>(transExitenceTask, "Day/TxtAmount");
             txtPeople         = Bind<Text>(transExitenceTask, "People/TxtAmount");
             btnDetail         = Bind<Button>(transExitenceTask, "BtnDetail");
+            // 预制体中各区域初始隐藏，由ResetTopContent、ResetButtomContent显示其一
+            foreach (Transform panel in new Transform[] { transNotExplore, transExplore, transRecover, transInexistenceTask, transExitenceTask })
+                panel.gameObject.SetActive(false);
         }
 
         protected override void InitData()

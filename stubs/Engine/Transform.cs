@@ -56,6 +56,8 @@ namespace UnityEngine
                 {
                     if (!t.gameObject.placeholder) return null;
                     next = t.AddPlaceholderChild(part);
+                    // The art keeps its list templates ("Temp") hidden; the code shows each copy.
+                    if (part == "Temp") next.gameObject.SetActive(false);
                 }
                 t = next;
             }
