@@ -18,8 +18,8 @@ namespace UnityEngine
 
         public void Play()
         {
-            playing = clip != null;
-            if (playing) endTime = Time.now + clip.length;
+            playing = true;
+            endTime = Time.now + clip.length;
         }
 
         public void Stop() { playing = false; }
@@ -29,14 +29,7 @@ namespace UnityEngine
         /// <summary>The clip heard now, or null.</summary>
         internal AudioClip PlayingClip
         {
-            get { return isActiveAndEnabled && playing && clip != null && (loop || Time.now < endTime) ? clip : null; }
-        }
-
-        internal override void CopyFrom(Component src)
-        {
-            base.CopyFrom(src);
-            AudioSource s = (AudioSource)src;
-            clip = s.clip; loop = s.loop;
+            get { return isActiveAndEnabled && playing && (loop || Time.now < endTime) ? clip : null; }
         }
     }
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
 
         internal static readonly List<GameObject> objects = new List<GameObject>();        // scene objects
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>(); // awoken ones
-        internal static int frame;
         static readonly List<Object> destroyQueue = new List<Object>();
         static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<Coroutine> routines = new List<Coroutine>();
@@ -33,7 +32,6 @@ namespace UnityEngine
         /// coroutines, tweens, then the objects destroyed in the frame go.</summary>
         public static void Frame()
         {
-            frame++;
             Time.now += Step;
             SceneManagement.SceneManager.Update();
             foreach (MonoBehaviour b in behaviours.ToArray())
@@ -71,7 +69,7 @@ namespace UnityEngine
 
         /// <summary>Forgets everything at once (no OnDisable/OnDestroy calls): every object, also
         /// DontDestroyOnLoad ones, invokes, coroutines, tweens, time, scene ("Login"), the loaded
-        /// PlayerPrefs and Resources, the quit request, the analytics calls.</summary>
+        /// PlayerPrefs and Resources, the quit request.</summary>
         public static void Reset()
         {
             foreach (GameObject go in objects)
@@ -85,14 +83,12 @@ namespace UnityEngine
             invokes.Clear();
             routines.Clear();
             DG.Tweening.DOTween.KillAll();
-            frame = 0;
             Time.now = 0;
             Time.levelLoadTime = 0;
             SceneManagement.SceneManager.Reset();
             PlayerPrefs.Forget();
             Resources.Forget();
             Application.quitRequested = false;
-            TDGAMission.Calls.Clear();
         }
 
         // ---- lifecycle ----
@@ -236,20 +232,12 @@ namespace UnityEngine
         static void RunInvokes()
         {
             foreach (Invocation i in invokes.ToArray())
-            {
-                while (!i.cancelled && !i.target.m_destroyed && i.due <= Time.now + 1e-4)
+                while (!i.cancelled && i.due <= Time.now + 1e-4)
                 {
                     if (i.rate < 0) i.cancelled = true;
                     else i.due += Math.Max(i.rate, Step);
-                    if (Find(i.target.GetType(), i.method) == null)
-                    {
-                        Debug.LogError("Trying to Invoke method: " + i.target.GetType().Name + "." + i.method + " couldn't be called.");
-                        i.cancelled = true;
-                    }
-                    else Call(i.target, i.method);
+                    Call(i.target, i.method);
                 }
-                if (i.target.m_destroyed) i.cancelled = true;
-            }
             invokes.RemoveAll(i => i.cancelled);
         }
 
@@ -262,8 +250,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine r = new Coroutine { owner = owner };
-            r.stack.Push(routine);
+            Coroutine r = new Coroutine { owner = owner, routine = routine };
             routines.Add(r);
             Resume(r);
             return r;
@@ -275,31 +262,14 @@ namespace UnityEngine
                 if (r.owner == (object)owner) r.done = true;
         }
 
-        /// <summary>Runs the coroutine to its next yield and notes what it waits for.</summary>
+        /// <summary>Runs the coroutine to its next yield and notes the scene load it waits for.</summary>
         static void Resume(Coroutine r)
         {
-            while (!r.done)
-            {
-                IEnumerator top = r.stack.Peek();
-                bool moved;
-                try { moved = top.MoveNext(); }
-                catch (Exception e) { Debug.LogException(e); r.done = true; return; }
-                if (!moved)
-                {
-                    r.stack.Pop();
-                    if (r.stack.Count == 0) r.done = true;
-                    continue;
-                }
-                object y = top.Current;
-                r.waitOp = y as AsyncOperation;
-                r.waitRoutine = y as Coroutine;
-                r.waitFrame = 0;
-                r.waitTime = 0;
-                if (y is IEnumerator) { r.stack.Push((IEnumerator)y); continue; }
-                if (y is WaitForSeconds) r.waitTime = Time.now + ((WaitForSeconds)y).seconds;
-                r.waitFrame = frame + 1;
-                return;
-            }
+            bool moved;
+            try { moved = r.routine.MoveNext(); }
+            catch (Exception e) { Debug.LogException(e); r.done = true; return; }
+            if (moved) r.waitOp = r.routine.Current as AsyncOperation;
+            else r.done = true;
         }
     }
 

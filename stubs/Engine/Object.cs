@@ -26,19 +26,16 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public static implicit operator bool(Object o) { return !IsNull(o); }
         public override bool Equals(object other) { return base.Equals(other); }
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         /// <summary>Copies a GameObject's hierarchy into the scene as a root and wakes it.</summary>
-        public static T Instantiate<T>(T original) where T : Object
+        public static GameObject Instantiate(GameObject original)
         {
-            GameObject src = original as GameObject;
-            if (src == null) throw new NotSupportedException("Instantiate: " + original);
-            GameObject copy = GameObject.Copy(src, null, true);
+            GameObject copy = GameObject.Copy(original, null);
             if (copy.activeInHierarchy) EngineLoop.WakeTree(copy);
-            return (T)(object)copy;
+            return copy;
         }
 
         /// <summary>Destroyed at the end of the frame, as in Unity.</summary>
@@ -47,11 +44,9 @@ namespace UnityEngine
             if (obj != null) EngineLoop.QueueDestroy(obj);
         }
 
-        public static void DontDestroyOnLoad(Object target)
+        public static void DontDestroyOnLoad(GameObject target)
         {
-            GameObject go = target as GameObject;
-            if (go == null && target is Component) go = ((Component)target).gameObject;
-            if (go != null) go.transform.root.gameObject.keepOnLoad = true;
+            target.transform.root.gameObject.keepOnLoad = true;
         }
 
         public static Object FindObjectOfType(Type type)
@@ -66,7 +61,6 @@ namespace UnityEngine
             foreach (GameObject go in EngineLoop.objects)
             {
                 if (!go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) found.Add(go);
                 foreach (Component c in go.components)
                     if (type.IsInstanceOfType(c)) found.Add(c);
             }
@@ -143,7 +137,7 @@ namespace UnityEngine
         {
             foreach (Component c in components)
                 if (type.IsInstanceOfType(c)) return c;
-            if (placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+            if (placeholder)
             {
                 // The art's component would have been awake since the object was made.
                 Component added = Attach(type);
@@ -155,23 +149,19 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>Copies a hierarchy: names, active flags, positions, a fresh component of each
-        /// type with the engine widgets' values. The caller wakes it.</summary>
-        internal static GameObject Copy(GameObject src, Transform parent, bool top)
+        /// <summary>Copies a hierarchy: names, active flags, positions. The game clones only bare
+        /// placeholder templates (it binds the copies), so there are no components to copy. The
+        /// caller wakes it.</summary>
+        internal static GameObject Copy(GameObject src, Transform parent)
         {
-            GameObject copy = new GameObject(top ? src.name + "(Clone)" : src.name);
+            GameObject copy = new GameObject(parent == null ? src.name + "(Clone)" : src.name);
             copy.activeFlag = src.activeFlag;
             copy.placeholder = src.placeholder;
             copy.m_transform.localPosition = src.m_transform.localPosition;
             copy.m_transform.localScale = src.m_transform.localScale;
             if (parent != null) copy.m_transform.Reparent(parent);
-            for (int i = 1; i < src.components.Count; i++)
-            {
-                Component c = copy.Attach(src.components[i].GetType());
-                c.CopyFrom(src.components[i]);
-            }
             foreach (Transform child in src.m_transform.children.ToArray())
-                Copy(child.gameObject, copy.m_transform, false);
+                Copy(child.gameObject, copy.m_transform);
             return copy;
         }
     }
@@ -184,9 +174,6 @@ namespace UnityEngine
         public Transform transform { get { return m_gameObject.transform; } }
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
-
-        /// <summary>Instantiate: takes over the values an engine component keeps.</summary>
-        internal virtual void CopyFrom(Component src) { }
     }
 
     public class Behaviour : Component
@@ -207,8 +194,6 @@ namespace UnityEngine
         }
 
         public bool isActiveAndEnabled { get { return m_enabled && !m_destroyed && gameObject.activeInHierarchy; } }
-
-        internal override void CopyFrom(Component src) { m_enabled = ((Behaviour)src).m_enabled; }
     }
 
     public class MonoBehaviour : Behaviour
@@ -225,44 +210,21 @@ namespace UnityEngine
     {
         public static T CreateInstance<T>() where T : ScriptableObject
         {
-            T obj = (T)Activator.CreateInstance(typeof(T), true);
-            obj.name = typeof(T).Name;
-            EngineLoop.Call(obj, "Awake");
-            EngineLoop.Call(obj, "OnEnable");
-            return obj;
+            return (T)Activator.CreateInstance(typeof(T), true);
         }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-
-    /// <summary>A running coroutine: a stack of enumerators (nested ones on top) and what it waits for.</summary>
-    public sealed class Coroutine : YieldInstruction
+    /// <summary>A running coroutine and the scene load it waits for (the only thing the game yields).</summary>
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal bool done;
-        internal int waitFrame;
-        internal double waitTime;
         internal AsyncOperation waitOp;
-        internal Coroutine waitRoutine;
 
-        internal bool Ready
-        {
-            get
-            {
-                if (waitOp != null) return waitOp.isDone;
-                if (waitRoutine != null) return waitRoutine.done;
-                return EngineLoop.frame >= waitFrame && Time.now + 1e-4 >= waitTime;
-            }
-        }
+        internal bool Ready { get { return waitOp == null || waitOp.isDone; } }
     }
 }

@@ -30,8 +30,7 @@ namespace UnityEngine
             if (cache.TryGetValue(key, out asset)) return (T)asset;
             if (typeof(T) == typeof(GameObject)) asset = new GameObject(last, true) { placeholder = true };
             else if (typeof(T) == typeof(Sprite)) asset = new Sprite { name = last };
-            else if (typeof(T) == typeof(AudioClip)) asset = new AudioClip { name = last };
-            else return null;
+            else asset = new AudioClip { name = last };
             cache[key] = asset;
             return (T)asset;
         }
@@ -79,7 +78,7 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) { Values[key] = value; Save(); }
 
-        public static void Save()
+        static void Save()
         {
             StringBuilder sb = new StringBuilder();
             foreach (KeyValuePair<string, int> kv in Values) sb.Append(kv.Key).Append('=').Append(kv.Value).Append('\n');

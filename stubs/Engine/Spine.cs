@@ -28,8 +28,7 @@ namespace Spine
     class Animation
     {
         internal readonly List<KeyValuePair<string, float>> events = new List<KeyValuePair<string, float>>();
-        public Animation(string name, float duration) { Name = name; Duration = duration; }
-        public string Name { get; private set; }
+        public Animation(float duration) { Duration = duration; }
         public float Duration { get; private set; }
     }
 
@@ -39,10 +38,8 @@ namespace Spine
         internal Animation Animation;
         internal bool Loop;
         internal float TrackTime;
-        public event TrackEntryEventDelegate Event;
         public event TrackEntryDelegate Complete;
 
-        internal void RaiseEvent(Spine.Event e) { if (Event != null) Event(this, e); }
         internal void RaiseComplete() { if (Complete != null) Complete(this); }
     }
 
@@ -55,23 +52,20 @@ namespace Spine
     {
         class Track { public TrackEntry current; public readonly List<TrackEntry> queue = new List<TrackEntry>(); }
 
-        readonly Func<string> skeletonName;
-        Dictionary<string, Animation> animations;
+        readonly Dictionary<string, Animation> animations;
         readonly Dictionary<int, Track> tracks = new Dictionary<int, Track>();
 
         public event TrackEntryEventDelegate Event;
-        public event TrackEntryDelegate Complete;
 
-        internal AnimationState(Func<string> skeletonName) { this.skeletonName = skeletonName; }
+        internal AnimationState(string skeletonName) { animations = LoadSkeleton(skeletonName); }
 
         Animation FindAnimation(string name)
         {
-            if (animations == null) animations = LoadSkeleton(skeletonName());
             Animation a;
-            return animations.TryGetValue(name, out a) ? a : new Animation(name, 1f);
+            return animations.TryGetValue(name, out a) ? a : new Animation(1f);
         }
 
-        static float Number(JsonData d) { return d.IsInt ? (int)d : d.IsLong ? (long)d : (float)(double)d; }
+        static float Number(JsonData d) { return d.IsInt ? (int)d : (float)(double)d; }
 
         static Dictionary<string, Animation> LoadSkeleton(string objectName)
         {
@@ -82,7 +76,7 @@ namespace Spine
             foreach (string name in root.Keys)
             {
                 JsonData entry = root[name];
-                Animation a = new Animation(name, entry.ContainsKey("duration") ? Number(entry["duration"]) : 1f);
+                Animation a = new Animation(entry.ContainsKey("duration") ? Number(entry["duration"]) : 1f);
                 if (entry.ContainsKey("events"))
                     foreach (string ev in entry["events"].Keys)
                         a.events.Add(new KeyValuePair<string, float>(ev, Number(entry["events"][ev])));
@@ -106,17 +100,14 @@ namespace Spine
             return t.current;
         }
 
-        /// <summary>Queued after the last entry: a delay &lt;= 0 counts from the end of that entry
-        /// (of its current loop when it is playing and looping), a delay &gt; 0 from its start.</summary>
+        /// <summary>Queued after the last entry (the game queues only after a SetAnimation, behind
+        /// entries that do not loop): the delay (&lt;= 0) counts from the end of that entry.</summary>
         public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
         {
             Track t = GetTrack(trackIndex);
             TrackEntry entry = new TrackEntry { Animation = FindAnimation(animationName), Loop = loop };
             TrackEntry last = t.queue.Count > 0 ? t.queue[t.queue.Count - 1] : t.current;
-            if (last == null) { t.current = entry; return entry; }
-            float d = Math.Max(last.Animation.Duration, 0f);
-            float end = last.Loop && last == t.current && d > 0f ? d * ((int)(last.TrackTime / d) + 1) : d;
-            entry.startAt = delay > 0f ? delay : Math.Max(0f, end + delay);
+            entry.startAt = last.Animation.Duration + delay;
             t.queue.Add(entry);
             return entry;
         }
@@ -151,7 +142,7 @@ namespace Spine
         /// <summary>Raises the entry's events and completions between two times on its clock.</summary>
         void Advance(TrackEntry e, float from, float to)
         {
-            float d = e.Animation.Duration > 0f ? e.Animation.Duration : 1e-3f;
+            float d = e.Animation.Duration;
             if (!e.Loop)
             {
                 if (from >= d) return;
@@ -171,15 +162,9 @@ namespace Spine
         void Raise(TrackEntry e, float from, float to, bool ends, float d)
         {
             foreach (KeyValuePair<string, float> ev in e.Animation.events)
-                if (ev.Value >= from && (ev.Value < to || (ends && ev.Value <= d)))
-                {
-                    Spine.Event fired = new Spine.Event(new EventData(ev.Key));
-                    e.RaiseEvent(fired);
-                    if (Event != null) Event(e, fired);
-                }
-            if (!ends) return;
-            e.RaiseComplete();
-            if (Complete != null) Complete(e);
+                if (Event != null && ev.Value >= from && (ev.Value < to || (ends && ev.Value <= d)))
+                    Event(e, new Spine.Event(new EventData(ev.Key)));
+            if (ends) e.RaiseComplete();
         }
     }
 }
@@ -196,7 +181,7 @@ namespace Spine.Unity
 
         public AnimationState AnimationState
         {
-            get { return m_state ?? (m_state = new AnimationState(() => gameObject.name)); }
+            get { return m_state ?? (m_state = new AnimationState(gameObject.name)); }
         }
 
         public Skeleton Skeleton { get { return m_skeleton; } }

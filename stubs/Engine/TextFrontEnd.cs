@@ -19,7 +19,7 @@ namespace UnityEngine
         /// <summary>Runs one command, then a few frames so queued events are delivered; returns its output.</summary>
         public static string Execute(string commandLine)
         {
-            string line = (commandLine ?? "").Trim();
+            string line = commandLine.Trim();
             int space = line.IndexOf(' ');
             string command = space < 0 ? line : line.Substring(0, space);
             string rest = space < 0 ? "" : line.Substring(space + 1).Trim();
@@ -53,10 +53,7 @@ namespace UnityEngine
             while (!Application.quitRequested && (line = input.ReadLine()) != null)
             {
                 if (line.Trim().Length == 0) continue;
-                string result;
-                try { result = Execute(line); }
-                catch (Exception e) { result = "error: " + e.Message; Debug.LogException(e); }
-                output.WriteLine(result);
+                output.WriteLine(Execute(line));
                 output.Flush();
             }
             // The program ends: as Unity does on quitting, every object is destroyed (OnDisable, OnDestroy).
@@ -138,10 +135,9 @@ namespace UnityEngine
             GameObject go = Resolve(path);
             if (go == null) return "no object " + path;
             if (!go.activeInHierarchy) return path + " is not active";
-            Button button = null;
-            foreach (Component c in go.components) if (c is Button) button = (Button)c;
-            if (button != null && (!button.interactable || !button.enabled)) return path + ": the button is off";
-            List<Behaviour> handlers = go.components.FindAll(c => c is IPointerDownHandler || c is IPointerUpHandler || c is IPointerClickHandler)
+            Button button = go.components.Find(c => c is Button) as Button;
+            if (button != null && !button.interactable) return path + ": the button is off";
+            List<Behaviour> handlers = go.components.FindAll(c => c is IPointerDownHandler || c is IPointerUpHandler)
                 .ConvertAll(c => (Behaviour)c).FindAll(b => b.isActiveAndEnabled);
             if (button == null && handlers.Count == 0) return path + ": nothing to click";
             PointerEventData data = new PointerEventData();
@@ -149,7 +145,6 @@ namespace UnityEngine
             {
                 foreach (Behaviour b in handlers) if (b is IPointerDownHandler) ((IPointerDownHandler)b).OnPointerDown(data);
                 foreach (Behaviour b in handlers) if (b is IPointerUpHandler) ((IPointerUpHandler)b).OnPointerUp(data);
-                foreach (Behaviour b in handlers) if (b is IPointerClickHandler) ((IPointerClickHandler)b).OnPointerClick(data);
                 if (button != null) button.onClick.Invoke();
             }
             catch (Exception e)
@@ -170,11 +165,9 @@ namespace UnityEngine
                 GameObject go = Resolve(path);
                 if (go == null) continue;
                 string text = string.Join(" ", words, n, words.Length - n);
-                InputField field = null;
-                foreach (Component c in go.components) if (c is InputField) field = (InputField)c;
+                InputField field = go.components.Find(c => c is InputField) as InputField;
                 if (field == null) return path + " is not an input field";
                 if (!go.activeInHierarchy) return path + " is not active";
-                if (!field.interactable || !field.enabled) return path + ": the input field is off";
                 try
                 {
                     field.text = text;

@@ -36,8 +36,6 @@ namespace UnityEngine
         internal void Reparent(Transform p)
         {
             if (m_parent != null) m_parent.children.Remove(this);
-            else if (p != null) gameObject.keepOnLoad = false;
-            if (p == null && m_parent != null) gameObject.keepOnLoad = root.gameObject.keepOnLoad;
             m_parent = p;
             if (p != null) p.children.Add(this);
         }

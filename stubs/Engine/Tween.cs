@@ -1,6 +1,6 @@
 // Stand-in for the DOTween plug-in (not the game): the shortcuts the game calls. A tween starts
-// after its delay from the value it finds then, moves linearly (the ease is kept, not applied)
-// over its duration, loops as asked, then calls OnComplete. The engine loop drives it.
+// after its delay from the value it finds then, moves linearly (the ease is not applied) over its
+// duration, loops back and forth as asked, then calls OnComplete. The engine loop drives it.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,18 +9,16 @@ using UnityEngine.UI;
 namespace DG.Tweening
 {
     public enum Ease { Linear, InQuad, OutQuad }
-    public enum LoopType { Restart, Yoyo }
+    public enum LoopType { Yoyo }
     public delegate void TweenCallback();
 
-    public abstract class Tween
+    public class Tweener
     {
         internal UnityEngine.Object target;
         internal Func<float> getter;
         internal Action<float> setter;
         internal float endValue, startValue, duration, delay, elapsed;
         internal int loops = 1;
-        internal LoopType loopType;
-        internal Ease ease;
         internal bool started, killed;
         internal TweenCallback onComplete;
 
@@ -32,27 +30,24 @@ namespace DG.Tweening
             if (elapsed < delay) return true;
             if (!started) { startValue = getter(); started = true; }
             float t = elapsed - delay;
-            if (duration <= 0f || (loops >= 0 && t >= duration * loops))
+            if (loops >= 0 && t >= duration * loops)
             {
-                bool back = loopType == LoopType.Yoyo && loops > 0 && loops % 2 == 0;
-                setter(back ? startValue : endValue);
+                setter(loops % 2 == 0 ? startValue : endValue);
                 killed = true;
                 if (onComplete != null) onComplete();
                 return false;
             }
             int cycle = (int)(t / duration);
             float k = (t - cycle * duration) / duration;
-            if (loopType == LoopType.Yoyo && cycle % 2 == 1) k = 1f - k;
+            if (cycle % 2 == 1) k = 1f - k;
             setter(startValue + (endValue - startValue) * k);
             return true;
         }
     }
 
-    public class Tweener : Tween { }
-
     public static class DOTween
     {
-        static readonly List<Tween> tweens = new List<Tween>();
+        static readonly List<Tweener> tweens = new List<Tweener>();
 
         internal static Tweener Add(UnityEngine.Object target, Func<float> getter, Action<float> setter, float endValue, float duration)
         {
@@ -63,7 +58,7 @@ namespace DG.Tweening
 
         internal static void Update(float dt)
         {
-            foreach (Tween t in tweens.ToArray())
+            foreach (Tweener t in tweens.ToArray())
             {
                 bool alive;
                 try { alive = t.Update(dt); }
@@ -72,13 +67,11 @@ namespace DG.Tweening
             }
         }
 
-        internal static int Kill(object target)
+        internal static void Kill(object target)
         {
-            int n = 0;
-            foreach (Tween t in tweens)
-                if (!t.killed && t.target == (object)target) { t.killed = true; n++; }
+            foreach (Tweener t in tweens)
+                if (t.target == (object)target) t.killed = true;
             tweens.RemoveAll(t => t.killed);
-            return n;
         }
 
         internal static void KillAll() { tweens.Clear(); }
@@ -86,11 +79,10 @@ namespace DG.Tweening
 
     public static class TweenSettingsExtensions
     {
-        public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops; return t; }
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { t.loops = loops; t.loopType = loopType; return t; }
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
-        public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
-        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
+        public static Tweener SetLoops(this Tweener t, int loops, LoopType loopType) { t.loops = loops; return t; }
+        public static Tweener SetEase(this Tweener t, Ease ease) { return t; }
+        public static Tweener SetDelay(this Tweener t, float delay) { t.delay = delay; return t; }
+        public static Tweener OnComplete(this Tweener t, TweenCallback action) { t.onComplete = action; return t; }
     }
 
     public static class ShortcutExtensions
@@ -106,6 +98,6 @@ namespace DG.Tweening
         }
 
         /// <summary>Kills the tweens on the target without completing them.</summary>
-        public static int DOKill(this Component target) { return DOTween.Kill(target); }
+        public static void DOKill(this Component target) { DOTween.Kill(target); }
     }
 }

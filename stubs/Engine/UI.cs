@@ -23,7 +23,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
     }
@@ -33,25 +32,21 @@ namespace UnityEngine.EventSystems
 {
     public class PointerEventData { }
 
-    public interface IEventSystemHandler { }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerEnterHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler { void OnPointerExit(PointerEventData eventData); }
 }
 
 namespace UnityEngine.UI
 {
     public abstract class Graphic : MonoBehaviour
     {
-        public virtual Color color { get; set; } = Color.white;
+        public Color color { get; set; } = Color.white;
         protected bool useLegacyMeshGeneration { get; set; } = true;
 
         /// <summary>Nothing is drawn, so the mesh is never asked for.</summary>
         protected virtual void OnPopulateMesh(VertexHelper toFill) { }
-
-        internal override void CopyFrom(Component src) { base.CopyFrom(src); color = ((Graphic)src).color; }
     }
 
     public abstract class MaskableGraphic : Graphic { }
@@ -64,70 +59,44 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         string m_text = "";
-        public virtual string text { get { return m_text; } set { m_text = value ?? ""; } }
-
-        internal override void CopyFrom(Component src) { base.CopyFrom(src); m_text = ((Text)src).m_text; }
+        public string text { get { return m_text; } set { m_text = value ?? ""; } }
     }
 
     public class Image : MaskableGraphic
     {
         public Sprite sprite { get; set; }
-
-        internal override void CopyFrom(Component src) { base.CopyFrom(src); sprite = ((Image)src).sprite; }
     }
 
-    public class Selectable : MonoBehaviour
+    public class Button : MonoBehaviour
     {
         public bool interactable { get; set; } = true;
-
-        internal override void CopyFrom(Component src) { base.CopyFrom(src); interactable = ((Selectable)src).interactable; }
-    }
-
-    public class Button : Selectable
-    {
         public class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
     }
 
-    public class InputField : Selectable
+    public class InputField : MonoBehaviour
     {
         public class SubmitEvent : UnityEvent<string> { }
 
         string m_text = "";
-        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
+        public SubmitEvent onEndEdit { get; } = new SubmitEvent();
         public string text { get { return m_text; } set { m_text = value ?? ""; } }
-
-        internal override void CopyFrom(Component src) { base.CopyFrom(src); m_text = ((InputField)src).m_text; }
     }
 
-    public class Slider : Selectable
+    public class Slider : MonoBehaviour
     {
         public float value { get; set; }
-
-        internal override void CopyFrom(Component src) { base.CopyFrom(src); value = ((Slider)src).value; }
     }
 
     public class ScrollRect : MonoBehaviour
     {
-        Transform m_content;
-
         /// <summary>On a placeholder scroll view the content is its "Mask/Content" child.</summary>
-        public Transform content
-        {
-            get
-            {
-                if (m_content == null && gameObject.placeholder) m_content = transform.Find("Mask/Content");
-                return m_content;
-            }
-            set { m_content = value; }
-        }
+        public Transform content { get { return gameObject.placeholder ? transform.Find("Mask/Content") : null; } }
     }
 
     /// <summary>The game's text effect that widens the gaps between letters.</summary>
     public class LetterSpacing : MonoBehaviour
     {
         public float spacing;
-
-        internal override void CopyFrom(Component src) { base.CopyFrom(src); spacing = ((LetterSpacing)src).spacing; }
     }
 }

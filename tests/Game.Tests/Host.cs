@@ -9,15 +9,21 @@ using UnityEngine;
 /// </summary>
 static class Host
 {
-    /// <summary>Scene "Login", the UI root, a frame; returns the data folder.</summary>
+    /// <summary>The start in a fresh data folder; returns the folder.</summary>
     public static string Start()
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+        Restart();
+        return dir;
+    }
+
+    /// <summary>Scene "Login", the UI root, a frame, in the same data folder.</summary>
+    public static void Restart()
+    {
         EngineLoop.Reset();
         GameUIManager root = UISingletonBase<GameUIManager>.Instance;
         EngineLoop.Frame();
-        return dir;
     }
 
     /// <summary>The setup screen's calls, then Loading and StartGame as ShowPlots ends, up to the game screen.</summary>

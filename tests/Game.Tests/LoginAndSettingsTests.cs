@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using GameUI;
 using UnityEngine;
@@ -8,41 +7,18 @@ public class LoginAndSettingsTests
 {
     const string Set = "UIRoot/SetUI/iu/";
 
-    /// <summary>The host's start: scene "Login", the UI root, a frame.</summary>
-    static void Start()
-    {
-        GameUIManager root = UISingletonBase<GameUIManager>.Instance;
-        EngineLoop.Frame();
-    }
-
-    static string NewDataDir()
-    {
-        EngineLoop.Reset();
-        string dir = Path.Combine(Path.GetTempPath(), "login-" + Guid.NewGuid().ToString("N"));
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-        return dir;
-    }
-
     [Fact]
-    public void StartShowsLoginScreenWithMusic()
+    public void StartShowsLoginScreenWithMusicAndSpineSounds()
     {
-        NewDataDir();
-        Start();
+        Host.Start();
+        TextFrontEnd.Execute("wait 1");
         string shown = TextFrontEnd.Execute("show");
         Assert.Contains("UIRoot/LoginUI/BtnGameSet [button]", shown);
         Assert.Contains("UIRoot/LoginUI/BtnLoadGame [button]", shown);
         Assert.Contains("UIRoot/LoginUI/BtnQuickGame [button]", shown);
         Assert.Contains("UIRoot/LoginUI/Achievement/Select [button]", shown);
         Assert.Contains("BGM: LoginUI", shown);
-    }
-
-    [Fact]
-    public void LoginBackgroundSpinePlaysItsSounds()
-    {
-        NewDataDir();
-        Start();
-        TextFrontEnd.Execute("wait 1");
-        Assert.Contains("Electricity: Electricity", TextFrontEnd.Execute("show"));
+        Assert.Contains("Electricity: Electricity", shown);
         TextFrontEnd.Execute("wait 3.9");
         Assert.Contains("Smash: Smash", TextFrontEnd.Execute("show"));
     }
@@ -50,8 +26,7 @@ public class LoginAndSettingsTests
     [Fact]
     public void SettingsFromLoginToggleAndClose()
     {
-        NewDataDir();
-        Start();
+        Host.Start();
         TextFrontEnd.Execute("click UIRoot/LoginUI/BtnGameSet");
         string shown = TextFrontEnd.Execute("show");
         Assert.Contains(Set + "TxtTag \"设置\"", shown);
@@ -86,16 +61,14 @@ public class LoginAndSettingsTests
     [Fact]
     public void QuitEndsTheProgramAndSettingsAreKept()
     {
-        string dir = NewDataDir();
-        Start();
+        string dir = Host.Start();
         StringWriter output = new StringWriter();
         TextFrontEnd.Run(new StringReader(
             "click UIRoot/LoginUI/BtnGameSet\nclick " + Set + "Content/BGM/Select\nclick " + Set + "BtnQuitGame\nshow\n"), output);
         Assert.DoesNotContain("[button]", output.ToString());
         Assert.True(File.Exists(Path.Combine(dir, "LocalConfig", "LocalBaseConfig.dat")));
 
-        EngineLoop.Reset();
-        Start();
+        Host.Restart();
         Assert.DoesNotContain("BGM: LoginUI", TextFrontEnd.Execute("show"));
         TextFrontEnd.Execute("click UIRoot/LoginUI/BtnGameSet");
         string shown = TextFrontEnd.Execute("show");

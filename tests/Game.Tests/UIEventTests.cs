@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using GameUI;
 using UIContent;
 using UnityEngine;
@@ -8,16 +6,10 @@ using Xunit;
 
 public class UIEventTests
 {
-    static GameUIManager Start()
-    {
-        Host.Start();
-        return UISingletonBase<GameUIManager>.Instance;
-    }
-
     [Fact]
     public void PopMessageShowsAToastThatFadesAfterItsDelay()
     {
-        Start();
+        Host.Start();
         UIEventCenter.Instance.EventSend(UIEventID.UIEventID_PopMessage, new PopMessageEvent("食物不足", 2f));
         EngineLoop.Frame();
         Assert.Contains("\"食物不足\"", TextFrontEnd.Execute("show"));
@@ -30,7 +22,8 @@ public class UIEventTests
     [Fact]
     public void PopUpWindowRunsTheCallbackOfItsButtonAndCloses()
     {
-        GameUIManager root = Start();
+        Host.Start();
+        GameUIManager root = UISingletonBase<GameUIManager>.Instance;
         List<string> calls = new List<string>();
         root.PageOperation(UIPage.PopUpWindowsUI, true, new PopMessageData("覆盖存档？", () => calls.Add("ok"), () => calls.Add("no")));
         Assert.Contains("UIRoot/PopUpWindowsUI/TxtTag \"覆盖存档？\"", TextFrontEnd.Execute("show"));
@@ -47,7 +40,7 @@ public class UIEventTests
     [Fact]
     public void EventCenterDeliversOnTheNextFrameToTheFirstListenerOnce()
     {
-        Start();
+        Host.Start();
         List<string> got = new List<string>();
         UIEventCenter center = UISingletonBase<UIEventCenter>.Instance;
         center.AddEventListen(UIEventID.UIEventID_StartNext, e => got.Add("first " + (e == null ? "null" : ((PopMessageEvent)e).StrContent)));
@@ -68,7 +61,7 @@ public class UIEventTests
     [Fact]
     public void SingletonIsOneInstanceAndIsRecreatedAfterDestroy()
     {
-        Start();
+        Host.Start();
         UIEventCenter first = UISingletonBase<UIEventCenter>.Instance;
         Assert.Same(first, UIEventCenter.Instance);
         Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(UIEventCenter)));
