@@ -1,7 +1,7 @@
 /// <summary>
 /// 机场故事线: 占领机场后找到飞机零件、燃油并研究电力, 即可在损坏的机场重建, 重建完成乘飞机离开
 /// </summary>
-public class AirportPlotMger
+public class AirportPlotMger : Singleton<AirportPlotMger>
 {
     public enum AirportAction
     {
@@ -10,19 +10,6 @@ public class AirportPlotMger
         GotFuel,
         EleTect,
         Rebuild,
-    }
-
-    static AirportPlotMger s_Instance;
-    public static AirportPlotMger Instance
-    {
-        get
-        {
-            if (s_Instance == null)
-            {
-                s_Instance = new AirportPlotMger();
-            }
-            return s_Instance;
-        }
     }
 
     bool[] m_State = new bool[5];

@@ -77,33 +77,23 @@ public class NameTable
     public List<string> female = new List<string>();
 }
 
-public class BuildMenuConfig
+/// <summary>
+/// 按 id 查找的配置表
+/// </summary>
+public class IdConfig<T>
 {
-    public List<BuildMenuItem> DataList = new List<BuildMenuItem>();
+    public List<T> DataList = new List<T>();
+    Func<T, int> m_GetId;
 
-    public BuildMenuItem GetItemById(int id)
+    public IdConfig(IEnumerable<T> items, Func<T, int> getId)
     {
-        return DataList.Find(i => i.id == id);
+        DataList.AddRange(items);
+        m_GetId = getId;
     }
-}
 
-public class BuildDropConfig
-{
-    public List<BuildDropItem> DataList = new List<BuildDropItem>();
-
-    public BuildDropItem GetItemById(int id)
+    public T GetItemById(int id)
     {
-        return DataList.Find(i => i.id == id);
-    }
-}
-
-public class EquipsConfig
-{
-    public List<equipsItem> DataList = new List<equipsItem>();
-
-    public equipsItem GetItemById(int id)
-    {
-        return DataList.Find(i => i.id == id);
+        return DataList.Find(i => m_GetId(i) == id);
     }
 }
 
@@ -113,9 +103,9 @@ public class EquipsConfig
 public partial class ConfigManager
 {
     private static List<BuildItem> m_listBuild;
-    private static BuildMenuConfig m_BuildMenuConfig;
-    private static BuildDropConfig m_BuildDropConfig;
-    private static EquipsConfig m_EquipsConfig;
+    private static IdConfig<BuildMenuItem> m_BuildMenuConfig;
+    private static IdConfig<BuildDropItem> m_BuildDropConfig;
+    private static IdConfig<equipsItem> m_EquipsConfig;
     private static Dictionary<int, ShowTextConfig> m_dicBranchText;
     private static NameTable m_NameTable;
     private static string[] m_CityNames;
@@ -131,43 +121,27 @@ public partial class ConfigManager
         }
     }
 
-    public BuildMenuConfig BuildMenuConfig
+    public IdConfig<BuildMenuItem> BuildMenuConfig
     {
-        get
-        {
-            if (m_BuildMenuConfig == null)
-            {
-                m_BuildMenuConfig = new BuildMenuConfig();
-                m_BuildMenuConfig.DataList.AddRange(LoadTable<BuildMenuItem>("BuildMenu"));
-            }
-            return m_BuildMenuConfig;
-        }
+        get { return LoadIdConfig(ref m_BuildMenuConfig, "BuildMenu", i => i.id); }
     }
 
-    public BuildDropConfig BuildDropCfg
+    public IdConfig<BuildDropItem> BuildDropCfg
     {
-        get
-        {
-            if (m_BuildDropConfig == null)
-            {
-                m_BuildDropConfig = new BuildDropConfig();
-                m_BuildDropConfig.DataList.AddRange(LoadTable<BuildDropItem>("BuildDrop"));
-            }
-            return m_BuildDropConfig;
-        }
+        get { return LoadIdConfig(ref m_BuildDropConfig, "BuildDrop", i => i.id); }
     }
 
-    public EquipsConfig EquipsConfig
+    public IdConfig<equipsItem> EquipsConfig
     {
-        get
-        {
-            if (m_EquipsConfig == null)
-            {
-                m_EquipsConfig = new EquipsConfig();
-                m_EquipsConfig.DataList.AddRange(LoadTable<equipsItem>("Equips"));
-            }
-            return m_EquipsConfig;
-        }
+        get { return LoadIdConfig(ref m_EquipsConfig, "Equips", i => i.id); }
+    }
+
+    //第一次用到时读入
+    private static IdConfig<T> LoadIdConfig<T>(ref IdConfig<T> config, string name, Func<T, int> getId)
+    {
+        if (config == null)
+            config = new IdConfig<T>(LoadTable<T>(name), getId);
+        return config;
     }
 
     public BuildItem GetBuildByType(MapSquare.MapSquareType type)

@@ -23,21 +23,8 @@ public enum EventId
 /// <summary>
 /// 地图事件分发：模型通知地图界面刷新。每个事件可有多个监听者
 /// </summary>
-public class MapEventManager
+public class MapEventManager : Singleton<MapEventManager>
 {
-    static MapEventManager s_Instance;
-    public static MapEventManager Instance
-    {
-        get
-        {
-            if (s_Instance == null)
-            {
-                s_Instance = new MapEventManager();
-            }
-            return s_Instance;
-        }
-    }
-
     Dictionary<EventId, Delegate> m_dicListener = new Dictionary<EventId, Delegate>();
 
     public void AddListener(EventId id, Action callback)

@@ -15,21 +15,8 @@ public enum MotherNestAction
 /// <summary>
 /// 母巢故事线: 发现源头 -> 研究所研究笔记 -> 医院研究病毒(需要医院与抗毒血清) -> 侦查墓地母巢 -> 消灭母巢
 /// </summary>
-public class MotherNestPlotMger
+public class MotherNestPlotMger : Singleton<MotherNestPlotMger>
 {
-    static MotherNestPlotMger s_Instance;
-    public static MotherNestPlotMger Instance
-    {
-        get
-        {
-            if (s_Instance == null)
-            {
-                s_Instance = new MotherNestPlotMger();
-            }
-            return s_Instance;
-        }
-    }
-
     bool[] m_State = new bool[7];
 
     public void InitData(Save loadData)

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// 占领进度: 每达到一个占领段(四分之一、一半、四分之三、全部)登记一次占领剧情;
 /// 占领一半后可在市政厅立宪
 /// </summary>
-public class OccupationMger
+public class OccupationMger : Singleton<OccupationMger>
 {
     public enum OccupationType
     {
@@ -13,19 +13,6 @@ public class OccupationMger
         Half,
         ThreeQuarters,
         All,
-    }
-
-    static OccupationMger s_Instance;
-    public static OccupationMger Instance
-    {
-        get
-        {
-            if (s_Instance == null)
-            {
-                s_Instance = new OccupationMger();
-            }
-            return s_Instance;
-        }
     }
 
     List<OccupationType> m_listReached = new List<OccupationType>();
@@ -60,7 +47,7 @@ public class OccupationMger
             return;
         }
         m_listReached.Add(type);
-        PlotManager.Instance.AddPlot(new PlotOccupation(PlotManager.Instance.NextPlotNo(), type));
+        PlotManager.Instance.AddPlot(new PlotOccupation(0, type));
         if (type >= OccupationType.Half && !m_bConstitution)
         {
             m_bConstitution = true;

@@ -130,7 +130,6 @@ public class Player
     public int GetLeaderToValue() { return GetAttributeToValue(GetLeader(true)); }
     public int GetBuilderToValue() { return GetAttributeToValue(GetBuilder(true)); }
     public int GetAttackToValue() { return GetAttributeToValue(GetAttack(true)); }
-    public int GetScientistToValue() { return GetAttributeToValue(GetScientist(true)); }
     public int GetScavengerToValue() { return GetAttributeToValue(GetScavenger(true)); }
 
     //五项等级之和
@@ -167,15 +166,15 @@ public class Player
     #endregion
 
     #region 任务
-    //已有任务或已死亡时拒绝
+    //已有任务时拒绝; 受伤者接受医院任务时仍是受伤状态
     public bool AssignMission(BaseMission mission)
     {
-        if (m_currentMission != null || m_State == PlayerState.PlayerState_Death)
+        if (m_currentMission != null)
         {
             return false;
         }
         m_currentMission = mission;
-        if (m_State == PlayerState.PlayerState_Idle || m_State == PlayerState.PlayerState_Normal)
+        if (m_State == PlayerState.PlayerState_Idle)
         {
             m_State = PlayerState.PlayerState_Execute;
         }

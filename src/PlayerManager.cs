@@ -36,7 +36,6 @@ public class PlayerManager
         m_listPlayer = new List<Player>();
         m_iMaxId = 0;
         Player lead = CreateGameManager.m_LeadPlayer;
-        lead.m_State = Player.PlayerState.PlayerState_Idle;
         AddPlayer(lead);
         if (CreateGameManager.selectedEquip != null)
         {
@@ -78,7 +77,6 @@ public class PlayerManager
             case Player.PlayerClass.PlayerClass_Leader: player.m_iLeader += 30; break;
             case Player.PlayerClass.PlayerClass_Explorer: player.m_iScavenger += 30; break;
         }
-        player.m_State = Player.PlayerState.PlayerState_Idle;
         player.RandomPlayerImage();
         return player;
     }
@@ -103,10 +101,9 @@ public class PlayerManager
         return m_listPlayer.FindAll(p => p.m_State != Player.PlayerState.PlayerState_Death).Count;
     }
 
-    //空闲且无任务
     public List<Player> GetIdlePlayer()
     {
-        return m_listPlayer.FindAll(p => p.m_State == Player.PlayerState.PlayerState_Idle && p.m_currentMission == null);
+        return m_listPlayer.FindAll(p => p.m_State == Player.PlayerState.PlayerState_Idle);
     }
 
     //活着且未受伤
@@ -123,7 +120,6 @@ public class PlayerManager
     //可安排到该任务的幸存者: 该任务的执行者与空闲者
     public List<Player> GetMissionPlayer(BaseMission mission)
     {
-        return m_listPlayer.FindAll(p => (p.m_currentMission != null && p.m_currentMission == mission)
-            || (p.m_State == Player.PlayerState.PlayerState_Idle && p.m_currentMission == null));
+        return m_listPlayer.FindAll(p => p.m_currentMission == mission || p.m_State == Player.PlayerState.PlayerState_Idle);
     }
 }

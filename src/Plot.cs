@@ -44,11 +44,9 @@ public abstract class Plot : IRun
     public enum PlotState
     {
         Idle,
-        Run,
         End,
     }
 
-    public int m_No { get; private set; }
     public PlotID m_ID { get; private set; }
     //冷却天数
     public int m_CD;
@@ -56,9 +54,9 @@ public abstract class Plot : IRun
     public FormData m_ResultData { get; protected set; }
     protected int _BranchID { get; set; }
 
+    //No: 剧情编号, 没有用到
     public Plot(int No, PlotID id)
     {
-        m_No = No;
         m_ID = id;
         m_State = PlotState.Idle;
         m_ResultData = new FormData(ShowType.Plot);
@@ -75,7 +73,6 @@ public abstract class Plot : IRun
 
     public bool Run(int day)
     {
-        m_State = PlotState.Run;
         return OnPlotOver();
     }
 
@@ -83,21 +80,26 @@ public abstract class Plot : IRun
     protected virtual bool OnPlotOver()
     {
         m_State = PlotState.End;
-        m_ResultData.m_YesOrNoBackCall = (bool b) =>
-        {
-            FinishPlot();
-        };
-
         if (OnPlotCalculate())
         {
-            DisposeResultForm();
-            GameUI.UISingletonBase<UIEventCenter>.Instance.EventSend(UIEventID.UIEventID_PlotEnd, new MissionEndEvent(m_ResultData));
-            GameUI.UISingletonBase<UIEventCenter>.Instance.EventSend(UIEventID.UIEventID_MainInfo, null);
+            ShowResult();
             return true;
         }
 
         PlotManager.Instance.RemovePlot(this);
         return false;
+    }
+
+    //结果单发给事件界面, 确认后结束剧情
+    protected void ShowResult()
+    {
+        m_ResultData.m_YesOrNoBackCall = (bool b) =>
+        {
+            FinishPlot();
+        };
+        DisposeResultForm();
+        GameUI.UISingletonBase<UIEventCenter>.Instance.EventSend(UIEventID.UIEventID_PlotEnd, new MissionEndEvent(m_ResultData));
+        GameUI.UISingletonBase<UIEventCenter>.Instance.EventSend(UIEventID.UIEventID_MainInfo, null);
     }
 
     public virtual void FinishPlot()
@@ -158,13 +160,7 @@ public abstract class ChoosePlot : Plot
     {
         ChooseCalculate(yesOrNo);
         m_ResultData.NeedChoose = false;
-        m_ResultData.m_YesOrNoBackCall = (bool b) =>
-        {
-            FinishPlot();
-        };
-        DisposeResultForm();
-        GameUI.UISingletonBase<UIEventCenter>.Instance.EventSend(UIEventID.UIEventID_PlotEnd, new MissionEndEvent(m_ResultData));
-        GameUI.UISingletonBase<UIEventCenter>.Instance.EventSend(UIEventID.UIEventID_MainInfo, null);
+        ShowResult();
     }
 
     protected abstract void ChooseCalculate(bool yesOrNo);

@@ -6,22 +6,8 @@ using UnityEngine;
 /// 剧情管理。每天的剧情: 登记的剧情(由故事线触发), 一次性的故事提示,
 /// 至多一个幸福事件, 以及一半机会的一个随机事件; 后两者受 CheckPlotNecessary 与冷却限制
 /// </summary>
-public class PlotManager
+public class PlotManager : Singleton<PlotManager>
 {
-    static PlotManager s_Instance;
-    public static PlotManager Instance
-    {
-        get
-        {
-            if (s_Instance == null)
-            {
-                s_Instance = new PlotManager();
-            }
-            return s_Instance;
-        }
-    }
-
-    int m_iPlotNo;
     //登记中的剧情, 结束时移除
     List<Plot> m_listPlot = new List<Plot>();
     //各剧情(按类型名)上次发生的天数
@@ -35,10 +21,8 @@ public class PlotManager
     {
         m_listPlot = new List<Plot>();
         m_dicLastDay = new Dictionary<string, int>();
-        m_iPlotNo = 0;
         if (loadData != null)
         {
-            m_iPlotNo = loadData.m_iPlotNo;
             m_dicLastDay = new Dictionary<string, int>(loadData.m_dicPlotLastDay);
             m_listPlot.AddRange(loadData.m_listPlot);
         }
@@ -62,7 +46,6 @@ public class PlotManager
     //登记的剧情中只有占领剧情可以存档
     public void Save(Save tSave)
     {
-        tSave.m_iPlotNo = m_iPlotNo;
         tSave.m_dicPlotLastDay = new Dictionary<string, int>(m_dicLastDay);
         tSave.m_listPlot = m_listPlot.FindAll(p => p is PlotOccupation);
     }
@@ -123,7 +106,7 @@ public class PlotManager
     Plot TakePlot(Plot template, int day)
     {
         m_dicLastDay[template.GetType().Name] = day;
-        Plot plot = (Plot)Activator.CreateInstance(template.GetType(), m_iPlotNo++);
+        Plot plot = (Plot)Activator.CreateInstance(template.GetType(), 0);
         m_listPlot.Add(plot);
         return plot;
     }
@@ -133,7 +116,7 @@ public class PlotManager
     /// </summary>
     public T CreatePlot<T>(bool bRegist) where T : Plot
     {
-        T plot = (T)Activator.CreateInstance(typeof(T), m_iPlotNo++);
+        T plot = (T)Activator.CreateInstance(typeof(T), 0);
         if (bRegist)
         {
             m_listPlot.Add(plot);
@@ -145,11 +128,6 @@ public class PlotManager
     public void AddPlot(Plot plot)
     {
         m_listPlot.Add(plot);
-    }
-
-    public int NextPlotNo()
-    {
-        return m_iPlotNo++;
     }
 
     public void RemovePlot(Plot plot)

@@ -65,7 +65,6 @@ public class Save
     public int m_iZombiesGroupCount;
     public int m_iZombiesGroupSquare;
     //剧情
-    public int m_iPlotNo;
     public Dictionary<string, int> m_dicPlotLastDay = new Dictionary<string, int>();
     public List<Plot> m_listPlot = new List<Plot>();
     //机场、母巢、占领

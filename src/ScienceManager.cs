@@ -48,10 +48,10 @@ public class ScienceManager
     static readonly float[] s_LevelMultiplier = { 0f, 1f, 1f, 0.8f, 1.2f, 1.2f, 1f, 1f, 0.8f, 0.6f };
     static readonly int[] s_MaxPercent = { 0, 25, 25, 20, 30, 30, 25, 25, 20, 15 };
 
-    //null: 新游戏, 清空所有科技
+    //null 或存档中没有科技 (新建的本对象): 清空所有科技
     public void Load(Save loadData)
     {
-        if (loadData == null)
+        if (loadData == null || m_Flags == null)
         {
             m_Progress = new int[TechCount];
             m_Excuting = new bool[TechCount];

@@ -41,8 +41,9 @@ public class ZombiesAttackEvent
         if (zombies <= defense)
         {
             form.ZombieAttackSuccess = 0;
-            int killed = Mathf.Min(groupCount, zombies) + KillSurroundingZombies(zombies - Mathf.Min(groupCount, zombies));
-            GameData.KillZombiesCount += Mathf.Min(groupCount, zombies);
+            int group = Mathf.Min(groupCount, zombies);
+            int killed = group + KillSurroundingZombies(zombies - group);
+            GameData.KillZombiesCount += group;
             form.UpdateAttriItem(AttriType.ZombiesKilled, killed);
             lines.Add(string.Format("守住了防线, 消灭僵尸 {0}", killed));
         }
@@ -53,23 +54,16 @@ public class ZombiesAttackEvent
             int killed = KillSurroundingZombies(defense);
             form.UpdateAttriItem(AttriType.ZombiesKilled, killed);
 
-            // 失去地块: 每超出防御力一倍多失去一块, 1..3 块, 至少保留一块
+            // 失去地块: 被袭击的一块, 每超出防御力一倍多失去一块, 至多 3 块, 尽量保留一块
             MapSquareManager msm = GameManager.GetMapSquareManager();
             int loseCount = Mathf.Clamp(1 + over / Mathf.Max(defense, 1), 1, 3);
             loseCount = Mathf.Min(loseCount, msm.m_listHaveSquare.Count - 1);
             foreach (MapSquare square in msm.GetMapLoseSquare(x, y, loseCount))
             {
-                if (form.m_Lossquare.Contains(square) || square.m_state != MapSquare.MapSquareState.MapSquareState_Have)
-                {
-                    continue;
-                }
                 msm.OnLoseSquares(square);
                 form.m_Lossquare.Add(square);
             }
-            if (form.m_Lossquare.Count > 0)
-            {
-                form.UpdateAttriItem(AttriType.Building, -form.m_Lossquare.Count);
-            }
+            form.UpdateAttriItem(AttriType.Building, -form.m_Lossquare.Count);
 
             // 留守者伤亡: 每超出20只一人, 1..3人, 按受伤率决定受伤或死亡
             List<Player> idles = GameManager.GetPlayerManager().GetIdlePlayer();

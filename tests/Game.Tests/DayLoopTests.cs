@@ -28,9 +28,9 @@ public class DayLoopTests
     [Fact]
     public void ADayWithNothingQueuedPlaysNothingHappened()
     {
-        for (int attempt = 0; attempt < 40; attempt++)
+        for (int seed = 0; seed < 40; seed++)
         {
-            GameDriver game = new GameDriver();
+            GameDriver game = new GameDriver(seed);
             GameDriver.NewGame(0, 0, 1);
             game.PlayDay();
             if (game.Forms.Count == 1 && game.Forms[0].m_Title == "平静的一天")

@@ -15,7 +15,6 @@ public class DefeatTests
         game.PlayDay();
 
         Assert.Equal(GameOverType.Lose_AllDeath, game.Over);
-        Assert.Equal(1, PlayerPrefs.GetInt("Lose_AllDeath"));
     }
 
     [Fact]

@@ -16,14 +16,15 @@ class GameDriver
     public readonly List<FormData> Waiting = new List<FormData>();
     public GameOverType? Over;
     public bool AutoAnswer = true;
-    public string DataDir;
 
-    public GameDriver()
+    /// <summary>Each test starts from its own folder, a reset engine and a seeded random.</summary>
+    public GameDriver(int seed = 1)
     {
-        DataDir = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(DataDir);
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
+        string dir = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
         EngineLoop.Reset();
+        UnityEngine.Random.InitState(seed);
         // Held churches and bars raise this floor, and a new game keeps it (GameData.InitData):
         // a fresh process starts at 0.
         GameData.m_iMinHappinessValue = 0;

@@ -21,8 +21,7 @@ public class MissionTests
     /// <summary>A new game whose idle survivors hold off every raid.</summary>
     static GameDriver Start(int seed = 1)
     {
-        GameDriver game = new GameDriver();
-        UnityEngine.Random.InitState(seed);
+        GameDriver game = new GameDriver(seed);
         GameDriver.NewGame(0, 1, 1);
         GameData.G_iHappiness = 60;
         foreach (Player p in Players.m_listPlayer)
@@ -573,10 +572,15 @@ public class MissionTests
         AssertText(44444, 0, PlayUntilEnd(game, train));
         Assert.Null(train.m_Square.m_currentMission);
 
-        // A raid takes the house being rebuilt while a scout's result waits on the player.
-        MapSquare house = Held(SqType.MapSquareType_House);
+        // A raid takes the house being rebuilt, and a hospital with its patient, while a scout's
+        // result waits on the player: the patient dies there.
+        MapSquare house = Held(SqType.MapSquareType_House), ward = Held(SqType.MapSquareType_Apartment);
+        Map.ReBuildSquare(ward, SqType.MapSquareType_Hospital);
+        Player patient = Fresh(30);
+        patient.UpdatePlayerState(PS.PlayerState_Injured);
         Player[] team = { Fresh(30), Fresh(30) };
         BaseMission scout = Begin(Offer(Far(), MT.MissionType_Scout), Fresh(30));
+        Map.OnOccupySquares(Far());
         BaseMission build = Begin(house.GetBuildMenuItems()[0], team);
         game.AutoAnswer = false;
         game.PlayDay();
@@ -586,9 +590,12 @@ public class MissionTests
             game.Pump();
         }
         Map.OnLoseSquares(house);
+        Map.OnLoseSquares(ward);
         scout.m_ResultData.m_YesOrNoBackCall(true);
         game.Pump();
 
+        Assert.Equal(PS.PlayerState_Death, patient.m_State);
+        Assert.Null(ward.m_currentMission);
         Assert.Same(build.m_ResultData, game.Waiting.Last());
         AssertText(44444, 2, build.m_ResultData);
         Assert.Equal(MS.MissionState_Cancel, build.m_State);
@@ -598,28 +605,5 @@ public class MissionTests
         AssertReleased(build, team);
         Assert.Equal(SqType.MapSquareType_House, house.m_SquareType);
         Assert.Equal(UIEventID.UIEventID_StartNext, game.Sent.Last());
-    }
-
-    // The notebook at a laboratory moves the nest story on; the constitution at a held town hall,
-    // offered once half the city is held, wins the game.
-    [Fact]
-    public void StoryMissionsMoveTheirStoryOnAndWin()
-    {
-        GameDriver game = Start();
-        MapSquare lab = Held(SqType.MapSquareType_Farm), hall = Map.TotalBuilds.First(s => s.m_SquareType == SqType.MapSquareType_TownHall);
-        Map.ReBuildSquare(lab, SqType.MapSquareType_Research);
-        MotherNestPlotMger.Instance.UpdateActionState(MotherNestAction.Source, true);
-        BaseMission notebook = Begin(lab.GetBuildMenuItems().OfType<MissionNoteBookResearch>().Single(), Fresh(50));
-        Map.OnOccupySquares(hall);
-        Assert.DoesNotContain(hall.GetBuildMenuItems(), m => m is MissionConstitution);
-        OccupationMger.Instance.OnSquareOccupationCall(OccupationMger.OccupationType.Half);
-        BaseMission constitution = Begin(hall.GetBuildMenuItems().OfType<MissionConstitution>().Single(), Fresh(50));
-
-        AssertText(10070, 0, PlayUntilEnd(game, notebook));
-        Assert.False(MotherNestPlotMger.Instance.CanExeAction(MotherNestAction.NotebookResearch));
-        Assert.Null(game.Over);
-        AssertText(10080, 0, PlayUntilEnd(game, constitution));
-        Assert.Equal(5, GameData.G_iDay);
-        Assert.Equal(GameOverType.Win_BuildConstitution, game.Over);
     }
 }

@@ -9,7 +9,7 @@ public class SaveLoadTests
         MapSquareManager map = GameManager.GetMapSquareManager();
         string squares = string.Join(",", map.mapSquares.Cast<MapSquare>().Select(s =>
             s.m_iSquareID + ":" + s.m_SquareType + ":" + s.m_state + ":" + s.m_iNumZombies + ":" + s.m_iNumFoods + ":" + s.m_iNumSurvivor
-            + ":" + s.m_iSizeMultiplier + ":" + (s.m_currentMission == null ? "" : s.m_currentMission.m_Type.ToString())));
+            + ":" + s.m_iSizeMultiplier.x + "x" + s.m_iSizeMultiplier.y + ":" + (s.m_currentMission == null ? "" : s.m_currentMission.m_Type.ToString())));
         string players = string.Join(",", GameManager.GetPlayerManager().m_listPlayer.Select(p =>
             p.id + p.m_strName + p.m_State + p.m_iAttack + (p.m_currentMission == null ? "" : p.m_currentMission.m_Type.ToString())
             + string.Join("/", p.m_EquipList.Select(e => e == null ? "-" : e.id + "." + e.m_TemplateData.id))));
