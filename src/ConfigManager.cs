@@ -27,11 +27,7 @@ public partial class ConfigManager
         get
         {
             if (m_GameTextConfig == null)
-            {
-                m_GameTextConfig = ScriptableObject.CreateInstance<GameTextConfig>();
-                foreach (GameTextItem item in LoadTable<GameTextItem>("GameText"))
-                    m_GameTextConfig.AddItem(item);
-            }
+                m_GameTextConfig = LoadTextConfig("GameText");
             return m_GameTextConfig;
         }
     }
@@ -87,18 +83,21 @@ public partial class ConfigManager
     /// <summary> 存档读档页面的文字，tag为LoadSaveType的名字 </summary>
     public string GetGameSaveOrLoadText(string tag)
     {
-        if (m_SaveOrLoadTextConfig == null)
-            m_SaveOrLoadTextConfig = LoadTextConfig("SaveOrLoadText");
-        GameTextItem item = m_SaveOrLoadTextConfig.GetItemById(tag);
-        return item == null ? string.Empty : item.txt;
+        return GetText(ref m_SaveOrLoadTextConfig, "SaveOrLoadText", tag);
     }
 
     /// <summary> 弹窗文字，tag为PopMessageDataType的名字 </summary>
     public string GetGamePopWindowMessageText(string tag)
     {
-        if (m_PopWindowMessageConfig == null)
-            m_PopWindowMessageConfig = LoadTextConfig("PopWindowMessage");
-        GameTextItem item = m_PopWindowMessageConfig.GetItemById(tag);
+        return GetText(ref m_PopWindowMessageConfig, "PopWindowMessage", tag);
+    }
+
+    /// <summary> 文字表name中tag对应的文字（表在第一次用到时读入），没有时为空字符串 </summary>
+    private static string GetText(ref GameTextConfig config, string name, string tag)
+    {
+        if (config == null)
+            config = LoadTextConfig(name);
+        GameTextItem item = config.GetItemById(tag);
         return item == null ? string.Empty : item.txt;
     }
 

@@ -116,7 +116,7 @@ public static class UIDataPackaging
     #region 装备
     static List<Equip> Equips
     {
-        get { return GameManager.GetEquipManager().ListEquip ?? new List<Equip>(); }
+        get { return GameManager.GetEquipManager().ListEquip; }
     }
 
     public static int EquipCount

@@ -8,12 +8,10 @@ namespace GameUI
     public class GameSettleBaseData : DataBase
     {
         public GameOverType OverType;
-        public bool IsGameOver;
 
         public GameSettleBaseData(GameOverType overType, bool isGameOver)
         {
             OverType = overType;
-            IsGameOver = isGameOver;
         }
     }
 

@@ -69,8 +69,6 @@ namespace GameUI
                 if (!show)
                     return;
                 view = CreatePage(page);
-                if (view == null)
-                    return;
                 m_Pages[page] = view;
             }
             if (show)
@@ -83,11 +81,6 @@ namespace GameUI
         {
             string name = page.ToString();
             System.Type type = typeof(GameUIManager).Assembly.GetType("GameUI." + name);
-            if (type == null)
-            {
-                Utils.DebugMessage("界面不存在：" + name);
-                return null;
-            }
             Transform trans = transform.Find(name);
             if (trans == null)
             {

@@ -18,8 +18,6 @@ public class GameScreenTests
     const string Map = "UIRoot/GameMainUI/iu/Map/iu/Content/";
     const string Guide = "UIRoot/GameGuide/iu/";
 
-    static string Start() { return Host.Start(); }
-
     static string Show() { return TextFrontEnd.Execute("show"); }
     static void Click(string path) { TextFrontEnd.Execute("click " + path); }
 
@@ -34,7 +32,7 @@ public class GameScreenTests
     /// <summary>A new game by the screens: setup, the four story parts, the loading page.</summary>
     static void StartNewGame()
     {
-        Start();
+        Host.Start();
         SetupNewGame();
         for (int i = 0; i < 8; i++)
             Click(Plots + "BtnClickScreen");
@@ -46,7 +44,7 @@ public class GameScreenTests
         return UISingletonBase<GameUIManager>.Instance.transform.Find(path).gameObject;
     }
 
-    static string SquarePath(MapSquare square)
+    internal static string SquarePath(MapSquare square)
     {
         int x, y;
         GameManager.GetMapSquareManager().GetSquaresPos(square, out x, out y);
@@ -56,7 +54,7 @@ public class GameScreenTests
     [Fact]
     public void NewGameSetupPicksLeaderCityAndRules()
     {
-        Start();
+        Host.Start();
         Click("UIRoot/LoginUI/BtnQuickGame");
         string shown = Show();
         Assert.Contains(QG + "TxtTag \"2050年1月1日\"", shown);
@@ -115,7 +113,7 @@ public class GameScreenTests
     [Fact]
     public void OpeningStoryTypesFourPartsThenStartsTheGame()
     {
-        Start();
+        Host.Start();
         SetupNewGame();
         var texts = ConfigManager.Instance.GetGamePlotTexts();
         TextFrontEnd.Execute("wait 1");
@@ -177,7 +175,7 @@ public class GameScreenTests
             Assert.Contains(SquarePath(s) + "/TxtState \"" + state + "\"", shown);
         }
 
-        // 搜索：已侦察区域的资源图标出现，再点一次隐藏
+        // The search shows the scouted squares' icons; a second click hides them.
         Assert.DoesNotContain("/Icons/", shown);
         Click(Main + "BtnSearch");
         MapSquare scouted = squares.First(s => s.m_state == MapSquare.MapSquareState.MapSquareState_Spy && s.m_iNumZombies > 0);
@@ -198,7 +196,7 @@ public class GameScreenTests
         Click(Main + "BtnNext");
         Assert.Equal(1, GameData.G_iDay);
 
-        // 当天的事件页面逐个确认后，才能进入下一天
+        // The day can be ended again once its pages are answered.
         Plot plot;
         for (int i = 0; i < 10 && (plot = GameManager.GetGameManager().currentRun as Plot) != null; i++)
             plot.m_ResultData.m_YesOrNoBackCall(true);
@@ -221,6 +219,10 @@ public class GameScreenTests
         Assert.Contains(Guide + "TxtContent \"农场每天产出食物。现在的食物储备是" + GameData.G_iFoods + "，", Show());
         Click(Guide + "BtnClose");
         Click("UIRoot/Task/iu/BtnClose");
+        GameData.UpdateHappiness(5);
+        TextFrontEnd.Execute("wait 0.1");
+        Assert.Contains(Guide + "TxtContent \"幸福度现在是" + GameData.G_iHappiness + "。", Show());
+        Click(Guide + "BtnClose");
         Click(SquarePath(farm));
         string shown = Show();
         Assert.Contains("UIRoot/Task/iu/TxtName", shown);
@@ -239,7 +241,7 @@ public class GameScreenTests
     [Fact]
     public void AchievementsShowWhichWinEndingsPastGamesReached()
     {
-        Start();
+        Host.Start();
         GameManager.GetGameManager().CallGameOver(GameOverType.Win_AirportAway);
         Click("UIRoot/LoginUI/Achievement/Select");
         string shown = Show();

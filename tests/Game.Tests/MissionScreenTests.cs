@@ -46,13 +46,6 @@ public class MissionScreenTests
         return line == null ? null : line.Substring(path.Length + 2, line.Length - path.Length - 3);
     }
 
-    static string SquarePath(MapSquare square)
-    {
-        int x, y;
-        GameManager.GetMapSquareManager().GetSquaresPos(square, out x, out y);
-        return Main + "Map/iu/Content/Square_" + x + "_" + y;
-    }
-
     static bool CanClick(MapSquare square)
     {
         int x, y;
@@ -118,7 +111,7 @@ public class MissionScreenTests
         // A scouted square with zombies: it can't be reclaimed yet.
         MapSquare square = GameManager.GetMapSquareManager().TotalBuilds.First(s => s.m_state == MapSquare.MapSquareState.MapSquareState_Spy && s.m_iNumZombies > 0 && CanClick(s));
 
-        Do("click " + SquarePath(square));
+        Do("click " + GameScreenTests.SquarePath(square));
 
         Assert.Equal(square.m_TemplateData.name, TextOf(TaskPage + "TxtName"));
         string survivors, food, zombies;
@@ -139,7 +132,7 @@ public class MissionScreenTests
 
         // A held square shows its description instead of the levels.
         MapSquare held = GameManager.GetMapSquareManager().m_listHaveSquare[0];
-        Do("click " + SquarePath(held));
+        Do("click " + GameScreenTests.SquarePath(held));
         Assert.Equal(held.m_TemplateData.name, TextOf(TaskPage + "TxtName"));
         Assert.Equal(held.m_TemplateData.doc, TextOf(TaskPage + "Recover/TxtDescribe"));
         Assert.Null(TextOf(TaskPage + "Explore/LeftContent/TxtContent"));
@@ -156,7 +149,7 @@ public class MissionScreenTests
         Player first = GameManager.GetPlayerManager().GetIdlePlayer()[0];
         Player second = GameManager.GetPlayerManager().GetIdlePlayer()[1];
         string firstRow = SurvivorRow(0), secondRow = SurvivorRow(1);
-        Do("click " + SquarePath(square));
+        Do("click " + GameScreenTests.SquarePath(square));
 
         // Picking and unpicking moves the assessment; cancelling starts nothing.
         Do("click " + MissionButton("清理"));
@@ -182,7 +175,7 @@ public class MissionScreenTests
         Assert.Equal("侦查", TextOf(TaskPage + "ExistenceTask/TxtTaskName"));
         Assert.Equal(square.m_currentMission.m_iNeedDays.ToString(), TextOf(TaskPage + "ExistenceTask/Day/TxtAmount"));
         Assert.Equal("1", TextOf(TaskPage + "ExistenceTask/People/TxtAmount"));
-        Assert.Equal("侦查", TextOf(SquarePath(square) + "/TxtTask"));
+        Assert.Equal("侦查", TextOf(GameScreenTests.SquarePath(square) + "/TxtTask"));
 
         // Detail: the running mission's team is changed.
         Do("click " + TaskPage + "ExistenceTask/BtnDetail");
@@ -203,7 +196,7 @@ public class MissionScreenTests
             && s.m_SquareType != MapSquare.MapSquareType.MapSquareType_TownHall && s.m_SquareType != MapSquare.MapSquareType.MapSquareType_BrokenAirport);
         square.m_iNumZombies = 0;
         square.m_iNumFoods = 10;
-        Do("click " + SquarePath(square));
+        Do("click " + GameScreenTests.SquarePath(square));
         Do("click " + MissionButton("收复"));
         for (int i = 0; i < 4; i++)
             Do("click " + SurvivorRow(i));
@@ -220,8 +213,8 @@ public class MissionScreenTests
 
         Do("click " + Settle + "ImageRoot/BtnComplete");
         Assert.DoesNotContain(Show(), l => l.StartsWith(Settle));
-        Assert.Equal("已占领", TextOf(SquarePath(square) + "/TxtState"));
-        Assert.Null(TextOf(SquarePath(square) + "/TxtTask"));
+        Assert.Equal("已占领", TextOf(GameScreenTests.SquarePath(square) + "/TxtState"));
+        Assert.Null(TextOf(GameScreenTests.SquarePath(square) + "/TxtTask"));
         FinishDay();
     }
 
