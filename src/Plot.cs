@@ -118,6 +118,9 @@ public abstract class Plot : IRun
             textData.content = string.Format("没有找到符合要求的文本配置 CID = {0},BID = {1}", (int)m_ID, _BranchID);
         }
         m_ResultData.FillShowText(textData, null);
+        // 事件界面以图片id -1 标记"什么也没发生"
+        if (m_ID != PlotID.Nothing)
+            m_ResultData.m_ShowImgID = 0;
     }
 
     public void Finish()

@@ -228,6 +228,8 @@ public class MissionScreenTests
         Do("click " + Main + "BtnNext");
         Assert.Equal(ConfigManager.Instance.GetBranchShowText((int)Plot.PlotID.GiveMeFive, 0).content, TextOf(Event + "TxtRoot/ScrollRect/Mask/TxtContent"));
         Assert.True(Shown(Event + "ImageRoot/ExtraButtonRoot/BtnNo [button]"));
+        // Only the "nothing happened" page carries its tag.
+        Assert.DoesNotContain(Show(), l => l.StartsWith(Event + "ImageRoot/ImgContentTag"));
         Do("click " + Event + "ImageRoot/ExtraButtonRoot/BtnYes");
         Assert.Equal(ConfigManager.Instance.GetBranchShowText((int)Plot.PlotID.GiveMeFive, 1).content, TextOf(Event + "TxtRoot/ScrollRect/Mask/TxtContent"));
         Assert.Equal("-15", TextOf(Event + "ButtomContent/Mask/Content/Food/TxtAmount"));
