@@ -80,6 +80,8 @@ namespace GameUI
         public override void ShowPage(DataBase data = null)
         {
             iu.gameObject.SetActive(true);
+            //播放游戏界面的音乐
+            UISingletonBase<GameAudioManager>.Instance.PlayBGM(UIPage.GameMainUI.ToString());
             btnNext.interactable = true;
             RefreshMainData();
             mapView.ShowPage();

@@ -149,6 +149,7 @@ public class GameScreenTests
         Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
         Assert.DoesNotContain("UIRoot/Loading", shown);
         Assert.Contains(Main + "Top/TxtDay \"第0天\"", shown);
+        Assert.Contains("BGM: GameMainUI", shown);
     }
 
     [Fact]
