@@ -14,6 +14,7 @@ static class Host
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+        UnityEngine.Random.InitState(1); // the same map and names each run
         Restart();
         return dir;
     }
