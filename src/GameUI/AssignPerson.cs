@@ -40,8 +40,6 @@ namespace GameUI
         {
             base.InitData();
             Bind<Text>(iu, "TxtTag").text = ConfigManager.Instance.GetGameUIPageNameText(UIPage.AssignPerson.ToString());
-            goAssessTemp.SetActive(false);
-            goSurvivorTemp.SetActive(false);
         }
 
         protected override void CreatContent()

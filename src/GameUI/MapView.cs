@@ -38,7 +38,6 @@ namespace GameUI
             base.BindGameObject();
             transContent = Bind<Transform>(iu, "Content");
             goTemp = Bind<Transform>(iu, "Temp").gameObject;
-            goTemp.SetActive(false);
         }
 
         protected override void AddEventListeners()
