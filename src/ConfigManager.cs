@@ -37,9 +37,7 @@ public partial class ConfigManager
     {
         if (m_GameUIPageNameTextConfig == null)
         {
-            m_GameUIPageNameTextConfig = ScriptableObject.CreateInstance<GameUIPageNameTextConfig>();
-            foreach (GameUIPageNameTextItem item in LoadTable<GameUIPageNameTextItem>("GameUIPageNameText"))
-                m_GameUIPageNameTextConfig.AddItem(item);
+            m_GameUIPageNameTextConfig = LoadConfig<GameUIPageNameTextConfig, GameUIPageNameTextItem>(LoadTable<GameUIPageNameTextItem>("GameUIPageNameText"), (c, item) => c.AddItem(item));
         }
         foreach (GameUIPageNameTextItem item in m_GameUIPageNameTextConfig.DataList)
         {
@@ -103,9 +101,15 @@ public partial class ConfigManager
 
     private static GameTextConfig LoadTextConfig(string name)
     {
-        GameTextConfig config = ScriptableObject.CreateInstance<GameTextConfig>();
-        foreach (GameTextItem item in LoadTable<GameTextItem>(name))
-            config.AddItem(item);
+        return LoadConfig<GameTextConfig, GameTextItem>(LoadTable<GameTextItem>(name), (c, item) => c.AddItem(item));
+    }
+
+    /// <summary> 用表中的行填一个新的ScriptableObject配置 </summary>
+    private static TConfig LoadConfig<TConfig, TItem>(TItem[] items, System.Action<TConfig, TItem> addItem) where TConfig : ScriptableObject
+    {
+        TConfig config = ScriptableObject.CreateInstance<TConfig>();
+        foreach (TItem item in items)
+            addItem(config, item);
         return config;
     }
 
@@ -115,9 +119,7 @@ public partial class ConfigManager
         {
             if (m_GameSettleTextConfig == null)
             {
-                m_GameSettleTextConfig = ScriptableObject.CreateInstance<GameSettleTextConfig>();
-                foreach (GameSettleTextItem item in LoadTable<GameSettleTextItem>("GameSettleText"))
-                    m_GameSettleTextConfig.AddItem(item);
+                m_GameSettleTextConfig = LoadConfig<GameSettleTextConfig, GameSettleTextItem>(LoadTable<GameSettleTextItem>("GameSettleText"), (c, item) => c.AddItem(item));
             }
             return m_GameSettleTextConfig;
         }
@@ -160,9 +162,7 @@ public partial class ConfigManager
         {
             if (m_InformationConfig == null)
             {
-                m_InformationConfig = ScriptableObject.CreateInstance<InformationConfig>();
-                foreach (InformationItem item in LoadTable<InformationItem>("Information"))
-                    m_InformationConfig.AddItem(item);
+                m_InformationConfig = LoadConfig<InformationConfig, InformationItem>(LoadTable<InformationItem>("Information"), (c, item) => c.AddItem(item));
             }
             return m_InformationConfig;
         }

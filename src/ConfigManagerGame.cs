@@ -185,10 +185,7 @@ public partial class ConfigManager
             Dictionary<string, ShowTextItem[]> table = JsonMapper.ToObject<Dictionary<string, ShowTextItem[]>>(asset.text);
             foreach (KeyValuePair<string, ShowTextItem[]> pair in table)
             {
-                ShowTextConfig config = ScriptableObject.CreateInstance<ShowTextConfig>();
-                foreach (ShowTextItem item in pair.Value)
-                    config.AddItem(item);
-                m_dicBranchText[int.Parse(pair.Key)] = config;
+                m_dicBranchText[int.Parse(pair.Key)] = LoadConfig<ShowTextConfig, ShowTextItem>(pair.Value, (c, item) => c.AddItem(item));
             }
         }
         ShowTextConfig cfg;
