@@ -93,5 +93,10 @@ public class FormData
     {
         m_Title = textData.title;
         ShowText = textData.content;
+        //区域上执行任务的人的名字
+        if (square != null && square.m_currentMission != null && square.m_currentMission.m_Executors != null)
+        {
+            m_ShowPlayerName = string.Join(" ", square.m_currentMission.m_Executors.ConvertAll(p => p.m_strName));
+        }
     }
 }

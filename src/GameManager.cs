@@ -200,6 +200,8 @@ class GameManager
        //剧情
         List<IRun> Runs2 = PlotManager.Instance.GetRuns();
         m_ListRun.AddRange(Runs2);
+        //没有床位的伤员: 每天再找空着的病床
+        m_MapSquareManager.TryAddInjuredMission(m_PlayerManager.GetInjuredPlayer().FindAll(p => p.m_currentMission == null));
         //任务
         List<IRun> missionrun = m_MissionManager.GetRuns();
         m_ListRun.AddRange(missionrun);

@@ -147,6 +147,10 @@ namespace GameUI
             imgDifficult = Bind<Image>(trDifficulty, "ImgDifficult");
             btnDifficult = Bind<Button>(imgDifficult.transform, "BtnSelect");
             #endregion
+            // 预制体中各选项的高亮图初始隐藏，选中时才显示
+            foreach (Image img in new Image[] { imgMan, imgWoman, imgPolice, imgWorker, imgScientist, imgStaff, imgPathFinder,
+                imgDog, imgWrench, imgHandGun, imgTelescope, imgHat, imgSmall, imgMiddle, imgBig, imgEasy, imgNormal, imgDifficult })
+                img.enabled = false;
 
             Transform trHeadIcon = Bind<Transform>(iu, "HeadIcon");
             btnHeadSelect = Bind<Button>(trHeadIcon, "BtnSelect");

@@ -180,6 +180,8 @@ namespace GameUI
             for (int i = 0; i < imgTaskTag.Length; i++)
             {
                 imgTaskTag[i] = Bind<Image>(taskTag.GetChild(i));
+                // 预制体中各标签图初始隐藏，只显示本次结果的那一张
+                imgTaskTag[i].enabled = false;
             }
             imgButtomBGSmall = Bind<Image>(image, "ImgButtomBGSmall");
             imgButtomBGBig = Bind<Image>(image, "ImgButtomBGBig");
@@ -187,6 +189,7 @@ namespace GameUI
             for (int i = 0; i < imgButtomTag.Length; i++)
             {
                 imgButtomTag[i] = Bind<Image>(buttomTag, "ImgTag" + i);
+                imgButtomTag[i].enabled = false;
             }
             btnComplete = Bind<Button>(image, "BtnComplete");
             Transform buttomContent = Bind<Transform>(iu, "ButtomContent/Mask/Content");

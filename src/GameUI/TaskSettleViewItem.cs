@@ -57,6 +57,9 @@ namespace GameUI
 
             transBuilding = Bind<Transform>(item, "Building");
             imgBuilding = Bind<Image>(transBuilding, "ImgBuilding");
+            // 预制体中三个区域初始隐藏，由Set方法显示其一
+            foreach (Transform section in new Transform[] { transSurvivor, transEquip, transBuilding })
+                section.gameObject.SetActive(false);
         }
 
         protected override void InitData()
@@ -128,7 +131,7 @@ namespace GameUI
 
         /// <summary>
         /// This hides only the section the card showed last. Sections that were never shown are
-        /// assumed to start inactive in the template.
+        /// still inactive from BindGameObject.
         /// </summary>
         private void ResetItem()
         {

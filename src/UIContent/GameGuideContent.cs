@@ -58,8 +58,7 @@ namespace UIContent
         private void GameGuideEventResult(IEvent evt)
         {
             var gameGuideEvent = evt as GameGuideEvent;
-            // The cast result is not null-checked, so the event must be a GameGuideEvent carrying
-            // its payload; a queued id sent without an event arrives as null here.
+            // The cast result is not null-checked, so every send of this id carries a GameGuideEvent.
             _gameGuideData.ShowText = ReplaceTextTag(gameGuideEvent.Type, gameGuideEvent.Tag, gameGuideEvent.Amount);
             _view.SetGameGuieData(_gameGuideData);
         }

@@ -6,7 +6,8 @@ using GameUI;
 namespace UIContent
 {
     /// <summary>
-    /// Queues UI event ids and delivers them to one listener each on the next Update.
+    /// Queues UI event ids, each with the payload it was sent with, and delivers them to one
+    /// listener each on the next Update.
     /// </summary>
     public class UIEventCenter : UISingletonBase<UIEventCenter>, IEventCenter
     {
@@ -21,7 +22,8 @@ namespace UIContent
         #region Unit_Data
 
         private Dictionary<UIEventID, UIEventHandle> EventList = new Dictionary<UIEventID, UIEventHandle>();
-        private Dictionary<UIEventID, IEvent> IEventList = new Dictionary<UIEventID, IEvent>();
+        //每次发送的事件数据, 与 EventQueue 一一对应
+        private Queue<IEvent> IEventQueue = new Queue<IEvent>();
         
         private Queue EventQueue = new Queue();
         #endregion
@@ -73,18 +75,7 @@ namespace UIContent
         public void EventSend(UIEventID id, IEvent evt = null)
         {
             EventQueue.Enqueue(id);
-         
-            if (evt != null)
-            {
-                if (IEventList.ContainsKey(id))
-                {
-                    IEventList[id] = evt;
-                }
-                else
-                {
-                    IEventList.Add(id, evt);
-                }
-            }
+            IEventQueue.Enqueue(evt);
         }
         #endregion
 
@@ -97,16 +88,9 @@ namespace UIContent
             while (EventQueue.Count > 0)
             {
                 var eventid = (UIEventID)EventQueue.Dequeue();
-
-                IEvent evt = null;
-                if (IEventList.ContainsKey(eventid))
-                {
-                    evt = IEventList[eventid];
-                    // The slot is nulled rather than removed so the payload is used once; later
-                    // bare sends deliver null.
-                    IEventList[eventid] = null;
-                }
-                // An id with no listener is dropped, and its payload is already cleared.
+                // Each send delivers its own payload once; a bare send delivers null.
+                IEvent evt = IEventQueue.Dequeue();
+                // An id with no listener is dropped with its payload.
                 if (EventList.ContainsKey(eventid))
                 {
                     var callback = EventList[eventid];

@@ -44,6 +44,12 @@ public class GameScreenTests
         return UISingletonBase<GameUIManager>.Instance.transform.Find(path).gameObject;
     }
 
+    /// <summary>The setup's highlighted picks: the images shown under their own name.</summary>
+    static string[] Picked(string shown)
+    {
+        return Regex.Matches(shown, @"/(Img\w+) \(\1\)").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+    }
+
     internal static string SquarePath(MapSquare square)
     {
         int x, y;
@@ -62,6 +68,7 @@ public class GameScreenTests
         Assert.Matches(Regex.Escape(QG + "Content/Page1/CityName/InputFieldName <input: ") + @"\S+>", shown);
         Assert.Contains(QG + "HeadIcon/Mask/ImgCloth (Male_Body_Police)", shown);
         Assert.DoesNotContain("BtnComplete", shown);
+        Assert.Equal(new[] { "ImgMan", "ImgPolice", "ImgDog" }, Picked(shown));
 
         TextFrontEnd.Execute("type " + QG + "Content/Name/InputFieldName 林峰");
         Assert.Equal("林峰", CreateGameManager.m_LeadPlayer.m_strName);
@@ -85,12 +92,14 @@ public class GameScreenTests
         Assert.NotEqual(face, CreateGameManager.m_LeadPlayer.m_HeadImage + CreateGameManager.m_LeadPlayer.m_Hairmage);
         Click(QG + "Content/Page1/Weapon/ImgHandGun/BtnSelect");
         Assert.Equal(3004, CreateGameManager.selectedEquip.m_TemplateData.id);
+        Assert.Equal(new[] { "ImgWoman", "ImgWorker", "ImgHandGun" }, Picked(Show()));
 
         Click(QG + "BtnContinue");
         shown = Show();
         Assert.Contains(QG + "Content/Page2/CitySize/ImgBig/BtnSelect [button]", shown);
         Assert.Contains(QG + "BtnBack [button]", shown);
         Assert.DoesNotContain("Page1", shown);
+        Assert.Equal(new[] { "ImgWoman", "ImgSmall", "ImgEasy" }, Picked(shown));
         Click(QG + "BtnBack");
         shown = Show();
         Assert.Contains("<input: 青石镇>", shown);
@@ -98,6 +107,7 @@ public class GameScreenTests
         Click(QG + "BtnContinue");
         Click(QG + "Content/Page2/CitySize/ImgBig/BtnSelect");
         Click(QG + "Content/Page2/GameDifficulty/ImgDifficult/BtnSelect");
+        Assert.Equal(new[] { "ImgWoman", "ImgBig", "ImgDifficult" }, Picked(Show()));
         Click(QG + "BtnComplete");
 
         shown = Show();

@@ -201,6 +201,7 @@ public class MissionScreenTests
         for (int i = 0; i < 4; i++)
             Do("click " + SurvivorRow(i));
         Do("click " + Team + "BtnConfirm");
+        string team = string.Join(" ", square.m_currentMission.m_Executors.Select(p => p.m_strName));
         Do("click " + TaskPage + "BtnClose");
 
         PlayUntil(Settle + "ImageRoot/BtnComplete [button]", Settle);
@@ -209,7 +210,14 @@ public class MissionScreenTests
         Assert.Equal(text.title, TextOf(Settle + "TxtRoot/TxtTaskName"));
         Assert.Equal("+5", TextOf(Settle + "ButtomContent/Mask/Content/Food/TxtAmount"));
         Assert.Equal("+1", TextOf(Settle + "ButtomContent/Mask/Content/Building/TxtAmount"));
+        Assert.Equal(team, TextOf(Settle + "TxtRoot/TxtRoleName"));
         Assert.Equal(square.m_TemplateData.name, TextOf(Settle + "RightContent/Mask/Content/Temp(Clone)/TxtName"));
+        // The building's card shows its building only; the page one picture and one tag.
+        string[] shown = Show();
+        Assert.Contains(shown, l => l.StartsWith(Settle + "RightContent/Mask/Content/Temp(Clone)/Building/"));
+        Assert.DoesNotContain(shown, l => l.Contains("Temp(Clone)/Survivor") || l.Contains("Temp(Clone)/Equip"));
+        Assert.Single(shown, l => l.StartsWith(Settle + "ImageRoot/TaskTag/"));
+        Assert.Single(shown, l => l.StartsWith(Settle + "ImageRoot/ButtomTag/"));
 
         Do("click " + Settle + "ImageRoot/BtnComplete");
         Assert.DoesNotContain(Show(), l => l.StartsWith(Settle));

@@ -424,6 +424,16 @@ public class MissionTests
             game.PlayDay();
         AssertReleased(stay, wounded.Last());
         Assert.DoesNotContain(stay.m_ResultData, game.Forms);
+
+        // Hurt while every bed is taken: waits, and takes a bed on the first day one is free.
+        while (Map.GetRecoverySquare(true).Count > 0)
+            Fresh(0).UpdatePlayerState(PS.PlayerState_Injured);
+        Player waiting = Fresh(0);
+        waiting.UpdatePlayerState(PS.PlayerState_Injured);
+        Assert.Null(waiting.m_currentMission);
+        for (int day = 0; day < 4; day++)
+            game.PlayDay();
+        Assert.IsType<MissionHospital>(waiting.m_currentMission);
     }
 
     [Fact]

@@ -46,16 +46,17 @@ public class UIEventTests
         center.AddEventListen(UIEventID.UIEventID_StartNext, e => got.Add("first " + (e == null ? "null" : ((PopMessageEvent)e).StrContent)));
         center.AddEventListen(UIEventID.UIEventID_StartNext, e => got.Add("second"));
         center.EventSend(UIEventID.UIEventID_StartNext, new PopMessageEvent("a"));
+        center.EventSend(UIEventID.UIEventID_StartNext, new PopMessageEvent("b"));
         Assert.Empty(got);
         EngineLoop.Frame();
         center.EventSend(UIEventID.UIEventID_StartNext);
         EngineLoop.Frame();
-        Assert.Equal(new[] { "first a", "first null" }, got);
+        Assert.Equal(new[] { "first a", "first b", "first null" }, got);
 
         center.RemoveEventListen(UIEventID.UIEventID_StartNext);
         center.EventSend(UIEventID.UIEventID_StartNext);
         EngineLoop.Frame();
-        Assert.Equal(2, got.Count);
+        Assert.Equal(3, got.Count);
     }
 
     [Fact]
