@@ -45,8 +45,8 @@ public class ScienceManager
     bool[] m_Flags;
 
     //各科技进度倍率与每日最大进度
-    static readonly float[] s_LevelMultiplier = { 0f, 1f, 1f, 0.8f, 1.2f, 1.2f, 1f, 1f, 0.8f, 0.6f };
-    static readonly int[] s_MaxPercent = { 0, 25, 25, 20, 30, 30, 25, 25, 20, 15 };
+    static readonly float[] m_LevelMultiplier = { 0f, 1f, 1f, 0.8f, 1.2f, 1.2f, 1f, 1f, 0.8f, 0.6f };
+    static readonly int[] m_MaxPercent = { 0, 25, 25, 20, 30, 30, 25, 25, 20, 15 };
 
     //null 或存档中没有科技 (新建的本对象): 清空所有科技
     public void Load(Save loadData)
@@ -105,12 +105,12 @@ public class ScienceManager
 
     public float MissionTechLevelMultiplier(ScienceTech tech)
     {
-        return s_LevelMultiplier[(int)tech];
+        return m_LevelMultiplier[(int)tech];
     }
 
     public int MissionTechLevelMaxPercent(ScienceTech tech)
     {
-        return s_MaxPercent[(int)tech];
+        return m_MaxPercent[(int)tech];
     }
 
     public int GetProgress(ScienceTech tech)

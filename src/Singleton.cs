@@ -3,16 +3,16 @@
 /// </summary>
 public class Singleton<T> where T : class, new()
 {
-    static T s_Instance;
+    static T m_Instance;
     public static T Instance
     {
         get
         {
-            if (s_Instance == null)
+            if (m_Instance == null)
             {
-                s_Instance = new T();
+                m_Instance = new T();
             }
-            return s_Instance;
+            return m_Instance;
         }
     }
 }
