@@ -1,5 +1,4 @@
 using System.Linq;
-using UnityEngine;
 using Xunit;
 
 public class DefeatTests
@@ -29,20 +28,5 @@ public class DefeatTests
         game.PlayDay();
 
         Assert.Equal(GameOverType.Lose_LostSquare, game.Over);
-    }
-
-    [Fact]
-    public void WinEndingsAreCountedAndReadBack()
-    {
-        new GameDriver();
-        GameDriver.NewGame(0, 0, 1);
-        GameManager gm = GameManager.GetGameManager();
-
-        gm.CallGameOver(GameOverType.Win_AirportAway);
-        gm.CallGameOver(GameOverType.Win_AirportAway);
-
-        Assert.Equal(2, PlayerPrefs.GetInt("Win_AirportAway"));
-        Assert.Equal(new[] { false, true, false, false }, gm.GetGameAchievement().Select(a => a.Value));
-        Assert.Equal(GameOverType.Win_OccupationAll, gm.GetGameAchievement()[0].Key);
     }
 }

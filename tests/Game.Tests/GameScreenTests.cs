@@ -6,6 +6,7 @@ using GameUI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Host;
 
 /// <summary>
 /// The screens that start and show a game, driven from the start command by clicks and typing.
@@ -17,9 +18,6 @@ public class GameScreenTests
     const string Main = "UIRoot/GameMainUI/iu/";
     const string Map = "UIRoot/GameMainUI/iu/Map/iu/Content/";
     const string Guide = "UIRoot/GameGuide/iu/";
-
-    static string Show() { return TextFrontEnd.Execute("show"); }
-    static void Click(string path) { TextFrontEnd.Execute("click " + path); }
 
     /// <summary>From the login screen through the setup's two pages to the story.</summary>
     static void SetupNewGame()
@@ -36,7 +34,7 @@ public class GameScreenTests
         SetupNewGame();
         for (int i = 0; i < 8; i++)
             Click(Plots + "BtnClickScreen");
-        TextFrontEnd.Execute("wait 7");
+        Do("wait 7");
     }
 
     static GameObject Page(string path)
@@ -70,13 +68,13 @@ public class GameScreenTests
         Assert.DoesNotContain("BtnComplete", shown);
         Assert.Equal(new[] { "ImgMan", "ImgPolice", "ImgDog" }, Picked(shown));
 
-        TextFrontEnd.Execute("type " + QG + "Content/Name/InputFieldName 林峰");
+        Do("type " + QG + "Content/Name/InputFieldName 林峰");
         Assert.Equal("林峰", CreateGameManager.m_LeadPlayer.m_strName);
         Click(QG + "Content/Name/BtnPen");
         Assert.NotEqual("林峰", CreateGameManager.m_LeadPlayer.m_strName);
         Assert.Contains("InputFieldName <input: " + CreateGameManager.m_LeadPlayer.m_strName + ">", Show());
         Click(QG + "Content/Page1/CityName/BtnPen");
-        TextFrontEnd.Execute("type " + QG + "Content/Page1/CityName/InputFieldName 青石镇");
+        Do("type " + QG + "Content/Page1/CityName/InputFieldName 青石镇");
 
         Click(QG + "Content/Sex/ImgWoman/BtnSelect");
         Assert.Contains(QG + "HeadIcon/Mask/ImgCloth (Female_Body_Police)", Show());
@@ -126,7 +124,7 @@ public class GameScreenTests
         Host.Start();
         SetupNewGame();
         var texts = ConfigManager.Instance.GetGamePlotTexts();
-        TextFrontEnd.Execute("wait 1");
+        Do("wait 1");
         string typed = Regex.Match(Show(), Regex.Escape(Plots + "Texts/TxtDescribe1 \"") + "([^\"]*)\"").Groups[1].Value;
         Assert.True(typed.Length > 0 && typed.Length < texts[0].Length && texts[0].StartsWith(typed), typed);
         Assert.DoesNotContain("TxtDescribe2", Show());
@@ -141,7 +139,7 @@ public class GameScreenTests
         Assert.DoesNotContain(texts[1], shown);
         Assert.False(Page("ShowPlots/iu/Spines/SpinePlot1").activeSelf);
         Assert.True(Page("ShowPlots/iu/Spines/SpinePlot2").activeSelf);
-        TextFrontEnd.Execute("wait 10");
+        Do("wait 10");
         Assert.Contains(Plots + "Texts/TxtDescribe3 \"", Show());
         Assert.False(Page("ShowPlots/iu/Spines/SpinePlot2").activeSelf);
 
@@ -154,7 +152,7 @@ public class GameScreenTests
         Assert.Equal(GameData.G_CfgCitySize[0], GameData.G_City_Size);
         Assert.Contains(CreateGameManager.m_LeadPlayer, GameManager.GetPlayerManager().m_listPlayer);
 
-        TextFrontEnd.Execute("wait 7");
+        Do("wait 7");
         shown = Show();
         Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
         Assert.DoesNotContain("UIRoot/Loading", shown);
@@ -204,14 +202,14 @@ public class GameScreenTests
         Assert.Contains(Main + "Top/TxtDay \"第1天\"", shown);
         Assert.Contains(Main + "Top/Food/TxtAmount \"" + GameData.G_iFoods + "\"", shown);
         Assert.Contains(Main + "BtnNext [button off]", shown);
-        Click(Main + "BtnNext");
+        Assert.EndsWith("the button is off", Do("click " + Main + "BtnNext"));
         Assert.Equal(1, GameData.G_iDay);
 
         // The day can be ended again once its pages are answered.
         Plot plot;
         for (int i = 0; i < 10 && (plot = GameManager.GetGameManager().currentRun as Plot) != null; i++)
             plot.m_ResultData.m_YesOrNoBackCall(true);
-        TextFrontEnd.Execute("wait 0.1");
+        Do("wait 0.1");
         Assert.Contains(Main + "BtnNext [button]", Show());
     }
 
@@ -231,7 +229,7 @@ public class GameScreenTests
         Click(Guide + "BtnClose");
         Click("UIRoot/Task/iu/BtnClose");
         GameData.UpdateHappiness(5);
-        TextFrontEnd.Execute("wait 0.1");
+        Do("wait 0.1");
         Assert.Contains(Guide + "TxtContent \"幸福度现在是" + GameData.G_iHappiness + "。", Show());
         Click(Guide + "BtnClose");
         Click(SquarePath(farm));
@@ -284,7 +282,7 @@ public class GameScreenTests
 
         Click("UIRoot/SetUI/iu/BtnReturn");
         Assert.True(File.Exists(Path.Combine(dir, "LocalConfig", "GameGuide3.dat")));
-        TextFrontEnd.Execute("wait 7");
+        Do("wait 7");
         shown = Show();
         Assert.Equal("Login", SceneManager.GetActiveScene().name);
         Assert.Contains("UIRoot/LoginUI/BtnQuickGame [button]", shown);

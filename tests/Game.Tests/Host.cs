@@ -2,10 +2,12 @@ using System;
 using System.IO;
 using GameUI;
 using UnityEngine;
+using Xunit;
 
 /// <summary>
-/// The host's start (host/Program.cs) in a fresh data folder, and a new game from it as the setup
-/// screen and the story's end start one.
+/// The host's start (host/Program.cs) in a fresh data folder, a new game from it as the setup
+/// screen and the story's end start one, and the text front end's commands as the screen tests
+/// give them.
 /// </summary>
 static class Host
 {
@@ -40,5 +42,27 @@ static class Host
         root.PageOperation(UIPage.Loading, true);
         CreateGameManager.StartGame();
         TextFrontEnd.Execute("wait 10");
+    }
+
+    public static string Do(string command)
+    {
+        return TextFrontEnd.Execute(command);
+    }
+
+    public static string Show()
+    {
+        return Do("show");
+    }
+
+    /// <summary>The shown lines.</summary>
+    public static string[] Lines()
+    {
+        return Show().Split('\n');
+    }
+
+    /// <summary>A click that must reach an active, clickable object.</summary>
+    public static void Click(string path)
+    {
+        Assert.StartsWith("clicked", Do("click " + path));
     }
 }

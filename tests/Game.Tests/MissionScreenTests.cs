@@ -5,6 +5,7 @@ using GameUI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Host;
 
 /// <summary>
 /// The screens of a day, played by clicks on the text front end: a square's page from the map,
@@ -24,25 +25,15 @@ public class MissionScreenTests
         Host.StartGame(Player.PlayerClass.PlayerClass_Worker);
     }
 
-    static string Do(string command)
-    {
-        return TextFrontEnd.Execute(command);
-    }
-
-    static string[] Show()
-    {
-        return Do("show").Split('\n');
-    }
-
     static bool Shown(string line)
     {
-        return Show().Contains(line);
+        return Lines().Contains(line);
     }
 
     /// <summary>The text a shown object carries, or null when it is not shown.</summary>
     static string TextOf(string path)
     {
-        string line = Show().FirstOrDefault(l => l.StartsWith(path + " \""));
+        string line = Lines().FirstOrDefault(l => l.StartsWith(path + " \""));
         return line == null ? null : line.Substring(path.Length + 2, line.Length - path.Length - 3);
     }
 
@@ -56,7 +47,7 @@ public class MissionScreenTests
     /// <summary>The path of the offered mission button labelled with this name.</summary>
     static string MissionButton(string name)
     {
-        string line = Show().First(l => l.StartsWith(TaskPage + "InexistenceTask/Temp(Clone)") && l.EndsWith("/TxtDescribe \"" + name + "\""));
+        string line = Lines().First(l => l.StartsWith(TaskPage + "InexistenceTask/Temp(Clone)") && l.EndsWith("/TxtDescribe \"" + name + "\""));
         return line.Substring(0, line.IndexOf("/TxtDescribe"));
     }
 
@@ -70,7 +61,7 @@ public class MissionScreenTests
     /// the pages under keep alone.</summary>
     static void AnswerPage(string keep = "-")
     {
-        string[] show = Show();
+        string[] show = Lines();
         foreach (string button in new[] { Settle + "ImageRoot/BtnComplete", Event + "ImageRoot/BtnComplete",
             Event + "ImageRoot/ExtraButtonRoot/BtnYes", "UIRoot/GameOverTips/iu/BtnClose", Raid + "Top/Root/ImageBlack" })
         {
@@ -86,14 +77,14 @@ public class MissionScreenTests
     /// <summary>Plays on by clicks (ending days, answering pages) until the line is shown.</summary>
     static void PlayUntil(string line, string keep)
     {
-        for (int i = 0; i < 100 && !Show().Any(l => l.StartsWith(line)); i++)
+        for (int i = 0; i < 100 && !Lines().Any(l => l.StartsWith(line)); i++)
         {
             if (Shown(Main + "BtnNext [button]"))
                 Do("click " + Main + "BtnNext");
             else
                 AnswerPage(keep);
         }
-        Assert.Contains(Show(), l => l.StartsWith(line));
+        Assert.Contains(Lines(), l => l.StartsWith(line));
     }
 
     /// <summary>Answers what the day still shows until the next day can start.</summary>
@@ -128,7 +119,7 @@ public class MissionScreenTests
             Assert.True(Shown(button + (can ? " [button]" : " [button off]")));
             Assert.Equal(mission.m_executeDeniedReason, TextOf(button + "/SelectDescribe/TxtSelectDescribe"));
         }
-        Assert.Contains(Show(), l => l.StartsWith(TaskPage) && l.EndsWith("[button off]"));
+        Assert.Contains(Lines(), l => l.StartsWith(TaskPage) && l.EndsWith("[button off]"));
 
         // A held square shows its description instead of the levels.
         MapSquare held = GameManager.GetMapSquareManager().m_listHaveSquare[0];
@@ -138,7 +129,7 @@ public class MissionScreenTests
         Assert.Null(TextOf(TaskPage + "Explore/LeftContent/TxtContent"));
 
         Do("click " + TaskPage + "BtnClose");
-        Assert.DoesNotContain(Show(), l => l.StartsWith(TaskPage));
+        Assert.DoesNotContain(Lines(), l => l.StartsWith(TaskPage));
     }
 
     [Fact]
@@ -154,16 +145,16 @@ public class MissionScreenTests
         // Picking and unpicking moves the assessment; cancelling starts nothing.
         Do("click " + MissionButton("清理"));
         Assert.Equal("清理", TextOf(Team + "TxtTaskName"));
-        Assert.Contains(Show(), l => l.EndsWith("\"附近僵尸：?\""));
-        Assert.Contains(Show(), l => l.EndsWith("\"预计消灭僵尸：0\""));
+        Assert.Contains(Lines(), l => l.EndsWith("\"附近僵尸：?\""));
+        Assert.Contains(Lines(), l => l.EndsWith("\"预计消灭僵尸：0\""));
         Do("click " + firstRow);
         Assert.True(Shown(firstRow + "/ImgSelect (ImgSelect)"));
-        Assert.DoesNotContain(Show(), l => l.EndsWith("\"预计消灭僵尸：0\""));
+        Assert.DoesNotContain(Lines(), l => l.EndsWith("\"预计消灭僵尸：0\""));
         Do("click " + firstRow);
-        Assert.Contains(Show(), l => l.EndsWith("\"预计消灭僵尸：0\""));
+        Assert.Contains(Lines(), l => l.EndsWith("\"预计消灭僵尸：0\""));
         Do("click " + firstRow);
         Do("click " + Team + "BtnCancel");
-        Assert.DoesNotContain(Show(), l => l.StartsWith(Team));
+        Assert.DoesNotContain(Lines(), l => l.StartsWith(Team));
         Assert.Null(square.m_currentMission);
         Assert.Equal(Player.PlayerState.PlayerState_Idle, first.m_State);
         Assert.Null(first.m_currentMission);
@@ -213,14 +204,14 @@ public class MissionScreenTests
         Assert.Equal(team, TextOf(Settle + "TxtRoot/TxtRoleName"));
         Assert.Equal(square.m_TemplateData.name, TextOf(Settle + "RightContent/Mask/Content/Temp(Clone)/TxtName"));
         // The building's card shows its building only; the page one picture and one tag.
-        string[] shown = Show();
+        string[] shown = Lines();
         Assert.Contains(shown, l => l.StartsWith(Settle + "RightContent/Mask/Content/Temp(Clone)/Building/"));
         Assert.DoesNotContain(shown, l => l.Contains("Temp(Clone)/Survivor") || l.Contains("Temp(Clone)/Equip"));
         Assert.Single(shown, l => l.StartsWith(Settle + "ImageRoot/TaskTag/"));
         Assert.Single(shown, l => l.StartsWith(Settle + "ImageRoot/ButtomTag/"));
 
         Do("click " + Settle + "ImageRoot/BtnComplete");
-        Assert.DoesNotContain(Show(), l => l.StartsWith(Settle));
+        Assert.DoesNotContain(Lines(), l => l.StartsWith(Settle));
         Assert.Equal("已占领", TextOf(GameScreenTests.SquarePath(square) + "/TxtState"));
         Assert.Null(TextOf(GameScreenTests.SquarePath(square) + "/TxtTask"));
         FinishDay();
@@ -237,7 +228,7 @@ public class MissionScreenTests
         Assert.Equal(ConfigManager.Instance.GetBranchShowText((int)Plot.PlotID.GiveMeFive, 0).content, TextOf(Event + "TxtRoot/ScrollRect/Mask/TxtContent"));
         Assert.True(Shown(Event + "ImageRoot/ExtraButtonRoot/BtnNo [button]"));
         // Only the "nothing happened" page carries its tag.
-        Assert.DoesNotContain(Show(), l => l.StartsWith(Event + "ImageRoot/ImgContentTag"));
+        Assert.DoesNotContain(Lines(), l => l.StartsWith(Event + "ImageRoot/ImgContentTag"));
         Do("click " + Event + "ImageRoot/ExtraButtonRoot/BtnYes");
         Assert.Equal(ConfigManager.Instance.GetBranchShowText((int)Plot.PlotID.GiveMeFive, 1).content, TextOf(Event + "TxtRoot/ScrollRect/Mask/TxtContent"));
         Assert.Equal("-15", TextOf(Event + "ButtomContent/Mask/Content/Food/TxtAmount"));
@@ -258,32 +249,41 @@ public class MissionScreenTests
         Assert.Equal(notice.title, TextOf("UIRoot/GameOverTips/iu/TxtTitle"));
         Assert.Equal(notice.content, TextOf("UIRoot/GameOverTips/iu/TxtContent"));
         Do("click UIRoot/GameOverTips/iu/BtnClose");
-        Assert.DoesNotContain(Show(), l => l.StartsWith("UIRoot/GameOverTips/iu/"));
+        Assert.DoesNotContain(Lines(), l => l.StartsWith("UIRoot/GameOverTips/iu/"));
     }
 
     [Fact]
     public void TheRaidPageWarnsFightsShowsTheOutcomeAndItsCloseButtonMovesTheDayOn()
     {
         StartGame();
+        // Idle survivors this strong hold the raid.
+        foreach (Player p in GameManager.GetPlayerManager().m_listPlayer)
+            p.m_iAttack = 100;
+        int raids = GameData.ZombiesRandomAtkCount;
+        GameData.KillZombiesCount = 0;
         // Day 3 brings the first raid unless a burning sun keeps it off; later days bring one by chance.
         PlayUntil("audio (singleton) GameUI.GameAudioManager/Warning", Raid);
 
         // The fight plays; the numbers, the outcome and the close button come after it.
         Do("wait 4");
-        Assert.Contains(Show(), l => l.EndsWith("fight1: fight1") || l.EndsWith("fight2: fight2"));
+        Assert.Contains(Lines(), l => l.EndsWith("fight1: fight1") || l.EndsWith("fight2: fight2"));
         Assert.False(Shown(Raid + "Top/Root/ImageBlack [button]"));
 
         Do("wait 8");
         int defense, zombies;
         Assert.True(int.TryParse(TextOf(Raid + "Top/Root/Defense/TxtAmount"), out defense));
         Assert.True(int.TryParse(TextOf(Raid + "Top/Root/Zombies/TxtAmount"), out zombies));
-        string[] show = Show();
-        Assert.Contains(show, l => l.StartsWith(Raid + "Top/Root/Result/Content/TxtTemp(Clone) \""));
-        Assert.Contains(show, l => l == Raid + "Top/Root/Result/ImgSuccess (ImgSuccess)" || l == Raid + "Top/Root/Result/ImgFail (ImgFail)");
-        Assert.Contains(show, l => l == Raid + "Top/Root/ImageBlack [button]");
+        Assert.Equal(GameManager.GetGameManager().CalculateDefense(), defense);
+        Assert.InRange(zombies, 1, defense);
+        Assert.True(GameData.KillZombiesCount >= zombies);
+        string[] show = Lines();
+        Assert.Equal(3, show.Count(l => l.StartsWith(Raid + "Top/Root/Result/Content/TxtTemp(Clone)")));
+        Assert.Contains(Raid + "Top/Root/Result/ImgSuccess (ImgSuccess)", show);
+        Assert.Contains(Raid + "Top/Root/ImageBlack [button]", show);
 
         Do("click " + Raid + "Top/Root/ImageBlack");
-        Assert.DoesNotContain(Show(), l => l.StartsWith(Raid));
+        Assert.DoesNotContain(Lines(), l => l.StartsWith(Raid));
+        Assert.Equal(raids + 1, GameData.ZombiesRandomAtkCount);
         FinishDay();
     }
 }

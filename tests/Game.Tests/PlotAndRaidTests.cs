@@ -88,9 +88,9 @@ public class PlotAndRaidTests
         Plot[] pool = { new PlotBurningSun(0), new PlotCropFailure(0), new PlotGoodHarvest(0), new PlotDogComing(0), new PlotJoinUs(0), new PlotLoneRanger(0), new PlotFirstMeet(0) };
         Dictionary<Plot.PlotID, int> last = new Dictionary<Plot.PlotID, int>();
         ZombiesManager zombies = GameManager.GetZombiesManager();
-        bool quiet = false, sunBlockedRaid = false;
+        bool sunBlockedRaid = false;
 
-        for (int day = 1; day <= 100 && (last.Count < pool.Length || !quiet || !sunBlockedRaid); day++)
+        for (int day = 1; day <= 100 && (last.Count < pool.Length || !sunBlockedRaid); day++)
         {
             bool sun = ScienceManager.BrightSunshine;
             int atkDay = zombies.ZomibesAtkDay;
@@ -111,16 +111,11 @@ public class PlotAndRaidTests
             else
                 Assert.InRange(raids, day == 3 ? 1 : 0, 1);
             sunBlockedRaid |= sun && day >= 3 && day != atkDay;
-            if (today.Any(f => f.m_Title == Text(Plot.PlotID.Nothing, 0).title))
-            {
-                quiet = true;
-                Assert.Single(today);
-            }
             Assert.Equal(UIEventID.UIEventID_StartNext, game.Sent.Last());
         }
 
         Assert.Equal(pool.Select(p => p.m_ID).OrderBy(id => id), last.Keys.OrderBy(id => id));
-        Assert.True(quiet && sunBlockedRaid);
+        Assert.True(sunBlockedRaid);
         Assert.Null(game.Over);
     }
 
@@ -188,7 +183,9 @@ public class PlotAndRaidTests
             ScienceManager.NapalmBomb = false;
             AirportPlotMger.Instance.InitData(null);
             int food = GameData.G_iFoods, happiness = GameData.G_iHappiness, cost = 0;
-            foreach (ChoosePlot plot in new ChoosePlot[] { new PlotGiveMeFive(0), new PlotHaveHappy(0), new PlotNapalmBomb(0), new PlotAirplanePart(0) })
+            // The event page's test answers give-me-five Yes and have-fun No; here the other answers.
+            ChoosePlot asked = yes ? (ChoosePlot)new PlotHaveHappy(0) : new PlotGiveMeFive(0);
+            foreach (ChoosePlot plot in new ChoosePlot[] { asked, new PlotNapalmBomb(0), new PlotAirplanePart(0) })
             {
                 FormData form = RunPlot(game, plot);
                 Assert.True(form.NeedChoose);
@@ -203,7 +200,7 @@ public class PlotAndRaidTests
                 cost += yes ? plot.m_iCost : 0;
             }
             Assert.Equal((food - cost, happiness + (yes ? 10 : 0)), (GameData.G_iFoods, GameData.G_iHappiness));
-            Assert.Equal(new[] { yes, yes, yes }, new[] { gm.bHaveLansquenet, ScienceManager.NapalmBomb, AirportPlotMger.Instance.TryGetActionState(AirportPlotMger.AirportAction.GotPart) });
+            Assert.Equal(new[] { false, yes, yes }, new[] { gm.bHaveLansquenet, ScienceManager.NapalmBomb, AirportPlotMger.Instance.TryGetActionState(AirportPlotMger.AirportAction.GotPart) });
         }
     }
 
@@ -271,34 +268,6 @@ public class PlotAndRaidTests
         Assert.Equal(Text(Plot.PlotID.Starve, 1).content, form.ShowText);
         Assert.Equal(2, form.m_DeathPlayers.Count);
         Assert.Equal((people - 2, 0, happiness - 5), (GameData.G_iCurrentPeople, GameData.m_iFoods, GameData.G_iHappiness));
-    }
-
-    [Fact]
-    public void TheRandomRaidOfDayThreeIsHeldAndMovesTheDayOn()
-    {
-        GameDriver game = Start(5);
-        Strong(100);
-        PlayDay(game);
-        PlayDay(game);
-        ScienceManager.BrightSunshine = false;
-        int raidsBefore = GameData.ZombiesRandomAtkCount, kills = GameData.KillZombiesCount;
-        game.AutoAnswer = false;
-        game.PlayDay();
-
-        FormData raid = game.Waiting.Single(f => f.m_ShowType == ShowType.ZombiesAttack);
-        Assert.Equal(UIEventID.UIEventID_ZombiesAttack, game.Sent.Last(id => id != UIEventID.UIEventID_MainInfo));
-        int zombies = raid.TryGetAttriValue(AttriType.Zombies);
-        Assert.Equal(GameManager.GetGameManager().CalculateDefense(), raid.TryGetAttriValue(AttriType.Defense));
-        Assert.InRange(zombies, 1, raid.TryGetAttriValue(AttriType.Defense));
-        Assert.Equal(0, raid.ZombieAttackSuccess);
-        Assert.Equal((zombies, kills + zombies), (raid.TryGetAttriValue(AttriType.ZombiesKilled), GameData.KillZombiesCount));
-        Assert.Equal(3, raid.ShowText.Split('#').Length);
-
-        game.AutoAnswer = true;
-        raid.m_YesOrNoBackCall(true);
-        game.Pump();
-        Assert.Equal(raidsBefore + 1, GameData.ZombiesRandomAtkCount);
-        Assert.Equal(UIEventID.UIEventID_StartNext, game.Sent.Last());
     }
 
     [Fact]

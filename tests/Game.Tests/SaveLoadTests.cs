@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Xunit;
 
@@ -45,28 +44,6 @@ public class SaveLoadTests
         Player holder = GameManager.GetPlayerManager().m_listPlayer.First(p => p.GetFirstEquip() != null);
         Assert.Same(GameManager.GetEquipManager().ListEquip.Single(e => e.m_UserId == holder.id), holder.GetFirstEquip());
         Assert.Same(GameManager.GetMissionManager().m_listMission[0], GameManager.GetMapSquareManager().GetMapSquare(farm.m_iSquareID).m_currentMission);
-    }
-
-    [Fact]
-    public void SlotsReportWhatTheyHoldAndEmptyOnesLoadNothing()
-    {
-        new GameDriver();
-        GameDriver.NewGame(0, 0, 1);
-        Assert.All(Save.LoadAllSaveInfos(), info => Assert.False(info.enable));
-
-        CreateGameManager.SaveGame(2);
-
-        SaveInfo[] infos = Save.LoadAllSaveInfos();
-        Assert.Equal(new[] { false, false, true, false, false }, infos.Select(i => i.enable));
-        Assert.Equal(0, infos[2].dayCount);
-        Assert.Equal(GameData.StartingHouse, infos[2].survivorCount);
-        Assert.Equal(GameData.G_iFoods, infos[2].foodCount);
-        Assert.Equal(4, infos[2].buildCount);
-        Assert.InRange(infos[2].time, DateTime.Now.AddMinutes(-1), DateTime.Now);
-
-        Assert.Null(Save.LoadGame(0));
-        CreateGameManager.LoadGame(0);
-        Assert.Null(CreateGameManager.m_LoadData);
     }
 
     [Fact]

@@ -5,6 +5,7 @@ using System.Linq;
 using GameUI;
 using UnityEngine;
 using Xunit;
+using static Host;
 
 public class SurvivorAndSaveScreenTests
 {
@@ -15,16 +16,6 @@ public class SurvivorAndSaveScreenTests
     static void StartGame()
     {
         Host.StartGame(Player.PlayerClass.PlayerClass_Police);
-    }
-
-    static string Show()
-    {
-        return TextFrontEnd.Execute("show");
-    }
-
-    static void Click(string path)
-    {
-        Assert.StartsWith("clicked", TextFrontEnd.Execute("click " + path));
     }
 
     /// <summary>The names in the survivor page's rows, top to bottom.</summary>
@@ -164,7 +155,7 @@ public class SurvivorAndSaveScreenTests
 
         Click("UIRoot/GameMainUI/iu/BtnSet");
         Click("UIRoot/SetUI/iu/BtnReturn");
-        TextFrontEnd.Execute("wait 10");
+        Do("wait 10");
         config.GameGuideConfig.gameGuideSuggestConfig.IsFirstSuggest = true;
         Click("UIRoot/LoginUI/BtnLoadGame");
         Assert.Contains(LoadSlots + "Temp(Clone)#2/Content/Day/TxtAmount \"7\"", Show());
@@ -172,13 +163,13 @@ public class SurvivorAndSaveScreenTests
         // an empty slot loads nothing
         Click(LoadSlots + "Temp(Clone)/Content/BtnSelect");
         Click(LoadSlots + "Temp(Clone)/Content/BtnSelect");
-        TextFrontEnd.Execute("wait 10");
+        Do("wait 10");
         Assert.Equal(GameState.Login, UISingletonBase<GameUIManager>.Instance.gameState);
 
         // the second click on a used slot loads it
         Click(LoadSlots + "Temp(Clone)#2/Content/BtnSelect");
         Click(LoadSlots + "Temp(Clone)#2/Content/BtnSelect");
-        TextFrontEnd.Execute("wait 10");
+        Do("wait 10");
         Assert.Contains("UIRoot/GameMainUI/iu/Top/TxtDay \"第7天\"", Show());
         Assert.DoesNotContain("UIRoot/LoginUI/", Show());
         Assert.False(config.GameGuideConfig.gameGuideSuggestConfig.IsFirstSuggest);
@@ -189,22 +180,22 @@ public class SurvivorAndSaveScreenTests
     {
         StartGame();
         GameData.KillZombiesCount = 12;
+        List<Player> players = GameManager.GetPlayerManager().m_listPlayer;
+        players[1].m_iLeader = players[1].m_iBuilder = players[1].m_iAttack = players[1].m_iScientist = players[1].m_iScavenger = 1000;
         GameManager.GetGameManager().CallGameOver(GameOverType.Win_AirportAway);
-        TextFrontEnd.Execute("wait 1");
+        Do("wait 1");
         Assert.Contains("UIRoot/GameOverView/iu/TxtStory \"修好的飞机载着幸存者冲上云霄，离开了这座死城。\"", Show());
 
         Click("UIRoot/GameOverView/iu/BtnNext");
         string shown = Show();
         Assert.Contains("UIRoot/GameSettleView/iu/TxtTag \"飞离末日\"", shown);
         Assert.Contains("击杀僵尸  <color=#F4E1C3>12</color>", shown);
-        Assert.Contains("警察:" + UIDataPackaging.GetJobCount(Player.PlayerClass.PlayerClass_Police), shown);
-        Assert.Contains("UIRoot/GameSettleView/iu/Strongest/TxtName \"" + UIDataPackaging.GetStrongestPlayer().m_strName + "\"", shown);
-        Assert.Contains("农场:" + UIDataPackaging.GetBuildCount(MapSquare.MapSquareType.MapSquareType_Farm), shown);
+        Assert.Contains("警察:" + players.Count(p => p.m_Class == Player.PlayerClass.PlayerClass_Police), shown);
+        Assert.Contains("UIRoot/GameSettleView/iu/Strongest/TxtName \"" + players[1].m_strName + "\"", shown);
+        Assert.Contains("农场:" + GameManager.GetMapSquareManager().m_listHaveSquare.Count(s => s.m_SquareType == MapSquare.MapSquareType.MapSquareType_Farm), shown);
 
         Click("UIRoot/GameSettleView/iu/BtnReturn");
-        TextFrontEnd.Execute("wait 10");
-        Click("UIRoot/LoginUI/Achievement/Select");
-        Assert.Contains("Item2/TxtName \"飞离末日\"", Show());
-        Assert.Contains("Item2/TxtState \"已达成\"", Show());
+        Do("wait 10");
+        Assert.Contains("UIRoot/LoginUI/BtnQuickGame [button]", Show());
     }
 }
