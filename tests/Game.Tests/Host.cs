@@ -41,7 +41,7 @@ static class Host
         root.PageOperation(UIPage.LoginUI, false);
         root.PageOperation(UIPage.Loading, true);
         CreateGameManager.StartGame();
-        TextFrontEnd.Execute("wait 10");
+        Do("wait 10");
     }
 
     public static string Do(string command)

@@ -2,6 +2,7 @@ using System.IO;
 using GameUI;
 using UnityEngine;
 using Xunit;
+using static Host;
 
 public class LoginAndSettingsTests
 {
@@ -11,49 +12,49 @@ public class LoginAndSettingsTests
     public void StartShowsLoginScreenWithMusicAndSpineSounds()
     {
         Host.Start();
-        TextFrontEnd.Execute("wait 1");
-        string shown = TextFrontEnd.Execute("show");
+        Do("wait 1");
+        string shown = Show();
         Assert.Contains("UIRoot/LoginUI/BtnGameSet [button]", shown);
         Assert.Contains("UIRoot/LoginUI/BtnLoadGame [button]", shown);
         Assert.Contains("UIRoot/LoginUI/BtnQuickGame [button]", shown);
         Assert.Contains("UIRoot/LoginUI/Achievement/Select [button]", shown);
         Assert.Contains("BGM: LoginUI", shown);
         Assert.Contains("Electricity: Electricity", shown);
-        TextFrontEnd.Execute("wait 3.9");
-        Assert.Contains("Smash: Smash", TextFrontEnd.Execute("show"));
+        Do("wait 3.9");
+        Assert.Contains("Smash: Smash", Show());
     }
 
     [Fact]
     public void SettingsFromLoginToggleAndClose()
     {
         Host.Start();
-        TextFrontEnd.Execute("click UIRoot/LoginUI/BtnGameSet");
-        string shown = TextFrontEnd.Execute("show");
+        Click("UIRoot/LoginUI/BtnGameSet");
+        string shown = Show();
         Assert.Contains(Set + "TxtTag \"设置\"", shown);
         Assert.Contains(Set + "BtnQuitGame [button]", shown);
         Assert.DoesNotContain("BtnSaveGame", shown);
         Assert.DoesNotContain("BtnReturn", shown);
         Assert.Contains(Set + "Content/BGM/ImgGou", shown);
 
-        TextFrontEnd.Execute("click " + Set + "Content/BGM/Select");
-        shown = TextFrontEnd.Execute("show");
+        Click(Set + "Content/BGM/Select");
+        shown = Show();
         Assert.DoesNotContain("BGM: LoginUI", shown);
         Assert.DoesNotContain("BGM/ImgGou", shown);
 
-        TextFrontEnd.Execute("click " + Set + "Content/GameSound/Select");
-        TextFrontEnd.Execute("wait 1.1");
-        TextFrontEnd.Execute("click " + Set + "Content/BGM/Select");
-        shown = TextFrontEnd.Execute("show");
+        Click(Set + "Content/GameSound/Select");
+        Do("wait 1.1");
+        Click(Set + "Content/BGM/Select");
+        shown = Show();
         Assert.Contains("BGM: LoginUI", shown);
         Assert.DoesNotContain("Click: Click", shown);
         Assert.DoesNotContain("GameSound/ImgGou", shown);
 
-        TextFrontEnd.Execute("click " + Set + "Content/GameGuide/Select");
-        Assert.DoesNotContain("GameGuide/ImgGou", TextFrontEnd.Execute("show"));
+        Click(Set + "Content/GameGuide/Select");
+        Assert.DoesNotContain("GameGuide/ImgGou", Show());
         Assert.False(UISingletonBase<UIGameConfig>.Instance.IsGameGuide);
 
-        TextFrontEnd.Execute("click " + Set + "BtnClose");
-        shown = TextFrontEnd.Execute("show");
+        Click(Set + "BtnClose");
+        shown = Show();
         Assert.DoesNotContain("SetUI", shown);
         Assert.Contains("UIRoot/LoginUI/BtnGameSet [button]", shown);
     }
@@ -69,9 +70,9 @@ public class LoginAndSettingsTests
         Assert.True(File.Exists(Path.Combine(dir, "LocalConfig", "LocalBaseConfig.dat")));
 
         Host.Restart();
-        Assert.DoesNotContain("BGM: LoginUI", TextFrontEnd.Execute("show"));
-        TextFrontEnd.Execute("click UIRoot/LoginUI/BtnGameSet");
-        string shown = TextFrontEnd.Execute("show");
+        Assert.DoesNotContain("BGM: LoginUI", Show());
+        Click("UIRoot/LoginUI/BtnGameSet");
+        string shown = Show();
         Assert.DoesNotContain("BGM/ImgGou", shown);
         Assert.Contains("GameSound/ImgGou", shown);
     }

@@ -3,6 +3,7 @@ using GameUI;
 using UIContent;
 using UnityEngine;
 using Xunit;
+using static Host;
 
 public class UIEventTests
 {
@@ -12,11 +13,11 @@ public class UIEventTests
         Host.Start();
         UIEventCenter.Instance.EventSend(UIEventID.UIEventID_PopMessage, new PopMessageEvent("食物不足", 2f));
         EngineLoop.Frame();
-        Assert.Contains("\"食物不足\"", TextFrontEnd.Execute("show"));
-        TextFrontEnd.Execute("wait 2");
-        Assert.Contains("\"食物不足\"", TextFrontEnd.Execute("show"));
-        TextFrontEnd.Execute("wait 1");
-        Assert.DoesNotContain("食物不足", TextFrontEnd.Execute("show"));
+        Assert.Contains("\"食物不足\"", Show());
+        Do("wait 2");
+        Assert.Contains("\"食物不足\"", Show());
+        Do("wait 1");
+        Assert.DoesNotContain("食物不足", Show());
     }
 
     [Fact]
@@ -26,15 +27,15 @@ public class UIEventTests
         GameUIManager root = UISingletonBase<GameUIManager>.Instance;
         List<string> calls = new List<string>();
         root.PageOperation(UIPage.PopUpWindowsUI, true, new PopMessageData("覆盖存档？", () => calls.Add("ok"), () => calls.Add("no")));
-        Assert.Contains("UIRoot/PopUpWindowsUI/TxtTag \"覆盖存档？\"", TextFrontEnd.Execute("show"));
-        TextFrontEnd.Execute("click UIRoot/PopUpWindowsUI/BtnOk");
+        Assert.Contains("UIRoot/PopUpWindowsUI/TxtTag \"覆盖存档？\"", Show());
+        Click("UIRoot/PopUpWindowsUI/BtnOk");
         Assert.Equal(new[] { "ok" }, calls);
-        Assert.DoesNotContain("PopUpWindowsUI", TextFrontEnd.Execute("show"));
+        Assert.DoesNotContain("PopUpWindowsUI", Show());
 
         root.PageOperation(UIPage.PopUpWindowsUI, true, new PopMessageData("覆盖存档？", () => calls.Add("ok"), () => calls.Add("no")));
-        TextFrontEnd.Execute("click UIRoot/PopUpWindowsUI/BtnNo");
+        Click("UIRoot/PopUpWindowsUI/BtnNo");
         Assert.Equal(new[] { "ok", "no" }, calls);
-        Assert.DoesNotContain("PopUpWindowsUI", TextFrontEnd.Execute("show"));
+        Assert.DoesNotContain("PopUpWindowsUI", Show());
     }
 
     [Fact]
