@@ -43,8 +43,9 @@ public class GameData
 
 	/// <summary>
 	/// Set G_Difficulty before calling, since StartingFood, StartingMorale and StartingHouse all
-	/// read it. The statistic counters, m_iMinHappinessValue and FoodCostPerPlayer keep their
-	/// current values.
+	/// read it. The statistic counters and m_iMinHappinessValue start at 0: a load then takes the
+	/// counters from its save, and InitMap adds back the floor of the held churches and bars.
+	/// FoodCostPerPlayer keeps its current value.
 	/// </summary>
 	public static void InitData(){
 		G_iDay = 0;
@@ -57,6 +58,8 @@ public class GameData
 		G_Mob_Start_Day = 20;
 		finalMission = false;
 		G_iMaxPeople = StartingHouse;
+		m_iMinHappinessValue = 0;
+		KillZombiesCount = ComplatedMissionCount = ZombiesGroupAtkCount = ZombiesRandomAtkCount = 0;
 	}
 
 

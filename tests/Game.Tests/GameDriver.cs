@@ -25,9 +25,6 @@ class GameDriver
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
         EngineLoop.Reset();
         UnityEngine.Random.InitState(seed);
-        // Held churches and bars raise this floor, and a new game keeps it (GameData.InitData):
-        // a fresh process starts at 0.
-        GameData.m_iMinHappinessValue = 0;
         UIEventCenter center = UISingletonBase<UIEventCenter>.Instance;
         center.AddEventListen(UIEventID.UIEventID_MainInfo, e => Sent.Add(UIEventID.UIEventID_MainInfo));
         center.AddEventListen(UIEventID.UIEventID_StartNext, e => Sent.Add(UIEventID.UIEventID_StartNext));

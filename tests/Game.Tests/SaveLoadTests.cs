@@ -16,7 +16,7 @@ public class SaveLoadTests
         string missions = string.Join(",", GameManager.GetMissionManager().m_listMission.Select(m =>
             m.m_Type + ":" + m.m_Square.m_iSquareID + ":" + string.Join("/", m.m_Executors.Select(p => p.id))));
         ScienceManager science = GameManager.GetScienceManager();
-        return string.Join("|", GameData.G_iDay, GameData.G_iFoods, GameData.G_iHappiness, GameData.G_iMaxPeople, GameData.G_Difficulty, GameData.G_City_Name,
+        return string.Join("|", GameData.G_iDay, GameData.G_iFoods, GameData.G_iHappiness, GameData.G_iMaxPeople, GameData.m_iMinHappinessValue, GameData.G_Difficulty, GameData.G_City_Name,
             GameData.G_City_Size, squares, players, equips, missions, science.GetProgress(ScienceTech.Radio), ScienceManager.TECH_SIGNALS);
     }
 
@@ -30,12 +30,16 @@ public class SaveLoadTests
         BaseMission post = farm.GetBuildMenuItems()[0];
         post.EditExecutorList(GameManager.GetPlayerManager().GetIdlePlayer()[0]);
         post.MissionBegin();
+        MapSquareManager map = GameManager.GetMapSquareManager();
+        map.ReBuildSquare(map.m_listHaveSquare.First(s => s.m_SquareType == MapSquare.MapSquareType.MapSquareType_House), MapSquare.MapSquareType.MspSquareType_Church);
+        Assert.Equal(5, GameData.m_iMinHappinessValue);
         GameManager.GetScienceManager().SetProgress(ScienceTech.Radio, 40);
         ScienceManager.TECH_SIGNALS = true;
         string saved = Describe();
 
         CreateGameManager.SaveGame(1);
         GameDriver.NewGame(0, 0, 1);
+        Assert.Equal(0, GameData.m_iMinHappinessValue);
         Assert.NotEqual(saved, Describe());
         CreateGameManager.LoadGame(1);
         CreateGameManager.StartGame();

@@ -178,8 +178,10 @@ public class SurvivorAndSaveScreenTests
     [Fact]
     public void TheEnding()
     {
+        // an earlier game's totals, then this game's kills
+        GameData.KillZombiesCount = GameData.ComplatedMissionCount = GameData.ZombiesGroupAtkCount = GameData.ZombiesRandomAtkCount = 7;
         StartGame();
-        GameData.KillZombiesCount = 12;
+        GameData.KillZombiesCount += 12;
         List<Player> players = GameManager.GetPlayerManager().m_listPlayer;
         players[1].m_iLeader = players[1].m_iBuilder = players[1].m_iAttack = players[1].m_iScientist = players[1].m_iScavenger = 1000;
         GameManager.GetGameManager().CallGameOver(GameOverType.Win_AirportAway);
@@ -190,6 +192,9 @@ public class SurvivorAndSaveScreenTests
         string shown = Show();
         Assert.Contains("UIRoot/GameSettleView/iu/TxtTag \"飞离末日\"", shown);
         Assert.Contains("击杀僵尸  <color=#F4E1C3>12</color>", shown);
+        Assert.Contains("完成任务  <color=#F4E1C3>0</color>", shown);
+        Assert.Contains("抵御尸潮  <color=#F4E1C3>0</color>", shown);
+        Assert.Contains("抵御突袭  <color=#F4E1C3>0</color>", shown);
         Assert.Contains("警察:" + players.Count(p => p.m_Class == Player.PlayerClass.PlayerClass_Police), shown);
         Assert.Contains("UIRoot/GameSettleView/iu/Strongest/TxtName \"" + players[1].m_strName + "\"", shown);
         Assert.Contains("农场:" + GameManager.GetMapSquareManager().m_listHaveSquare.Count(s => s.m_SquareType == MapSquare.MapSquareType.MapSquareType_Farm), shown);
