@@ -260,7 +260,6 @@ public class MissionScreenTests
         foreach (Player p in GameManager.GetPlayerManager().m_listPlayer)
             p.m_iAttack = 100;
         int raids = GameData.ZombiesRandomAtkCount;
-        GameData.KillZombiesCount = 0;
         // Day 3 brings the first raid unless a burning sun keeps it off; later days bring one by chance.
         PlayUntil("audio (singleton) GameUI.GameAudioManager/Warning", Raid);
 
