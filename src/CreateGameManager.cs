@@ -32,7 +32,7 @@ public class CreateGameManager
         // RandomName reads m_LeadPlayer, so the new player must be assigned first.
         m_LeadPlayer = new Player();
         m_LeadPlayer.m_strName = RandomName();
-        m_LeadPlayer.m_Sex = (Player.PlayerSex)UnityEngine.Random.Range(0, 1);
+        m_LeadPlayer.m_Sex = (Player.PlayerSex)UnityEngine.Random.Range(0, 2);
         // The int form of Random.Range excludes the maximum, so class is 0..3 and each stat is
         // 10..299.
         m_LeadPlayer.m_Class = (Player.PlayerClass)UnityEngine.Random.Range(0, 4);

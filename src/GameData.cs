@@ -212,15 +212,15 @@ public class GameData
 			switch (G_Difficulty)
 			{
 				case GameDifficulty.GameDifficulty_Easy:
-					return 1111111111;
+					return 40;
 				case GameDifficulty.GameDifficulty_NORMAL:
-					return 1111111111;
+					return 30;
 				case GameDifficulty.GameDifficulty_HARD:
-					return 1111111111;
+					return 25;
 				case GameDifficulty.GameDifficulty_HARDER:
-					return 1111111111;
+					return 20;
 				default:
-					return 1111111111;
+					return 40;
 			}
 		}
 	}

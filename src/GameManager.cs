@@ -316,7 +316,12 @@ class GameManager
         int around = CalculateAroundZombies(random);
         // Danger is 0 while defence covers the zombies and then rises with the excess. The scale
         // is 900/7 ≈ 128.57, clamped to 0..90. For example, 120 zombies against 100 defence gives
-        // 0.2 * 128.57 = 25, and a 70% excess reaches the cap of 90.
+        // 0.2 * 128.57 = 25, and a 70% excess reaches the cap of 90. With no defence any zombie
+        // gives the cap.
+        if (def <= 0)
+        {
+            return around > 0 ? 90 : 0;
+        }
         float dangerRatio = (float)around / (float)def - 1;
         float maxDanger = 10f / 7f * 90;
         int dangerLevel = (int)(maxDanger * dangerRatio);

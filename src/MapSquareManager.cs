@@ -904,17 +904,15 @@ public class MapSquareManager
 			{
 				for (int j = 0; j < mapSquare2.m_TemplateData.high; j++)
 				{
-					num6 += i;
-					num7 += j;
-					int num8 = Math.Abs(num6 - num2);
-					int num9 = Math.Abs(num7 - num3);
+					int num8 = Math.Abs(num6 + i - num2);
+					int num9 = Math.Abs(num7 + j - num3);
 					int num10 = num8 + num9;
 					if (num10 < num)
 					{
 						num = num10;
 						mapSquare = mapSquare2;
-						num4 = num6;
-						num5 = num7;
+						num4 = num6 + i;
+						num5 = num7 + j;
 					}
 				}
 			}

@@ -112,7 +112,7 @@ public class MissionLab : BaseMission
 	public override void MissionCancel(bool bCheck = true)
 	{
 		GameManager.GetScienceManager().Excute(m_TargetTechType, false);
-		base.MissionCancel();
+		base.MissionCancel(bCheck);
 	}
 
 	public override bool Run(int day)

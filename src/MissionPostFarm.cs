@@ -90,7 +90,7 @@ class MissionPostFarm : MissionPost
         GameData.UpdateDailyFoodOutPut(-m_iOutput);
         m_iOutput = 0;
         UpdateMissinAssessment(MissionElement.NumOutputFood, 0);
-        base.MissionCancel();
+        base.MissionCancel(bCheck);
     }
 
     protected override void OnMissionCalculate()

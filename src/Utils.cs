@@ -17,27 +17,27 @@ public static class Utils
         // Starting from the setup pose stops leftover bone poses from the previous run from
         // showing.
         graphic.Skeleton.SetToSetupPose();
+        Spine.TrackEntry trackEntry = null;
         for (int i = 0; i < animnames.Length; i++)
         {
             if (i == 0)
             {
-                state.SetAnimation(0, animnames[0], firstloop);
+                trackEntry = state.SetAnimation(0, animnames[0], firstloop);
             }
             else if (i == animnames.Length - 1)
             {
-                state.AddAnimation(0, animnames[animnames.Length - 1], lastloop, 0f);
+                trackEntry = state.AddAnimation(0, animnames[animnames.Length - 1], lastloop, 0f);
             }
             else
             {
                 state.AddAnimation(0, animnames[i], false, 0f);
             }
 
-            if (callback != null)
+            if (callback != null && i == animnames.Length - 1)
             {
 
-                // The callback is attached once per name, each time to the entry currently playing
-                // on track 0. If that entry loops, Complete fires at the end of every loop.
-                Spine.TrackEntry trackEntry = state.GetCurrent(0);
+                // The callback is attached once, to the entry of the last name. If that entry
+                // loops, Complete fires at the end of every loop.
                 trackEntry.Complete += delegate (Spine.TrackEntry trackEntryDelegate)
                 {
                     callback();

@@ -112,12 +112,6 @@ namespace Spine
             return entry;
         }
 
-        public TrackEntry GetCurrent(int trackIndex)
-        {
-            Track t;
-            return tracks.TryGetValue(trackIndex, out t) ? t.current : null;
-        }
-
         internal void Update(float dt)
         {
             foreach (Track t in new List<Track>(tracks.Values))

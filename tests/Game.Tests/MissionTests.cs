@@ -18,12 +18,13 @@ public class MissionTests
     static PlayerManager Players { get { return GameManager.GetPlayerManager(); } }
     static MissionManager Missions { get { return GameManager.GetMissionManager(); } }
 
-    /// <summary>A new game whose idle survivors hold off every raid.</summary>
+    /// <summary>A new game whose idle survivors hold off every raid and never go hungry.</summary>
     static GameDriver Start(int seed = 1)
     {
         GameDriver game = new GameDriver(seed);
         GameDriver.NewGame(0, 1, 1);
         GameData.G_iHappiness = 60;
+        GameData.UpdateFood(1000);
         foreach (Player p in Players.m_listPlayer)
             p.m_iAttack = 300;
         return game;

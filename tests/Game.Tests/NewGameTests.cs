@@ -44,16 +44,20 @@ public class NewGameTests
     }
 
     // Every city size and difficulty: the map fills every cell, its zombies and food come near the
-    // difficulty's totals, and the held squares add their housing and farm output.
+    // difficulty's totals, the held squares add their housing and farm output, and a harder game
+    // starts with less food in store.
     [Fact]
     public void MapGenerationFollowsSizeAndDifficulty()
     {
         new GameDriver();
         for (int size = 0; size < 3; size++)
         {
+            int easierFood = int.MaxValue;
             for (int difficulty = 0; difficulty < 3; difficulty++)
             {
                 GameDriver.NewGame(size, difficulty, 1);
+                Assert.InRange(GameData.G_iFoods, 1, easierFood - 1);
+                easierFood = GameData.G_iFoods;
                 MapSquareManager map = GameManager.GetMapSquareManager();
                 int side = GameData.G_CfgCitySize[size];
                 Assert.Equal(side, map.m_MaxMapSize);

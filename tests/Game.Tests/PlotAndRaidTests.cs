@@ -6,10 +6,12 @@ using Xunit;
 
 public class PlotAndRaidTests
 {
+    // A new game with food for every test's days and choices.
     static GameDriver Start(int seed)
     {
         GameDriver game = new GameDriver(seed);
         GameDriver.NewGame(0, 0, 1);
+        GameData.UpdateFood(1000);
         return game;
     }
 
