@@ -24,8 +24,8 @@ public class SaveInfo
 [Serializable]
 public class Save
 {
-    //存档槽位数, 读档界面显示除最后一个外的槽位 (3 为自动存档)
-    public const int SaveCount = 5;
+    //存档槽位数, 存档读档界面显示每个槽位 (3 为自动存档)
+    public const int SaveCount = 4;
 
     [Serializable]
     public class SaveEquipInfo

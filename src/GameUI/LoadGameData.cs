@@ -58,8 +58,8 @@ namespace GameUI
 
         private void InitDataItems()
         {
-            // 与存档页面相同：最后一项之外的每个存档位一行，模板之后第i个子物体对应存档位i-1
-            for (int i = 1; i <= loadOrSaveGameData.saveInfos.Length - 1; i++)
+            // 与存档页面相同：每个存档位一行，模板之后第i个子物体对应存档位i-1
+            for (int i = 1; i <= loadOrSaveGameData.saveInfos.Length; i++)
             {
                 LoadOrSaveGameTemp temp;
                 if (transContent.childCount > i)

@@ -185,10 +185,11 @@ namespace GameUI
         public override void HidePage()
         {
             base.HidePage();
-            // Resets scale on imgSelectBG, while selection scaled transContent; HideOtherBg is
-            // what restores transContent.
-            imgSelectBG.localScale = Vector3.one;
+            // Undoes the selection as HideOtherBg does: the scale of transContent, the highlight
+            // and the two-click flag.
+            transContent.localScale = Vector3.one;
             imgSelectBG_Img.enabled = false;
+            ResetLoadGameTag();
             txtName.gameObject.SetActive(false);
             txtTime.gameObject.SetActive(false);
             imgSelectBG.gameObject.SetActive(false);

@@ -62,9 +62,8 @@ namespace GameUI
 
         private void InitDataItems()
         {
-            // Loops over every entry except the last, so an array of length 5 shows 4 slots with
-            // indexes 0 to 3.
-            for (int i = 1; i <= loadOrSaveGameData.saveInfos.Length-1; i++)
+            // Loops over every entry, so an array of length 4 shows 4 slots with indexes 0 to 3.
+            for (int i = 1; i <= loadOrSaveGameData.saveInfos.Length; i++)
             {
                 LoadOrSaveGameTemp temp;
                 // childCount includes the template, so child count above i means item i-1 already

@@ -247,7 +247,12 @@ namespace GameUI
         /// </summary>
         private void InitFirstSelect()
         {
-            // Selecting the first entry also opens the information page for that player.
+            // Selecting the first entry also opens the information page for that player. With no
+            // survivor listed there is nothing to select.
+            if (listPlayers.Count == 0)
+            {
+                return;
+            }
             SetCurrentPlayer(listItems[0]);
             // SetCurrentPlayer leaves currentItem unchanged when the item is already selected, so
             // this check guards the highlight.

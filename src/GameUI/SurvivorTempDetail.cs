@@ -118,10 +118,10 @@ namespace GameUI
                         return;
                     }
 
-                    // If the item's user is not the current survivor, the click asks to put it on;
-                    // otherwise it asks to take it off. The GETDOWN path calls the callback
-                    // without the null check that the GETUP path has.
-                    if (_equip.m_UserId != equipPlayer.id)
+                    // If there is no current survivor or the item's user is not the current
+                    // survivor, the click asks to put it on; otherwise it asks to take it off. The
+                    // GETDOWN path calls the callback without the null check that the GETUP path has.
+                    if (equipPlayer == null || _equip.m_UserId != equipPlayer.id)
                     {
                         Utils.DebugMessage("穿戴装备");
                         if (_addEquipCallBack!=null)

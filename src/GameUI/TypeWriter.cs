@@ -68,6 +68,12 @@ namespace GameUI
             sContent = Showtext.text;     //游戏显示界面的文本内容
             FullStr = sContent;
             int length = sContent.Length;
+            // An empty text has nothing to type: the sound stops at once.
+            if (length == 0)
+            {
+                HidePage();
+                return;
+            }
             // The per-character delay scales so each caption takes about 9 s. For example, 90
             // characters give 0.1 s per character, and 30 characters give 0.3 s.
             fSpeed = 9f / length;          //调整一下速度，让内容出现时间可随内容的变化而变化

@@ -232,7 +232,15 @@ namespace GameUI
 				System.Runtime.Serialization.Formatters.Binary.
 					BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
 				System.IO.FileStream file = System.IO.File.Open(GetLocalBaseFilePath(), System.IO.FileMode.Open);
-				_localBaseData = (LocalBaseConfig)bf.Deserialize(file);
+				try
+				{
+					_localBaseData = (LocalBaseConfig)bf.Deserialize(file);
+				}
+				catch (System.Exception)
+				{
+					Utils.DebugMessage("本地配置文件无法读取!");
+					InitLocalConfig();
+				}
 				file.Close();
 			}
 			else
@@ -313,8 +321,14 @@ namespace GameUI
 				System.Runtime.Serialization.Formatters.Binary.
 					BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
 				System.IO.FileStream file = System.IO.File.Open(GetGameGuidFilePath(index), System.IO.FileMode.Open);
-				_gameGuideCofig = (GameGuideConfig)bf.Deserialize(file);
-				file.Close();
+				try
+				{
+					_gameGuideCofig = (GameGuideConfig)bf.Deserialize(file);
+				}
+				finally
+				{
+					file.Close();
+				}
 			}
 			else
 			{

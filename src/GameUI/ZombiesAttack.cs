@@ -218,7 +218,7 @@ namespace GameUI
 
             // One roll is shared, so the death and injury variants always match by number. If both
             // lists are non-empty, graphic ends as the injury spine, and its completion drives the
-            // summary.
+            // summary and hides the death spine too.
             int random = Random.Range(0, 2);
             SkeletonGraphic graphic = null;
             string[] names = { "animation" };
@@ -256,10 +256,12 @@ namespace GameUI
             if (graphic != null)
             {
                 // The callback runs when the single non-looping animation completes. It hides that
-                // spine, then shows the summary.
+                // spine and the death spines, then shows the summary.
                 StartCoroutine(Utils.PlaySpine(graphic, names, false, false, () =>
                 {
                     graphic.gameObject.SetActive(false);
+                    spineDie1.SetActive(false);
+                    spineDie2.SetActive(false);
                     this._attackResultAnim.ShowPage(showText, isSuccess);
                     // The close button appears 2 seconds after the summary.
                     this.Invoke("ShowCompleteButton", 2.0f);

@@ -75,5 +75,10 @@ public class LoginAndSettingsTests
         string shown = Show();
         Assert.DoesNotContain("BGM/ImgGou", shown);
         Assert.Contains("GameSound/ImgGou", shown);
+
+        // an unreadable settings file gives the default settings
+        File.WriteAllText(Path.Combine(dir, "LocalConfig", "LocalBaseConfig.dat"), "old");
+        Host.Restart();
+        Assert.Contains("BGM: LoginUI", Show());
     }
 }

@@ -284,5 +284,17 @@ public class MissionScreenTests
         Assert.DoesNotContain(Lines(), l => l.StartsWith(Raid));
         Assert.Equal(raids + 1, GameData.ZombiesRandomAtkCount);
         FinishDay();
+
+        // A raid with a death and an injury: when the injury plays out, the death goes too.
+        FormData lost = new FormData(ShowType.ZombiesAttack) { ShowText = "a#b", ZombieAttackSuccess = 1 };
+        lost.UpdateAttriItem(AttriType.Defense, 1);
+        lost.UpdateAttriItem(AttriType.Zombies, 9);
+        lost.m_DeathPlayers.Add(GameManager.GetPlayerManager().m_listPlayer[0]);
+        lost.m_InjuredPlayers.Add(GameManager.GetPlayerManager().m_listPlayer[1]);
+        UISingletonBase<UIContent.UIEventCenter>.Instance.EventSend(UIContent.UIEventID.UIEventID_ZombiesAttack, new UIContent.ZombiesAttackDataEvent(lost));
+        Do("wait 12");
+        Assert.True(Shown(Raid + "Top/Root/ImageBlack [button]"));
+        Transform special = UISingletonBase<GameUIManager>.Instance.transform.Find("ZombiesAttack/iu/Top/Root/SpecialSpine");
+        Assert.False(special.Find("SpineDie1").gameObject.activeSelf || special.Find("SpineDie2").gameObject.activeSelf);
     }
 }

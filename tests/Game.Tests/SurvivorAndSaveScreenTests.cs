@@ -120,6 +120,7 @@ public class SurvivorAndSaveScreenTests
         Click("UIRoot/SetUI/iu/BtnSaveGame");
         string slot = Slots + "Temp(Clone)";
         Assert.DoesNotContain(slot + "/Content/Day/TxtAmount", Show());
+        Assert.Equal(Save.LoadAllSaveInfos().Length, Lines().Count(l => l.StartsWith(Slots) && l.EndsWith("/Content/BtnSelect [button]")));
 
         // first click selects, second saves
         Click(slot + "/Content/BtnSelect");
@@ -141,6 +142,13 @@ public class SurvivorAndSaveScreenTests
         Click("UIRoot/PopUpWindowsUI/BtnNo");
         Assert.Equal(savedFood, Save.LoadAllSaveInfos()[0].foodCount);
         Assert.Contains(slot + "/Content/Food/TxtAmount \"" + savedFood + "\"", Show());
+
+        // a slot selected before the page was closed asks for two clicks again
+        Click(slot + "#2/Content/BtnSelect");
+        Click("UIRoot/SaveGameData/iu/BtnClose");
+        Click("UIRoot/SetUI/iu/BtnSaveGame");
+        Click(slot + "#2/Content/BtnSelect");
+        Assert.False(Save.LoadAllSaveInfos()[1].enable);
     }
 
     [Fact]
