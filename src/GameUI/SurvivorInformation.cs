@@ -25,7 +25,7 @@ namespace GameUI
         /// Index 2 stays null because the hand item is drawn under the male or female hand node
         /// instead.
         /// </summary>
-        private Image[] imgEquips = new Image[6];
+        private Image[] imgEquips = new Image[(int)Equip.Equip_Position.Equip_Position_Max];
         
         
         private Text txtSoldier;
@@ -55,11 +55,11 @@ namespace GameUI
             imgHead = Bind<Image>(mask, "ImgHead");
             imgCloth = Bind<Image>(mask, "ImgCloth");
             imgPants = Bind<Image>(mask, "ImgPants");
-            imgEquips[4] = Bind<Image>(mask, "ImgBackEquip");
-            imgEquips[3] = Bind<Image>(mask, "ImgLeftEquip");
-            imgEquips[0] = Bind<Image>(mask, "ImgHeadEquip");
-            imgEquips[5] = Bind<Image>(mask, "ImgWaistEquip");
-            imgEquips[1] = Bind<Image>(mask, "ImgUpperEquip");
+            imgEquips[(int)Equip.Equip_Position.Equip_Position_Back] = Bind<Image>(mask, "ImgBackEquip");
+            imgEquips[(int)Equip.Equip_Position.Equip_Position_Left] = Bind<Image>(mask, "ImgLeftEquip");
+            imgEquips[(int)Equip.Equip_Position.Equip_Position_Head] = Bind<Image>(mask, "ImgHeadEquip");
+            imgEquips[(int)Equip.Equip_Position.Equip_Position_Waist] = Bind<Image>(mask, "ImgWaistEquip");
+            imgEquips[(int)Equip.Equip_Position.Equip_Position_Shoulder] = Bind<Image>(mask, "ImgUpperEquip");
             imgGlasses = Bind<Image>(mask, "ImgGlasses");
             transFemale = Bind<Transform>(mask, "Hand/Female");
             transMale = Bind<Transform>(mask, "Hand/Male");
@@ -153,7 +153,7 @@ namespace GameUI
                 {
                     // Slot 2 is the held item. Equipping it swaps the open left-hand sprite for
                     // the closed one, and the item is drawn on the hand node.
-                    if (i==2)
+                    if (i==(int)Equip.Equip_Position.Equip_Position_Hand)
                     {
                         var imgEquip = Bind<Image>(currentSex, "ImgHandEquip");
                         Bind<Image>(currentSex, "ImgHandLeftClose").enabled = true;
@@ -168,7 +168,7 @@ namespace GameUI
                     }
                     // A back item shows either a front bag sprite or a back sprite, depending on
                     // the item's image name.
-                    if (i==4)
+                    if (i==(int)Equip.Equip_Position.Equip_Position_Back)
                     {
                         if (_player.m_EquipList[i].m_TemplateData.image=="Equip_4007")
                         {
@@ -185,7 +185,7 @@ namespace GameUI
                 {
                     // currentSex is always set above, so for an empty slot 2 these checks always
                     // pass. The else branch would index imgEquips[2], which is never bound.
-                    if (i==2 && currentSex!=null)
+                    if (i==(int)Equip.Equip_Position.Equip_Position_Hand && currentSex!=null)
                     {
                         Bind<Image>(currentSex, "ImgHandLeftClose").enabled = false;
                         Bind<Image>(currentSex, "ImgHandLeftOpen").enabled = true;
@@ -196,7 +196,7 @@ namespace GameUI
                         imgEquips[i].enabled = false;
                     }
 
-                    if (i==4 && currentSex!=null)
+                    if (i==(int)Equip.Equip_Position.Equip_Position_Back && currentSex!=null)
                     {
                         Bind<Image>(currentSex, "ImgBagFront").enabled = false;
                         Bind<Image>(currentSex, "ImgBack").enabled = false;
