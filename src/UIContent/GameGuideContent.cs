@@ -76,7 +76,7 @@ namespace UIContent
 
             // Type 0 reads both list[0] and list[1], so its config entry must hold at least two
             // lines.
-            if (type == 0)
+            if (type == (int)GuideType.NEW_GAME)
             {
                 StringBuilder sb = new StringBuilder(list[0]);
                 sb.Replace(CityName, GameData.G_City_Name);
@@ -88,7 +88,7 @@ namespace UIContent
                 sb2.Replace(BuildingNeedToRecoverd, UIDataPackaging.TotalBuildCount.ToString());
                 list[1] = sb2.ToString();
             }
-            else if (type == 2)
+            else if (type == (int)GuideType.BUILD)
             {
                 StringBuilder sb = new StringBuilder(list[0]);
                 if (tag == "8")
@@ -101,19 +101,19 @@ namespace UIContent
                 }
                 list[0] = sb.ToString();
             }
-            else if (type == 4)
+            else if (type == (int)GuideType.TASK_SETTLE)
             {
                 StringBuilder sb = new StringBuilder(list[0]);
                 sb.Replace(NeedDay, "3");
                 list[0] = sb.ToString();
             }
-            else if (type == 5)
+            else if (type == (int)GuideType.EVENT_NOTHING)
             {
                 StringBuilder sb = new StringBuilder(list[0]);
                 sb.Replace(BuildingNeedToRecoverd, UIDataPackaging.TotalBuildCount.ToString());
                 list[0] = sb.ToString();
             }
-            else if (type == 8)
+            else if (type == (int)GuideType.HAPPINESS)
             {
                 StringBuilder sb = new StringBuilder(list[0]);
                 sb.Replace(HappinessTotal, UIDataPackaging.HappinessTotal.ToString());
