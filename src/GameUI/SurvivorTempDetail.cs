@@ -305,13 +305,13 @@ namespace GameUI
             // Sorting by value puts the strongest skills first, and the loop below shows only the
             // first three. Each shown badge is moved to the end of its siblings, so the on-screen
             // order follows the sort. Ties keep the dictionary's insertion order.
-            var myList = dict.OrderByDescending(o => o.Value)
+            var sorted = dict.OrderByDescending(o => o.Value)
                 .ToDictionary(p => p.Key, o => o.Value);
             // Counts every entry, including skipped zero values, so a row with fewer than three
             // positive skills shows fewer badges instead of reaching a fourth.
             var cout = 0;
         
-            foreach (var kv in myList)
+            foreach (var kv in sorted)
             {
                 cout++;
                 if (cout>3)
@@ -387,11 +387,11 @@ namespace GameUI
                 {"m_iLeader", equip.m_iLeader},
                 {"m_iScientist", equip.m_iScientist},
             };
-            var myList = dict.OrderByDescending(o => o.Value)
+            var sorted = dict.OrderByDescending(o => o.Value)
                 .ToDictionary(p => p.Key, o => o.Value);
             var cout = 0;
         
-            foreach (var kv in myList)
+            foreach (var kv in sorted)
             {
                 cout++;
                 if (cout>3)
