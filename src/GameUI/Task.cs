@@ -294,12 +294,12 @@ namespace GameUI
             ResetTopContent(transExplore);
 
             string pathhead = "Tag/";
-            string TxtChanged = string.Empty;
-            string TxtMiddleChanged;
-            string TxtRightChanged;
+            string leftText = string.Empty;
+            string middleText;
+            string rightText;
 
             #region 幸存者图片
-            int currentLevel = _taskData.MapSquare.SurvivorNumLevel(out TxtChanged);
+            int currentLevel = _taskData.MapSquare.SurvivorNumLevel(out leftText);
             // The fields start at 0, so a first-ever level of 0 takes the childCount == 1 branch
             // instead and still gets its prefab.
             if (LeftContentType != currentLevel)
@@ -320,7 +320,7 @@ namespace GameUI
             #endregion
 
             #region 食物与装备
-            currentLevel = _taskData.MapSquare.FoodOrEquipNumLevel(out TxtMiddleChanged);
+            currentLevel = _taskData.MapSquare.FoodOrEquipNumLevel(out middleText);
             if (MiddleContentType != currentLevel)
             {
                 if (transMiddleContent.childCount > 1)
@@ -337,7 +337,7 @@ namespace GameUI
             #endregion
 
             #region 丧尸
-            currentLevel = _taskData.MapSquare.ZombersNumLevel(out TxtRightChanged);
+            currentLevel = _taskData.MapSquare.ZombersNumLevel(out rightText);
             if (RightContentType != currentLevel)
             {
                 if (transRightCotnent.childCount > 1)
@@ -353,9 +353,9 @@ namespace GameUI
             RightContentType = currentLevel;
             #endregion
             
-            txtLeft.text = TxtChanged;
-            txtMiddle.text = TxtMiddleChanged;
-            txtRight.text = TxtRightChanged;
+            txtLeft.text = leftText;
+            txtMiddle.text = middleText;
+            txtRight.text = rightText;
             Utils.DebugMessage("Left:" + LeftContentType + " Middle:" + MiddleContentType + " Right:" + RightContentType);
         }
 
@@ -376,14 +376,14 @@ namespace GameUI
             ResetButtomContent(transExitenceTask);
             txtTaskName.text = _taskData.MapSquare.m_currentMission.m_MissionTemplate.name;
             txtTaskDescribe.text = _taskData.MapSquare.m_currentMission.m_MissionTemplate.doc;
-            int m_iNeedDays = _taskData.MapSquare.m_currentMission.m_iNeedDays;
+            int needDays = _taskData.MapSquare.m_currentMission.m_iNeedDays;
             // A value of -1 needed days is shown with a placeholder glyph instead of a number.
-            if(m_iNeedDays == -1)
+            if(needDays == -1)
             {
                 txtDay.text = "‘";
             } else
             {
-                txtDay.text = m_iNeedDays.ToString();
+                txtDay.text = needDays.ToString();
             }
             txtPeople.text = _taskData.MapSquare.m_currentMission.m_Executors.Count.ToString();
         }
