@@ -38,7 +38,7 @@ namespace GameUI
         private Transform transContent;
         private Action<int> _operationGameDataCallBack;
         private Action<int> _selectItemCallBack;
-        private bool isLoadGame;
+        private bool isArmed;
         protected override void BindGameObject()
         {
             base.BindGameObject();
@@ -85,9 +85,9 @@ namespace GameUI
                     Utils.DebugMessage("选择当前存档进行读取");
                     _selectItemCallBack(index);
                 }
-                // Two-click pattern: the first click only selects (isLoadGame is still false), a
+                // Two-click pattern: the first click only selects (isArmed is still false), a
                 // second click on the same item runs the load or save callback.
-                if (isLoadGame)
+                if (isArmed)
                 {
                     Utils.DebugMessage("读档！");
                     _operationGameDataCallBack(index);
@@ -99,7 +99,7 @@ namespace GameUI
                 // must always be given a non-null selectitemcallback here.
                 Utils.DebugMessage("选择当前存档进行进行覆盖存档");
                 _selectItemCallBack(index);
-                if (isLoadGame)
+                if (isArmed)
                 {
                     Utils.DebugMessage("存档！");
                     _operationGameDataCallBack(index);
@@ -107,15 +107,15 @@ namespace GameUI
             }
             // Arms the item so the next click performs the operation; HideOtherBg clears this when
             // another item is selected.
-            if(!isLoadGame)
+            if(!isArmed)
             {
-                isLoadGame = true;
+                isArmed = true;
             }
         }
 
-        private void ResetLoadGameTag()
+        private void ResetArmedTag()
         {
-            isLoadGame = false;
+            isArmed = false;
         }
 
         /// <summary>
@@ -126,7 +126,7 @@ namespace GameUI
         {
             transContent.localScale = Vector3.one;
             imgSelectBG_Img.enabled = false;
-            ResetLoadGameTag();
+            ResetArmedTag();
         }
 
         /// <summary>
@@ -189,7 +189,7 @@ namespace GameUI
             // and the two-click flag.
             transContent.localScale = Vector3.one;
             imgSelectBG_Img.enabled = false;
-            ResetLoadGameTag();
+            ResetArmedTag();
             txtName.gameObject.SetActive(false);
             txtTime.gameObject.SetActive(false);
             imgSelectBG.gameObject.SetActive(false);
