@@ -23,7 +23,7 @@ namespace UIContent
 
         private Dictionary<UIEventID, UIEventHandle> EventList = new Dictionary<UIEventID, UIEventHandle>();
         //每次发送的事件数据, 与 EventQueue 一一对应
-        private Queue<IEvent> IEventQueue = new Queue<IEvent>();
+        private Queue<IEvent> EventDataQueue = new Queue<IEvent>();
         
         private Queue EventQueue = new Queue();
         #endregion
@@ -75,7 +75,7 @@ namespace UIContent
         public void EventSend(UIEventID id, IEvent evt = null)
         {
             EventQueue.Enqueue(id);
-            IEventQueue.Enqueue(evt);
+            EventDataQueue.Enqueue(evt);
         }
         #endregion
 
@@ -89,7 +89,7 @@ namespace UIContent
             {
                 var eventid = (UIEventID)EventQueue.Dequeue();
                 // Each send delivers its own payload once; a bare send delivers null.
-                IEvent evt = IEventQueue.Dequeue();
+                IEvent evt = EventDataQueue.Dequeue();
                 // An id with no listener is dropped with its payload.
                 if (EventList.ContainsKey(eventid))
                 {
