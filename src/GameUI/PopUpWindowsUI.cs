@@ -12,7 +12,7 @@ namespace GameUI
         private Text txtContent;
         private Button buttonYes;
         private Button buttonNo;
-        bool isTrue;
+        bool isConfirmed;
         PopMessageData _popMessageData;
 
 
@@ -46,14 +46,14 @@ namespace GameUI
         /// </summary>
         void ButtonTrueClick()
         {
-            isTrue = true;
+            isConfirmed = true;
             UISingletonBase<GameUIManager>.Instance.PageOperation(UIPage.PopUpWindowsUI, false);
             if (_popMessageData.PopMessageSureClickCallBack!=null)
                 _popMessageData.PopMessageSureClickCallBack();
         }
         void ButtonCancleClick()
         {
-            isTrue = false;
+            isConfirmed = false;
             UISingletonBase<GameUIManager>.Instance.PageOperation(UIPage.PopUpWindowsUI, false);
             if (_popMessageData.PopMessageCancleClickCallBack != null)
                 _popMessageData.PopMessageCancleClickCallBack();
