@@ -76,9 +76,9 @@ namespace GameUI
             // No idle item: clone the template, so the number of items grows to the peak number
             // shown at once.
             Transform trans = Utils.CreatNewGameObject(goTemp, transContent);
-            PopMessageItem temp = trans.GetComponent<PopMessageItem>();
-            listItems.Add(temp);
-            temp.ShowPage(strMessage,delay);
+            PopMessageItem item = trans.GetComponent<PopMessageItem>();
+            listItems.Add(item);
+            item.ShowPage(strMessage,delay);
         }
 
         void Update()
