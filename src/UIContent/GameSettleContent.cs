@@ -71,11 +71,11 @@ namespace UIContent
             // separate fields for the view to place.
             sb.Append(string.Format(textContent[5] + wordTurnDoubleLine + wordTurnSingleLine));
 
-            StringBuilder sb2 = new StringBuilder();
+            StringBuilder jobCounts = new StringBuilder();
 
             // Produces one line such as "Police:2 Explorer:1 ..." with six job names in fixed
             // order, each followed by its count.
-            sb2.AppendFormat(UIDataPackaging.GetJobNameByClass(Player.PlayerClass.PlayerClass_Police) + ":{0} " +
+            jobCounts.AppendFormat(UIDataPackaging.GetJobNameByClass(Player.PlayerClass.PlayerClass_Police) + ":{0} " +
                 UIDataPackaging.GetJobNameByClass(Player.PlayerClass.PlayerClass_Explorer) + ":{1} " +
                 UIDataPackaging.GetJobNameByClass(Player.PlayerClass.PlayerClass_Scientist) + ":{2} " +
                 UIDataPackaging.GetJobNameByClass(Player.PlayerClass.PlayerClass_Worker) + ":{3} " +
@@ -87,7 +87,7 @@ namespace UIContent
                 UIDataPackaging.GetJobCount(Player.PlayerClass.PlayerClass_Worker),
                 UIDataPackaging.GetJobCount(Player.PlayerClass.PlayerClass_Leader),
                 UIDataPackaging.GetJobCount(Player.PlayerClass.PlayerClass_Free));
-            _gameSettleData.textSurvivorInfo = sb2.ToString();
+            _gameSettleData.textSurvivorInfo = jobCounts.ToString();
 
             sb.Append(string.Format(textContent[6] + wordTurnDoubleLine + wordTurnSingleLine));
             // Assumes a strongest player always exists; a null result throws on the name access.
@@ -102,11 +102,11 @@ namespace UIContent
             if (player.GetBuilder(true) > 0) _gameSettleData.StrongestSurvivorAttributes.Add(player.GetBuilder(true));
             if (player.GetLeader(true) > 0) _gameSettleData.StrongestSurvivorAttributes.Add(player.GetLeader(true));
             sb.Append(string.Format(textContent[7] + wordTurnDoubleLine + wordTurnSingleLine));
-            StringBuilder sb4 = new StringBuilder();
+            StringBuilder buildingCounts = new StringBuilder();
 
             // Apartments and houses share slot 1, police and fire stations share slot 2; six
             // labels map to eight building types.
-            sb4.AppendFormat(textAmountItem[0] + "{0} " +
+            buildingCounts.AppendFormat(textAmountItem[0] + "{0} " +
                 textAmountItem[1] + "{1} " +
                 textAmountItem[2] + "{2} " +
                 textAmountItem[3] + "{3} " +
@@ -117,7 +117,7 @@ namespace UIContent
                 UIDataPackaging.GetBuildCount(MapSquare.MapSquareType.MapSquareType_Hospital),
                 UIDataPackaging.GetBuildCount(MapSquare.MapSquareType.MapSquareType_Research),
                 UIDataPackaging.GetBuildCount(MapSquare.MapSquareType.MapSquareType_School));
-            _gameSettleData.BuildingText = sb4.ToString();
+            _gameSettleData.BuildingText = buildingCounts.ToString();
 
 
             // The count shown matches the number of achievement lines appended below.
