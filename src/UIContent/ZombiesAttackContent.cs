@@ -40,9 +40,9 @@ namespace UIContent
 
         public void ReceiveZombiesAttackData(IEvent evt)
         {
-            ZombiesAttackDataEvent datas =  evt as ZombiesAttackDataEvent;
+            ZombiesAttackDataEvent attackEvent =  evt as ZombiesAttackDataEvent;
             // Throws if the event was sent without its payload.
-            zombiesAttackData.formData = datas.mformData;
+            zombiesAttackData.formData = attackEvent.mformData;
             _view.SetAttackData(zombiesAttackData);
         }
         #endregion
