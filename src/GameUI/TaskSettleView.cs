@@ -170,28 +170,28 @@ namespace GameUI
         protected override void BindGameObject()
         {
             base.BindGameObject();
-            Transform image = Bind<Transform>(iu, "ImageRoot");
+            Transform imageRoot = Bind<Transform>(iu, "ImageRoot");
             Transform txtRoot = Bind<Transform>(iu, "TxtRoot");
             txtTaskName = Bind<Text>(txtRoot, "TxtTaskName");
             scrollRect = Bind<ScrollRect>(txtRoot, "ScrollRect");
             txtTaskContent = Bind<Text>(scrollRect.transform, "Mask/TxtContent");
             txtTaskRoleName = Bind<Text>(txtRoot, "TxtRoleName");
-            Transform taskTag = Bind<Transform>(image, "TaskTag");
+            Transform taskTag = Bind<Transform>(imageRoot, "TaskTag");
             for (int i = 0; i < imgTaskTag.Length; i++)
             {
                 imgTaskTag[i] = Bind<Image>(taskTag.GetChild(i));
                 // 预制体中各标签图初始隐藏，只显示本次结果的那一张
                 imgTaskTag[i].enabled = false;
             }
-            imgButtomBGSmall = Bind<Image>(image, "ImgButtomBGSmall");
-            imgButtomBGBig = Bind<Image>(image, "ImgButtomBGBig");
-            Transform buttomTag = Bind<Transform>(image, "ButtomTag");
+            imgButtomBGSmall = Bind<Image>(imageRoot, "ImgButtomBGSmall");
+            imgButtomBGBig = Bind<Image>(imageRoot, "ImgButtomBGBig");
+            Transform buttomTag = Bind<Transform>(imageRoot, "ButtomTag");
             for (int i = 0; i < imgButtomTag.Length; i++)
             {
                 imgButtomTag[i] = Bind<Image>(buttomTag, "ImgTag" + i);
                 imgButtomTag[i].enabled = false;
             }
-            btnComplete = Bind<Button>(image, "BtnComplete");
+            btnComplete = Bind<Button>(imageRoot, "BtnComplete");
             Transform buttomContent = Bind<Transform>(iu, "ButtomContent/Mask/Content");
             transFood = Bind<Transform>(buttomContent, "Food");
             txtFoodAmount = Bind<Text>(transFood, "TxtAmount");
