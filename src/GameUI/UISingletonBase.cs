@@ -38,11 +38,11 @@ namespace GameUI
 						if (_instance == null)
 						{
                             GameObject singleton;
-                            string type = typeof(T).ToString();
+                            string typeName = typeof(T).ToString();
                             // Takes the second dot-separated part of the full type name, so T must
                             // sit in a namespace with no further dots, such as GameUI.X; a type
                             // with no namespace throws here.
-                            if (type.Split('.')[1] == "GameUIManager")
+                            if (typeName.Split('.')[1] == "GameUIManager")
                             {
                                 //Instantiate UI root
                                 GameObject prefab = LoadPrefab("UIRoot");
