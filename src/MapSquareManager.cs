@@ -69,14 +69,11 @@ public class MapSquareManager
 	/// </summary>
 	private void LoadInitMap(Save loadData)
 	{
-		MapSquare[,] array = this.mapSquares;
-		int length = array.GetLength(0);
-		int length2 = array.GetLength(1);
-		for (int i = 0; i < length; i++)
+		for (int i = 0; i < this.mapSquares.GetLength(0); i++)
 		{
-			for (int j = 0; j < length2; j++)
+			for (int j = 0; j < this.mapSquares.GetLength(1); j++)
 			{
-				MapSquare mapSquare = array[i, j];
+				MapSquare mapSquare = this.mapSquares[i, j];
 				mapSquare.m_iSizeMultiplier = new Vector2Int(mapSquare.m_TemplateData.wide, mapSquare.m_TemplateData.high);
 				if (mapSquare.m_state == MapSquare.MapSquareState.MapSquareState_Have && !this.m_listHaveSquare.Contains(mapSquare))
 				{
@@ -84,27 +81,27 @@ public class MapSquareManager
 				}
 			}
 		}
-		foreach (MapSquare mapSquare2 in this.m_listHaveSquare)
+		foreach (MapSquare haveSquare in this.m_listHaveSquare)
 		{
 			int x;
 			int y;
-			this.GetPointBySquareID(mapSquare2.m_iSquareID, out x, out y);
+			this.GetPointBySquareID(haveSquare.m_iSquareID, out x, out y);
 			List<MapSquareManager.MapPoint> aroundPos = this.GetAroundPos(x, y);
-			if (mapSquare2.m_TemplateData.live > 0)
+			if (haveSquare.m_TemplateData.live > 0)
 			{
-				GameData.G_iMaxPeople += mapSquare2.m_TemplateData.live;
+				GameData.G_iMaxPeople += haveSquare.m_TemplateData.live;
 			}
-			if (mapSquare2.m_SquareType == MapSquare.MapSquareType.MspSquareType_Church || mapSquare2.m_SquareType == MapSquare.MapSquareType.MapSquareType_Bar)
+			if (haveSquare.m_SquareType == MapSquare.MapSquareType.MspSquareType_Church || haveSquare.m_SquareType == MapSquare.MapSquareType.MapSquareType_Bar)
 			{
 				GameData.UpdateMinHappiness(5);
 			}
 			// A held square counts as border once one of its neighbours is not held.
 			for (int i = 0; i < aroundPos.Count; i++)
 			{
-				MapSquare mapSquare3 = this.mapSquares[aroundPos[i].x, aroundPos[i].y];
-				if (mapSquare3.m_state != MapSquare.MapSquareState.MapSquareState_Have && !this.m_listBorderSquare.Contains(mapSquare3))
+				MapSquare aroundSquare = this.mapSquares[aroundPos[i].x, aroundPos[i].y];
+				if (aroundSquare.m_state != MapSquare.MapSquareState.MapSquareState_Have && !this.m_listBorderSquare.Contains(aroundSquare))
 				{
-					this.m_listBorderSquare.Add(mapSquare2);
+					this.m_listBorderSquare.Add(haveSquare);
 					break;
 				}
 			}
@@ -122,28 +119,28 @@ public class MapSquareManager
 	{
 		this.m_MaxMapSize = GameData.G_City_Size;
 		this.mapSquares = new MapSquare[this.m_MaxMapSize, this.m_MaxMapSize];
-		// For example, size 10 gives num 5, so the starting block covers (4,4), (4,5), (5,4) and
+		// For example, size 10 gives center 5, so the starting block covers (4,4), (4,5), (5,4) and
 		// (5,5). InitHaveSquares occupies the same four cells.
-		int num = this.m_MaxMapSize / 2;
-		this.CreateBuild(num - 1, num - 1, 1, 1, MapSquare.MapSquareType.MapSquareType_Farm);
-		this.CreateBuild(num - 1, num, 1, 1, MapSquare.MapSquareType.MapSquareType_Apartment);
-		this.CreateBuild(num, num - 1, 1, 1, MapSquare.MapSquareType.MapSquareType_House);
-		this.CreateBuild(num, num, 1, 1, MapSquare.MapSquareType.MapSquareType_Police);
-		BuildItem buildByType = this.cfgManager.GetBuildByType(MapSquare.MapSquareType.MapSquareType_TownHall);
+		int center = this.m_MaxMapSize / 2;
+		this.CreateBuild(center - 1, center - 1, 1, 1, MapSquare.MapSquareType.MapSquareType_Farm);
+		this.CreateBuild(center - 1, center, 1, 1, MapSquare.MapSquareType.MapSquareType_Apartment);
+		this.CreateBuild(center, center - 1, 1, 1, MapSquare.MapSquareType.MapSquareType_House);
+		this.CreateBuild(center, center, 1, 1, MapSquare.MapSquareType.MapSquareType_Police);
+		BuildItem build = this.cfgManager.GetBuildByType(MapSquare.MapSquareType.MapSquareType_TownHall);
 		// Random.Range with ints excludes the maximum, so with size 10 the town hall's x is 7 or 8
 		// and y avoids the last column.
-		Vector2Int vector2Int = this.TryCreateBuild(this.m_MaxMapSize - 3, this.m_MaxMapSize - 1, 0, this.m_MaxMapSize - 1, buildByType);
-		this.CreateBuild(vector2Int.x, vector2Int.y, buildByType);
-		buildByType = this.cfgManager.GetBuildBySizeAndType(1, 2, MapSquare.MapSquareType.MapSquareType_GraveYard);
-		vector2Int = this.TryCreateBuild(0, 3, 0, this.m_MaxMapSize - 1, buildByType);
-		this.CreateBuild(vector2Int.x, vector2Int.y, buildByType);
-		buildByType = this.cfgManager.GetBuildByType(MapSquare.MapSquareType.MapSquareType_AirPort);
-		vector2Int = this.TryCreateBuild(3, this.m_MaxMapSize - 3, 0, 3, buildByType);
-		this.CreateBuild(vector2Int.x, vector2Int.y, buildByType);
-		// num2 and num3 count buildings of type 2 and type 7. Each is capped at three, because the
-		// count is tested with "> 2" before placing.
-		int num2 = 0;
-		int num3 = 0;
+		Vector2Int buildPos = this.TryCreateBuild(this.m_MaxMapSize - 3, this.m_MaxMapSize - 1, 0, this.m_MaxMapSize - 1, build);
+		this.CreateBuild(buildPos.x, buildPos.y, build);
+		build = this.cfgManager.GetBuildBySizeAndType(1, 2, MapSquare.MapSquareType.MapSquareType_GraveYard);
+		buildPos = this.TryCreateBuild(0, 3, 0, this.m_MaxMapSize - 1, build);
+		this.CreateBuild(buildPos.x, buildPos.y, build);
+		build = this.cfgManager.GetBuildByType(MapSquare.MapSquareType.MapSquareType_AirPort);
+		buildPos = this.TryCreateBuild(3, this.m_MaxMapSize - 3, 0, 3, build);
+		this.CreateBuild(buildPos.x, buildPos.y, build);
+		// schoolCount and researchCount count schools and research buildings. Each is capped at
+		// three, because the count is tested with "> 2" before placing.
+		int schoolCount = 0;
+		int researchCount = 0;
 		for (int i = 0; i < this.m_MaxMapSize; i++)
 		{
 			for (int j = 0; j < this.m_MaxMapSize; j++)
@@ -156,24 +153,24 @@ public class MapSquareManager
 					while (k < 100)
 					{
 						BuildItem randomBuild = this.cfgManager.GetRandomBuild();
-						if (randomBuild.type == 2 && num2 > 2)
+						if (randomBuild.type == (int)MapSquare.MapSquareType.MapSquareType_School && schoolCount > 2)
 						{
 							continue;
 						}
-						if (randomBuild.type == 7 && num3 > 2)
+						if (randomBuild.type == (int)MapSquare.MapSquareType.MapSquareType_Research && researchCount > 2)
 						{
 							continue;
 						}
 						if (this.CheckPosition(i, j, randomBuild.wide, randomBuild.high, randomBuild))
 						{
 							this.CreateBuild(i, j, randomBuild);
-							if (randomBuild.type == 2)
+							if (randomBuild.type == (int)MapSquare.MapSquareType.MapSquareType_School)
 							{
-								num2++;
+								schoolCount++;
 							}
-							if (randomBuild.type == 7)
+							if (randomBuild.type == (int)MapSquare.MapSquareType.MapSquareType_Research)
 							{
-								num3++;
+								researchCount++;
 							}
 							break;
 						}
@@ -182,51 +179,50 @@ public class MapSquareManager
 				}
 			}
 		}
-		float num4 = 0f;
-		float num5 = 0f;
-		int num6 = 0;
-		List<MapSquare> list = new List<MapSquare>();
-		list.AddRange(from a in this.mapSquares.OfType<MapSquare>()
-		select a);
+		float zombieTotal = 0f;
+		float foodTotal = 0f;
+		int survivorTotal = 0;
+		List<MapSquare> buildings = new List<MapSquare>();
+		buildings.AddRange(this.mapSquares.OfType<MapSquare>());
 		// Distinct is needed because a multi-cell building appears once per cell in the grid.
-		list = list.Distinct<MapSquare>().ToList<MapSquare>();
-		foreach (MapSquare mapSquare in list)
+		buildings = buildings.Distinct<MapSquare>().ToList<MapSquare>();
+		foreach (MapSquare mapSquare in buildings)
 		{
-			num5 += (float)mapSquare.m_iNumFoods;
-			num6 += mapSquare.m_iNumSurvivor;
+			foodTotal += mapSquare.m_iNumFoods;
+			survivorTotal += mapSquare.m_iNumSurvivor;
 			if (mapSquare.m_iNumZombies <= GameData.maxZombiesPerSquare)
 			{
-				num4 += (float)mapSquare.m_iNumZombies;
+				zombieTotal += mapSquare.m_iNumZombies;
 			}
 		}
 		// These are scale factors for the raw totals. For example, startMaxZombies 200 against a
 		// raw total of 80 gives 2.5, so a square with 4 zombies ends with RoundToInt(10) = 10.
 		// Squares above maxZombiesPerSquare are neither counted nor scaled. Food is totalled over
 		// every building but only rescaled on buildings within the zombie cap.
-		float num7 = (float)GameData.startMaxZombies / num4;
-		float num8 = (float)GameData.startMapFoods / num5;
-		foreach (MapSquare mapSquare2 in list)
+		float zombieScale = GameData.startMaxZombies / zombieTotal;
+		float foodScale = GameData.startMapFoods / foodTotal;
+		foreach (MapSquare mapSquare in buildings)
 		{
-			if (mapSquare2.m_iNumZombies <= GameData.maxZombiesPerSquare)
+			if (mapSquare.m_iNumZombies <= GameData.maxZombiesPerSquare)
 			{
-				mapSquare2.m_iNumZombies = Mathf.RoundToInt((float)mapSquare2.m_iNumZombies * num7);
-				mapSquare2.m_iNumFoods = Mathf.RoundToInt((float)mapSquare2.m_iNumFoods * num8);
+				mapSquare.m_iNumZombies = Mathf.RoundToInt(mapSquare.m_iNumZombies * zombieScale);
+				mapSquare.m_iNumFoods = Mathf.RoundToInt(mapSquare.m_iNumFoods * foodScale);
 				// After rounding, any square that has food keeps at least 2, so the final food
 				// total can sit slightly above startMapFoods.
-				if (mapSquare2.m_iNumFoods != 0 && mapSquare2.m_iNumFoods < 2)
+				if (mapSquare.m_iNumFoods != 0 && mapSquare.m_iNumFoods < 2)
 				{
-					mapSquare2.m_iNumFoods = 2;
+					mapSquare.m_iNumFoods = 2;
 				}
 			}
 		}
-		// Moves the survivor total toward startSurvivorCount one survivor at a time. num6 is not
-		// updated inside the loop, so the number of steps is fixed at the start. For example, a
-		// target of 10 against 7 gives 3 additions. Additions stop at 2 per square and removals at
-		// 0, and l-- retries with another random square when the picked one cannot change.
-		for (int l = 0; l < Math.Abs(GameData.startSurvivorCount - num6); l++)
+		// Moves the survivor total toward startSurvivorCount one survivor at a time. survivorTotal
+		// is not updated inside the loop, so the number of steps is fixed at the start. For example,
+		// a target of 10 against 7 gives 3 additions. Additions stop at 2 per square and removals
+		// at 0, and l-- retries with another random square when the picked one cannot change.
+		for (int l = 0; l < Math.Abs(GameData.startSurvivorCount - survivorTotal); l++)
 		{
-			MapSquare randomSquare = list[UnityEngine.Random.Range(0, list.Count)];
-			if (GameData.startSurvivorCount - num6 > 0)
+			MapSquare randomSquare = buildings[UnityEngine.Random.Range(0, buildings.Count)];
+			if (GameData.startSurvivorCount - survivorTotal > 0)
 			{
 				if (randomSquare.m_iNumSurvivor < 2)
 				{
@@ -254,12 +250,12 @@ public class MapSquareManager
 	/// </summary>
 	private void InitHaveSquares()
 	{
-		int num = this.m_MaxMapSize / 2 - 1;
-		int num2 = this.m_MaxMapSize / 2 - 1;
-		this.OnOccupySquares(this.mapSquares[num, num2], true);
-		this.OnOccupySquares(this.mapSquares[num, num2 + 1], true);
-		this.OnOccupySquares(this.mapSquares[num + 1, num2], true);
-		this.OnOccupySquares(this.mapSquares[num + 1, num2 + 1], true);
+		int x = this.m_MaxMapSize / 2 - 1;
+		int y = this.m_MaxMapSize / 2 - 1;
+		this.OnOccupySquares(this.mapSquares[x, y], true);
+		this.OnOccupySquares(this.mapSquares[x, y + 1], true);
+		this.OnOccupySquares(this.mapSquares[x + 1, y], true);
+		this.OnOccupySquares(this.mapSquares[x + 1, y + 1], true);
 	}
 
 	/// <summary>
@@ -267,21 +263,21 @@ public class MapSquareManager
 	/// </summary>
 	private Vector2Int TryCreateBuild(int xstart, int xend, int ystart, int yend, BuildItem build)
 	{
-		int num = UnityEngine.Random.Range(xstart, xend);
-		int num2 = UnityEngine.Random.Range(ystart, yend);
-		int num3 = 0;
-		while (!this.CheckPosition(num, num2, build.wide, build.high, build))
+		int x = UnityEngine.Random.Range(xstart, xend);
+		int y = UnityEngine.Random.Range(ystart, yend);
+		int tries = 0;
+		while (!this.CheckPosition(x, y, build.wide, build.high, build))
 		{
-			num3++;
-			num = UnityEngine.Random.Range(xstart, xend);
-			num2 = UnityEngine.Random.Range(ystart, yend);
-			if (num3 > 100)
+			tries++;
+			x = UnityEngine.Random.Range(xstart, xend);
+			y = UnityEngine.Random.Range(ystart, yend);
+			if (tries > 100)
 			{
 				GuiLog.Log("未能在合适的位置生成市政厅");
 				return Vector2Int.one * -1;
 			}
 		}
-		return new Vector2Int(num, num2);
+		return new Vector2Int(x, y);
 	}
 
 	/// <summary>
@@ -311,11 +307,11 @@ public class MapSquareManager
 		// A 1x1 building skips this loop because cell [i,j] is already set.
 		if (buildItem.wide != 1 || buildItem.high != 1)
 		{
-			for (int num = 0; num < buildItem.wide; num++)
+			for (int dx = 0; dx < buildItem.wide; dx++)
 			{
-				for (int num2 = 0; num2 < buildItem.high; num2++)
+				for (int dy = 0; dy < buildItem.high; dy++)
 				{
-					this.mapSquares[i + num, j + num2] = this.mapSquares[i, j];
+					this.mapSquares[i + dx, j + dy] = this.mapSquares[i, j];
 				}
 			}
 		}
@@ -326,31 +322,30 @@ public class MapSquareManager
 	/// </summary>
 	private MapSquare.SquareElement GetSquareDropElement(BuildItem build)
 	{
-		int itemDropId = build.itemDropId;
-		BuildDropItem itemById = ConfigManager.Instance.BuildDropCfg.GetItemById(itemDropId);
-		if (itemById == null)
+		BuildDropItem dropItem = ConfigManager.Instance.BuildDropCfg.GetItemById(build.itemDropId);
+		if (dropItem == null)
 		{
 			GuiLog.Log("错误：未找到指定建筑类型的掉落数据");
 			return default(MapSquare.SquareElement);
 		}
 		return new MapSquare.SquareElement
 		{
-			m_iNumSurvivor = this.GetRandomItemInList<int>(itemById.survivor),
-			m_iNumZombies = this.GetRandomItemInList<int>(itemById.Zombies),
-			m_iNumFoods = this.GetRandomItemInList<int>(itemById.foods),
-			m_iNumEquip = this.GetRandomItemInList<int>(itemById.equips)
+			m_iNumSurvivor = this.GetRandomItemInList<int>(dropItem.survivor),
+			m_iNumZombies = this.GetRandomItemInList<int>(dropItem.Zombies),
+			m_iNumFoods = this.GetRandomItemInList<int>(dropItem.foods),
+			m_iNumEquip = this.GetRandomItemInList<int>(dropItem.equips)
 		};
 	}
 
-	private T GetRandomItemInList<T>(List<T> array)
+	private T GetRandomItemInList<T>(List<T> list)
 	{
-		if (array == null || array.Count == 0)
+		if (list == null || list.Count == 0)
 		{
 			GuiLog.Log("错误：无法对一个空数组进行成员随机");
 			return default(T);
 		}
-		int index = UnityEngine.Random.Range(0, array.Count);
-		return array[index];
+		int index = UnityEngine.Random.Range(0, list.Count);
+		return list[index];
 	}
 
 	/// <summary>
@@ -378,11 +373,11 @@ public class MapSquareManager
 		this.mapSquares[i, j].m_iSizeMultiplier = new Vector2Int(width, heigth);
 		if (buildBySizeAndType.wide != 1 || buildBySizeAndType.high != 1)
 		{
-			for (int num = 0; num < buildBySizeAndType.wide; num++)
+			for (int dx = 0; dx < buildBySizeAndType.wide; dx++)
 			{
-				for (int num2 = 0; num2 < buildBySizeAndType.high; num2++)
+				for (int dy = 0; dy < buildBySizeAndType.high; dy++)
 				{
-					this.mapSquares[i + num, j + num2] = this.mapSquares[i, j];
+					this.mapSquares[i + dx, j + dy] = this.mapSquares[i, j];
 				}
 			}
 		}
@@ -467,14 +462,14 @@ public class MapSquareManager
 	private List<MapSquareManager.MapPoint> GetAroundPos(int x, int y)
 	{
 		MapSquare mapSquare = this.mapSquares[x, y];
-		int[] array = new int[]
+		int[] dx = new int[]
 		{
 			-1,
 			1,
 			0,
 			0
 		};
-		int[] array2 = new int[]
+		int[] dy = new int[]
 		{
 			0,
 			0,
@@ -482,45 +477,41 @@ public class MapSquareManager
 			1
 		};
 		List<MapSquareManager.MapPoint> list = new List<MapSquareManager.MapPoint>();
-		List<MapSquareManager.MapPoint> list2 = new List<MapSquareManager.MapPoint>();
+		List<MapSquareManager.MapPoint> samePoints = new List<MapSquareManager.MapPoint>();
 		for (int i = 0; i < 4; i++)
 		{
 			MapSquareManager.MapPoint mapPoint = default(MapSquareManager.MapPoint);
-			mapPoint.x = x + array[i];
-			mapPoint.y = y + array2[i];
+			mapPoint.x = x + dx[i];
+			mapPoint.y = y + dy[i];
 			mapPoint.x = ((mapPoint.x < 0) ? 0 : mapPoint.x);
 			mapPoint.x = ((mapPoint.x >= this.m_MaxMapSize) ? (this.m_MaxMapSize - 1) : mapPoint.x);
 			mapPoint.y = ((mapPoint.y < 0) ? 0 : mapPoint.y);
 			mapPoint.y = ((mapPoint.y >= this.m_MaxMapSize) ? (this.m_MaxMapSize - 1) : mapPoint.y);
-			MapSquare mapSquare2 = this.mapSquares[mapPoint.x, mapPoint.y];
-			if (mapSquare2 == mapSquare)
+			MapSquare aroundSquare = this.mapSquares[mapPoint.x, mapPoint.y];
+			if (aroundSquare == mapSquare)
 			{
-				list2.Add(mapPoint);
+				samePoints.Add(mapPoint);
 			}
 			else
 			{
 				list.Add(mapPoint);
 			}
 		}
-		using (List<MapSquareManager.MapPoint>.Enumerator enumerator = list2.GetEnumerator())
+		foreach (MapSquareManager.MapPoint mapPoint in samePoints)
 		{
-			while (enumerator.MoveNext())
+			for (int i = 0; i < 4; i++)
 			{
-				MapSquareManager.MapPoint mapPoint = enumerator.Current;
-				for (int i = 0; i < 4; i++)
+				MapSquareManager.MapPoint item = default(MapSquareManager.MapPoint);
+				item.x = mapPoint.x + dx[i];
+				item.y = mapPoint.y + dy[i];
+				item.x = ((item.x < 0) ? 0 : item.x);
+				item.x = ((item.x >= this.m_MaxMapSize) ? (this.m_MaxMapSize - 1) : item.x);
+				item.y = ((item.y < 0) ? 0 : item.y);
+				item.y = ((item.y >= this.m_MaxMapSize) ? (this.m_MaxMapSize - 1) : item.y);
+				MapSquare aroundSquare = this.mapSquares[item.x, item.y];
+				if (mapSquare != aroundSquare)
 				{
-					MapSquareManager.MapPoint item = default(MapSquareManager.MapPoint);
-					item.x = mapPoint.x + array[i];
-					item.y = mapPoint.y + array2[i];
-					item.x = ((item.x < 0) ? 0 : item.x);
-					item.x = ((item.x >= this.m_MaxMapSize) ? (this.m_MaxMapSize - 1) : item.x);
-					item.y = ((item.y < 0) ? 0 : item.y);
-					item.y = ((item.y >= this.m_MaxMapSize) ? (this.m_MaxMapSize - 1) : item.y);
-					MapSquare mapSquare3 = this.mapSquares[item.x, item.y];
-					if (mapSquare != mapSquare3)
-					{
-						list.Add(item);
-					}
+					list.Add(item);
 				}
 			}
 		}
@@ -547,21 +538,21 @@ public class MapSquareManager
 		}
 		for (int i = 0; i < this.m_listBorderSquare.Count; i++)
 		{
-			MapSquare mapSquare2 = this.m_listBorderSquare[i];
+			MapSquare borderSquare = this.m_listBorderSquare[i];
 			int x = 0;
 			int y = 0;
-			this.GetPointBySquareID(mapSquare2.m_iSquareID, out x, out y);
+			this.GetPointBySquareID(borderSquare.m_iSquareID, out x, out y);
 			List<MapSquareManager.MapPoint> aroundPos = this.GetAroundPos(x, y);
-			bool flag = true;
+			bool allAroundHave = true;
 			foreach (MapSquareManager.MapPoint mapPoint in aroundPos)
 			{
 				if (this.mapSquares[mapPoint.x, mapPoint.y].m_state != MapSquare.MapSquareState.MapSquareState_Have)
 				{
-					flag = false;
+					allAroundHave = false;
 					break;
 				}
 			}
-			if (flag)
+			if (allAroundHave)
 			{
 				// RemoveAt followed by i-- keeps the index on the element that shifted into this
 				// slot.
@@ -580,10 +571,10 @@ public class MapSquareManager
 			// Takes effect after the square is already Have, which ReBuildSquare requires. The
 			// airport's effects, just applied, are swapped for the broken airport's.
 			this.ReBuildSquare(mapSquare, MapSquare.MapSquareType.MapSquareType_BrokenAirport);
-			int squareId = -1;
-			int squareId2;
-			GameManager.GetMapSquareManager().GetSquaresPos(mapSquare, out squareId2, out squareId);
-			MapEventManager.Instance.Dispatch<int, int>(EventId.ReBuild, squareId2, squareId);
+			int posy = -1;
+			int posx;
+			GameManager.GetMapSquareManager().GetSquaresPos(mapSquare, out posx, out posy);
+			MapEventManager.Instance.Dispatch<int, int>(EventId.ReBuild, posx, posy);
 			AirportPlotMger.Instance.UpdateActionState(AirportPlotMger.AirportAction.HaveAirPort, true);
 		}
 		else if (mapSquare.m_SquareType == MapSquare.MapSquareType.MapSquareType_BrokenAirport)
@@ -609,20 +600,20 @@ public class MapSquareManager
 		get
 		{
 			OccupationMger.OccupationType result = OccupationMger.OccupationType.Idle;
-			float num = (float)this.m_listHaveSquare.Count / (float)this.TotalBuilds.Count;
-			if (num >= 1f)
+			float share = (float)this.m_listHaveSquare.Count / this.TotalBuilds.Count;
+			if (share >= 1f)
 			{
 				result = OccupationMger.OccupationType.All;
 			}
-			else if (num >= 0.75f)
+			else if (share >= 0.75f)
 			{
 				result = OccupationMger.OccupationType.ThreeQuarters;
 			}
-			else if (num >= 0.5f)
+			else if (share >= 0.5f)
 			{
 				result = OccupationMger.OccupationType.Half;
 			}
-			else if (num >= 0.25f)
+			else if (share >= 0.25f)
 			{
 				result = OccupationMger.OccupationType.Quarter;
 			}
@@ -675,16 +666,16 @@ public class MapSquareManager
 		int y = 0;
 		this.GetPointBySquareID(mapSquare.m_iSquareID, out x, out y);
 		List<MapSquareManager.MapPoint> aroundPos = this.GetAroundPos(x, y);
-		List<MapSquare> list = new List<MapSquare>();
+		List<MapSquare> haveNeighbours = new List<MapSquare>();
 		foreach (MapSquareManager.MapPoint mapPoint in aroundPos)
 		{
-			if (this.mapSquares[mapPoint.x, mapPoint.y].m_state == MapSquare.MapSquareState.MapSquareState_Have && !list.Contains(this.mapSquares[mapPoint.x, mapPoint.y]))
+			if (this.mapSquares[mapPoint.x, mapPoint.y].m_state == MapSquare.MapSquareState.MapSquareState_Have && !haveNeighbours.Contains(this.mapSquares[mapPoint.x, mapPoint.y]))
 			{
-				list.Add(this.mapSquares[mapPoint.x, mapPoint.y]);
+				haveNeighbours.Add(this.mapSquares[mapPoint.x, mapPoint.y]);
 			}
 		}
-		list.RemoveAll((MapSquare p) => this.m_listBorderSquare.Contains(p));
-		this.m_listBorderSquare.AddRange(list);
+		haveNeighbours.RemoveAll((MapSquare p) => this.m_listBorderSquare.Contains(p));
+		this.m_listBorderSquare.AddRange(haveNeighbours);
 		mapSquare.m_state = MapSquare.MapSquareState.MapSquareState_Spy;
 		mapSquare.m_iNumZombies = 2;
 		this.CalculateAdjoinSquares(false);
@@ -810,30 +801,27 @@ public class MapSquareManager
 			return mapSquare.m_iDistanceFromFort;
 		}
 		mapSquare.m_iDistanceFromFort = 999;
-		using (List<MapSquare>.Enumerator enumerator = this.m_listAdjoinSquare.GetEnumerator())
+		foreach (MapSquare adjoinSquare in this.m_listAdjoinSquare)
 		{
-			while (enumerator.MoveNext())
+			if (adjoinSquare == mapSquare)
 			{
-				if (enumerator.Current == mapSquare)
-				{
-					mapSquare.m_iDistanceFromFort = 1;
-					return mapSquare.m_iDistanceFromFort;
-				}
+				mapSquare.m_iDistanceFromFort = 1;
+				return mapSquare.m_iDistanceFromFort;
 			}
 		}
 		int c = 0;
 		int r = 0;
 		this.GetPointBySquareID(mapSquare.m_iSquareID, out c, out r);
-		foreach (MapSquare mapSquare2 in this.m_listBorderSquare)
+		foreach (MapSquare borderSquare in this.m_listBorderSquare)
 		{
-			int num = 0;
-			int num2 = 0;
-			this.GetPointBySquareID(mapSquare2.m_iSquareID, out num, out num2);
-			int num3 = Math.Abs(num - c);
-			int num4 = Math.Abs(num2 - r);
-			if (mapSquare.m_iDistanceFromFort > num3 + num4)
+			int borderX = 0;
+			int borderY = 0;
+			this.GetPointBySquareID(borderSquare.m_iSquareID, out borderX, out borderY);
+			int dx = Math.Abs(borderX - c);
+			int dy = Math.Abs(borderY - r);
+			if (mapSquare.m_iDistanceFromFort > dx + dy)
 			{
-				mapSquare.m_iDistanceFromFort = num3 + num4;
+				mapSquare.m_iDistanceFromFort = dx + dy;
 			}
 		}
 		return mapSquare.m_iDistanceFromFort;
@@ -845,29 +833,29 @@ public class MapSquareManager
 	/// </summary>
 	public bool IsCanSpySquares(MapSquare mapSquare)
 	{
-		int num = 0;
-		int num2 = 0;
-		this.GetPointBySquareID(mapSquare.m_iSquareID, out num, out num2);
-		int x = (num - 1 >= 0) ? (num - 1) : 0;
-		int y = num2;
+		int posx = 0;
+		int posy = 0;
+		this.GetPointBySquareID(mapSquare.m_iSquareID, out posx, out posy);
+		int x = (posx - 1 >= 0) ? (posx - 1) : 0;
+		int y = posy;
 		if (this.mapSquares[x, y].m_state != MapSquare.MapSquareState.MapSquareState_NoSpy)
 		{
 			return true;
 		}
-		x = ((num + 1 < this.m_MaxMapSize) ? (num + 1) : (this.m_MaxMapSize - 1));
-		y = num2;
+		x = ((posx + 1 < this.m_MaxMapSize) ? (posx + 1) : (this.m_MaxMapSize - 1));
+		y = posy;
 		if (this.mapSquares[x, y].m_state != MapSquare.MapSquareState.MapSquareState_NoSpy)
 		{
 			return true;
 		}
-		x = num;
-		y = ((num2 - 1 >= 0) ? (num2 - 1) : 0);
+		x = posx;
+		y = ((posy - 1 >= 0) ? (posy - 1) : 0);
 		if (this.mapSquares[x, y].m_state != MapSquare.MapSquareState.MapSquareState_NoSpy)
 		{
 			return true;
 		}
-		x = num;
-		y = ((num2 + 1 < this.m_MaxMapSize) ? (num2 + 1) : (this.m_MaxMapSize - 1));
+		x = posx;
+		y = ((posy + 1 < this.m_MaxMapSize) ? (posy + 1) : (this.m_MaxMapSize - 1));
 		return this.mapSquares[x, y].m_state != MapSquare.MapSquareState.MapSquareState_NoSpy;
 	}
 
@@ -889,66 +877,64 @@ public class MapSquareManager
 		{
 			return;
 		}
-		int num = 999;
-		int num2 = oldPosX;
-		int num3 = oldPosY;
-		MapSquare mapSquare = null;
-		int num4 = 0;
-		int num5 = 0;
-		foreach (MapSquare mapSquare2 in this.m_listBorderSquare)
+		int minDistance = 999;
+		MapSquare nearestSquare = null;
+		int targetX = 0;
+		int targetY = 0;
+		foreach (MapSquare borderSquare in this.m_listBorderSquare)
 		{
-			int num6 = 0;
-			int num7 = 0;
-			this.GetPointBySquareID(mapSquare2.m_iSquareID, out num6, out num7);
-			for (int i = 0; i < mapSquare2.m_TemplateData.wide; i++)
+			int borderX = 0;
+			int borderY = 0;
+			this.GetPointBySquareID(borderSquare.m_iSquareID, out borderX, out borderY);
+			for (int i = 0; i < borderSquare.m_TemplateData.wide; i++)
 			{
-				for (int j = 0; j < mapSquare2.m_TemplateData.high; j++)
+				for (int j = 0; j < borderSquare.m_TemplateData.high; j++)
 				{
-					int num8 = Math.Abs(num6 + i - num2);
-					int num9 = Math.Abs(num7 + j - num3);
-					int num10 = num8 + num9;
-					if (num10 < num)
+					int dx = Math.Abs(borderX + i - oldPosX);
+					int dy = Math.Abs(borderY + j - oldPosY);
+					int distance = dx + dy;
+					if (distance < minDistance)
 					{
-						num = num10;
-						mapSquare = mapSquare2;
-						num4 = num6 + i;
-						num5 = num7 + j;
+						minDistance = distance;
+						nearestSquare = borderSquare;
+						targetX = borderX + i;
+						targetY = borderY + j;
 					}
 				}
 			}
 		}
-		if (mapSquare == null)
+		if (nearestSquare == null)
 		{
 			return;
 		}
-		if (Math.Abs(num4 - num2) + Math.Abs(num5 - num3) == 1)
+		if (Math.Abs(targetX - oldPosX) + Math.Abs(targetY - oldPosY) == 1)
 		{
-			nextPosX = num4;
-			nextPosY = num5;
+			nextPosX = targetX;
+			nextPosY = targetY;
 			return;
 		}
 		List<MapSquareManager.MapPoint> aroundPos = this.GetAroundPos(oldPosX, oldPosY);
-		num = 999;
-		List<MapSquareManager.MapPoint> list = new List<MapSquareManager.MapPoint>();
+		minDistance = 999;
+		List<MapSquareManager.MapPoint> nearestPoints = new List<MapSquareManager.MapPoint>();
 		foreach (MapSquareManager.MapPoint mapPoint in aroundPos)
 		{
-			int num11 = Mathf.Abs(mapPoint.x - num4);
-			int num12 = Mathf.Abs(mapPoint.y - num5);
-			int item = num11 + num12;
-			if (item < num)
+			int dx = Mathf.Abs(mapPoint.x - targetX);
+			int dy = Mathf.Abs(mapPoint.y - targetY);
+			int distance = dx + dy;
+			if (distance < minDistance)
 			{
-				list.Clear();
-				num = item;
-				list.Add(mapPoint);
+				nearestPoints.Clear();
+				minDistance = distance;
+				nearestPoints.Add(mapPoint);
 			}
-			else if (item == num)
+			else if (distance == minDistance)
 			{
-				list.Add(mapPoint);
+				nearestPoints.Add(mapPoint);
 			}
 		}
-		MapSquareManager.MapPoint mapPoint2 = list[UnityEngine.Random.Range(0, list.Count)];
-		nextPosX = mapPoint2.x;
-		nextPosY = mapPoint2.y;
+		MapSquareManager.MapPoint nextPoint = nearestPoints[UnityEngine.Random.Range(0, nearestPoints.Count)];
+		nextPosX = nextPoint.x;
+		nextPosY = nextPoint.y;
 	}
 
 	public MapSquare FindNextPosToHaveSquare(MapSquare square, int nexStep)
@@ -956,18 +942,18 @@ public class MapSquareManager
 		int posx = 0;
 		int posy = 0;
 		this.GetSquaresPos(square, out posx, out posy);
-		int num = 0;
-		int num2 = 0;
-		this.FindNextPosToHaveSquare(posx, posy, out num, out num2, nexStep);
-		if (num < 0 || num >= this.m_MaxMapSize)
+		int nextPosX = 0;
+		int nextPosY = 0;
+		this.FindNextPosToHaveSquare(posx, posy, out nextPosX, out nextPosY, nexStep);
+		if (nextPosX < 0 || nextPosX >= this.m_MaxMapSize)
 		{
 			return null;
 		}
-		if (num2 < 0 || num2 >= this.m_MaxMapSize)
+		if (nextPosY < 0 || nextPosY >= this.m_MaxMapSize)
 		{
 			return null;
 		}
-		return this.mapSquares[num, num2];
+		return this.mapSquares[nextPosX, nextPosY];
 	}
 
 	public MapSquare GetMapSquare(int posx, int posy)
@@ -1012,16 +998,16 @@ public class MapSquareManager
 			List<MapSquare> mapSquaresHaveRound = this.GetMapSquaresHaveRound(posx, posy);
 			for (int j = 0; j < mapSquaresHaveRound.Count; j++)
 			{
-				bool flag = true;
+				bool isNew = true;
 				foreach (MapSquare mapSquare in list)
 				{
 					if (mapSquare == mapSquaresHaveRound[j])
 					{
-						flag = false;
+						isNew = false;
 						break;
 					}
 				}
-				if (flag)
+				if (isNew)
 				{
 					if (list.Count >= count)
 					{
@@ -1045,29 +1031,29 @@ public class MapSquareManager
 	private List<MapSquare> GetMapSquaresHaveRound(int posx, int posy)
 	{
 		List<MapSquare> list = new List<MapSquare>();
-		int num = (posx - 1 >= 0) ? (posx - 1) : 0;
-		int num2 = posy;
-		if (this.mapSquares[num, num2].m_state == MapSquare.MapSquareState.MapSquareState_Have)
+		int x = (posx - 1 >= 0) ? (posx - 1) : 0;
+		int y = posy;
+		if (this.mapSquares[x, y].m_state == MapSquare.MapSquareState.MapSquareState_Have)
 		{
-			list.Add(this.mapSquares[num, num2]);
+			list.Add(this.mapSquares[x, y]);
 		}
-		num = ((posx + 1 >= this.m_MaxMapSize) ? (this.m_MaxMapSize - 1) : (posx + 1));
-		num2 = posy;
-		if (this.mapSquares[num, num2].m_state == MapSquare.MapSquareState.MapSquareState_Have)
+		x = ((posx + 1 >= this.m_MaxMapSize) ? (this.m_MaxMapSize - 1) : (posx + 1));
+		y = posy;
+		if (this.mapSquares[x, y].m_state == MapSquare.MapSquareState.MapSquareState_Have)
 		{
-			list.Add(this.mapSquares[num, num2]);
+			list.Add(this.mapSquares[x, y]);
 		}
-		num = posx;
-		num2 = ((posy - 1 >= 0) ? (posy - 1) : 0);
-		if (this.mapSquares[num, num2].m_state == MapSquare.MapSquareState.MapSquareState_Have)
+		x = posx;
+		y = ((posy - 1 >= 0) ? (posy - 1) : 0);
+		if (this.mapSquares[x, y].m_state == MapSquare.MapSquareState.MapSquareState_Have)
 		{
-			list.Add(this.mapSquares[num, num2]);
+			list.Add(this.mapSquares[x, y]);
 		}
-		num = posx;
-		num2 = ((posy + 1 >= this.m_MaxMapSize) ? (this.m_MaxMapSize - 1) : (posy + 1));
-		if (this.mapSquares[num, num2].m_state == MapSquare.MapSquareState.MapSquareState_Have)
+		x = posx;
+		y = ((posy + 1 >= this.m_MaxMapSize) ? (this.m_MaxMapSize - 1) : (posy + 1));
+		if (this.mapSquares[x, y].m_state == MapSquare.MapSquareState.MapSquareState_Have)
 		{
-			list.Add(this.mapSquares[num, num2]);
+			list.Add(this.mapSquares[x, y]);
 		}
 		return list;
 	}
@@ -1080,14 +1066,11 @@ public class MapSquareManager
 	public List<MapSquare> spawnSquares()
 	{
 		List<MapSquare> list = new List<MapSquare>();
-		MapSquare[,] array = this.mapSquares;
-		int length = array.GetLength(0);
-		int length2 = array.GetLength(1);
-		for (int i = 0; i < length; i++)
+		for (int i = 0; i < this.mapSquares.GetLength(0); i++)
 		{
-			for (int j = 0; j < length2; j++)
+			for (int j = 0; j < this.mapSquares.GetLength(1); j++)
 			{
-				MapSquare mapSquare = array[i, j];
+				MapSquare mapSquare = this.mapSquares[i, j];
 				if (mapSquare.m_state != MapSquare.MapSquareState.MapSquareState_Have && mapSquare.m_currentMission == null && GameData.G_iDay > mapSquare.m_iClearZombiesDay + 2 && mapSquare.m_SquareType != MapSquare.MapSquareType.MapSquareType_AirPort && mapSquare.m_SquareType != MapSquare.MapSquareType.MapSquareType_TownHall)
 				{
 					list.Add(mapSquare);
@@ -1100,14 +1083,11 @@ public class MapSquareManager
 	public List<MapSquare> ZombifiedSquares()
 	{
 		List<MapSquare> list = new List<MapSquare>();
-		MapSquare[,] array = this.mapSquares;
-		int length = array.GetLength(0);
-		int length2 = array.GetLength(1);
-		for (int i = 0; i < length; i++)
+		for (int i = 0; i < this.mapSquares.GetLength(0); i++)
 		{
-			for (int j = 0; j < length2; j++)
+			for (int j = 0; j < this.mapSquares.GetLength(1); j++)
 			{
-				MapSquare mapSquare = array[i, j];
+				MapSquare mapSquare = this.mapSquares[i, j];
 				// The extra distance test leaves out squares that are adjoining, and
 				// OnSquaresDistance also stores the distance on the square.
 				if (mapSquare.m_state != MapSquare.MapSquareState.MapSquareState_Have && mapSquare.m_currentMission == null && GameData.G_iDay > mapSquare.m_iClearZombiesDay + 2 && mapSquare.m_SquareType != MapSquare.MapSquareType.MapSquareType_AirPort && mapSquare.m_SquareType != MapSquare.MapSquareType.MapSquareType_TownHall && this.OnSquaresDistance(mapSquare) > 1)
@@ -1125,18 +1105,15 @@ public class MapSquareManager
 	public List<MapSquare> SpawnSquares(int minRange, int maxRange)
 	{
 		List<MapSquare> list = new List<MapSquare>();
-		MapSquare[,] array = this.mapSquares;
-		int length = array.GetLength(0);
-		int length2 = array.GetLength(1);
-		for (int i = 0; i < length; i++)
+		for (int i = 0; i < this.mapSquares.GetLength(0); i++)
 		{
-			for (int j = 0; j < length2; j++)
+			for (int j = 0; j < this.mapSquares.GetLength(1); j++)
 			{
-				MapSquare mapSquare = array[i, j];
+				MapSquare mapSquare = this.mapSquares[i, j];
 				if (mapSquare.m_state != MapSquare.MapSquareState.MapSquareState_Have)
 				{
-					int num = this.OnSquaresDistance(mapSquare);
-					if (num >= minRange && num <= maxRange)
+					int distance = this.OnSquaresDistance(mapSquare);
+					if (distance >= minRange && distance <= maxRange)
 					{
 						list.Add(mapSquare);
 					}
@@ -1156,14 +1133,11 @@ public class MapSquareManager
 			if (Tools.IsListNullOrEmpty<MapSquare>(this.totalBuilds))
 			{
 				this.totalBuilds = new List<MapSquare>();
-				MapSquare[,] array = this.mapSquares;
-				int length = array.GetLength(0);
-				int length2 = array.GetLength(1);
-				for (int i = 0; i < length; i++)
+				for (int i = 0; i < this.mapSquares.GetLength(0); i++)
 				{
-					for (int j = 0; j < length2; j++)
+					for (int j = 0; j < this.mapSquares.GetLength(1); j++)
 					{
-						MapSquare mapSquare = array[i, j];
+						MapSquare mapSquare = this.mapSquares[i, j];
 						if (!this.totalBuilds.Contains(mapSquare))
 						{
 							this.totalBuilds.Add(mapSquare);
@@ -1180,10 +1154,10 @@ public class MapSquareManager
 	/// </summary>
 	private List<MapSquare> GetRoundMapSquares(MapSquare square)
 	{
-		int num;
-		int num2;
-		this.GetPointBySquareID(square.m_iSquareID, out num, out num2);
-		List<MapSquareManager.MapPoint> aroundPos = this.GetAroundPos(num, num2);
+		int x;
+		int y;
+		this.GetPointBySquareID(square.m_iSquareID, out x, out y);
+		List<MapSquareManager.MapPoint> aroundPos = this.GetAroundPos(x, y);
 		List<MapSquare> list = new List<MapSquare>();
 		foreach (MapSquareManager.MapPoint mapPoint in aroundPos)
 		{
@@ -1217,18 +1191,18 @@ public class MapSquareManager
 			Tools.Log("没有相邻区域,无法移动幸存者");
 			return;
 		}
-		int num = mapSquare.m_iNumSurvivor / roundMapSquares.Count;
+		int share = mapSquare.m_iNumSurvivor / roundMapSquares.Count;
 		for (int i = 0; i < roundMapSquares.Count; i++)
 		{
-			int num2 = (i != roundMapSquares.Count - 1) ? num : mapSquare.m_iNumSurvivor;
-			mapSquare.m_iNumSurvivor -= num2;
-			if (num2 > 0)
+			int moved = (i != roundMapSquares.Count - 1) ? share : mapSquare.m_iNumSurvivor;
+			mapSquare.m_iNumSurvivor -= moved;
+			if (moved > 0)
 			{
-				roundMapSquares[i].m_iNumSurvivor += num2;
-				int squareId = -1;
-				int squareId2;
-				GameManager.GetMapSquareManager().GetSquaresPos(roundMapSquares[i], out squareId2, out squareId);
-				MapEventManager.Instance.Dispatch<int, int>(EventId.UpdateResources, squareId2, squareId);
+				roundMapSquares[i].m_iNumSurvivor += moved;
+				int posy = -1;
+				int posx;
+				GameManager.GetMapSquareManager().GetSquaresPos(roundMapSquares[i], out posx, out posy);
+				MapEventManager.Instance.Dispatch<int, int>(EventId.UpdateResources, posx, posy);
 			}
 		}
 	}
@@ -1243,14 +1217,14 @@ public class MapSquareManager
 		{
 			return true;
 		}
-		int num = this.mapSquares.GetLength(0);
+		int size = this.mapSquares.GetLength(0);
 		int wide = this.mapSquares[x, y].m_TemplateData.wide;
 		int high = this.mapSquares[x, y].m_TemplateData.high;
 		for (int i = -1; i <= wide; i++)
 		{
 			for (int j = -1; j <= high; j++)
 			{
-				if (x + i < num && x + i >= 0 && y + j < num && y + j >= 0)
+				if (x + i < size && x + i >= 0 && y + j < size && y + j >= 0)
 				{
 					if (this.mapSquares[x + i, y + j].m_state != MapSquare.MapSquareState.MapSquareState_NoSpy)
 					{
@@ -1352,7 +1326,7 @@ public class MapSquareManager
 		{
 			return null;
 		}
-		MapSquare.MapSquareType[] source = new MapSquare.MapSquareType[]
+		MapSquare.MapSquareType[] recoveryTypes = new MapSquare.MapSquareType[]
 		{
 			MapSquare.MapSquareType.MapSquareType_Hospital,
 			MapSquare.MapSquareType.MapSquareType_House,
@@ -1361,7 +1335,7 @@ public class MapSquareManager
 		List<MapSquare> list = new List<MapSquare>();
 		for (int i = 0; i < this.m_listHaveSquare.Count; i++)
 		{
-			if (source.Contains(this.m_listHaveSquare[i].m_SquareType))
+			if (recoveryTypes.Contains(this.m_listHaveSquare[i].m_SquareType))
 			{
 				if (!noMission || this.m_listHaveSquare[i].m_currentMission == null)
 				{
@@ -1373,18 +1347,18 @@ public class MapSquareManager
 		{
 			list.Sort(delegate(MapSquare a, MapSquare b)
 			{
-				bool flag = a.m_SquareType == MapSquare.MapSquareType.MapSquareType_Hospital;
-				bool flag2 = b.m_SquareType == MapSquare.MapSquareType.MapSquareType_Hospital;
+				bool aIsHospital = a.m_SquareType == MapSquare.MapSquareType.MapSquareType_Hospital;
+				bool bIsHospital = b.m_SquareType == MapSquare.MapSquareType.MapSquareType_Hospital;
 				int result;
-				if (flag && flag2)
+				if (aIsHospital && bIsHospital)
 				{
 					result = 0;
 				}
-				else if (flag)
+				else if (aIsHospital)
 				{
 					result = -1;
 				}
-				else if (flag2)
+				else if (bIsHospital)
 				{
 					result = 1;
 				}
@@ -1415,21 +1389,20 @@ public class MapSquareManager
 		{
 			return false;
 		}
-		int num = 0;
+		int placed = 0;
 		for (int i = 0; i < recoverySquare.Count; i++)
 		{
 			if (count <= i)
 			{
 				return true;
 			}
-			bool flag = this.AddSqureInjuredMission(recoverySquare[i], injuredPlayers[i]);
-			if (!flag)
+			if (!this.AddSqureInjuredMission(recoverySquare[i], injuredPlayers[i]))
 			{
 				return false;
 			}
-			num = i + 1;
+			placed = i + 1;
 		}
-		return num >= count;
+		return placed >= count;
 	}
 
 	/// <summary>
@@ -1447,8 +1420,7 @@ public class MapSquareManager
 		{
 			return false;
 		}
-		bool flag = this.AddSqureInjuredMission(recoverySquare[0], injuredPlayer);
-		return flag;
+		return this.AddSqureInjuredMission(recoverySquare[0], injuredPlayer);
 	}
 
 	/// <summary>
@@ -1464,9 +1436,8 @@ public class MapSquareManager
 		}
 		MissionHospital missionHospital = new MissionHospital();
 		missionHospital.SetMapSquare(square);
-		int id = 10023;
-		BuildMenuItem itemById = ConfigManager.Instance.BuildMenuConfig.GetItemById(id);
-		missionHospital.SetMissionTemplate(itemById);
+		BuildMenuItem missionTemplate = ConfigManager.Instance.BuildMenuConfig.GetItemById((int)BaseMission.MissionType.MissionType_Hospital);
+		missionHospital.SetMissionTemplate(missionTemplate);
 		player.ReleaseMission();
 		missionHospital.AddExecutor(player);
 		missionHospital.MissionBegin();
