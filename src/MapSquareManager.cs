@@ -386,7 +386,7 @@ public class MapSquareManager
 	/// <summary>
 	/// A position is valid when the footprint is inside the map and empty. Extra checks keep
 	/// two-cell buildings from sitting against certain neighbouring two-cell buildings. Except for
-	/// type 1, a building may not touch another of the same type in any direction, diagonals
+	/// farms, a building may not touch another of the same type in any direction, diagonals
 	/// included.
 	/// </summary>
 	private bool CheckPosition(int posX, int posY, int width, int height, BuildItem build)
@@ -428,7 +428,7 @@ public class MapSquareManager
 		{
 			return false;
 		}
-		if (build.type == 1)
+		if (build.type == (int)MapSquare.MapSquareType.MapSquareType_Farm)
 		{
 			return true;
 		}
