@@ -355,11 +355,11 @@ public class MapSquare
             case MapSquareType.MapSquareType_Research:
                 if (MotherNestPlotMger.Instance.CanExeAction(MotherNestAction.NotebookResearch))
                 {
-                    MissionNoteBookResearch restorePlaneMission = new MissionNoteBookResearch();
-                    restorePlaneMission.SetMapSquare(this);
-                    var restorePlaneMissionTemplate = ConfigManager.Instance.BuildMenuConfig.GetItemById(10070);
-                    restorePlaneMission.SetMissionTemplate(restorePlaneMissionTemplate);
-                    ret.Add(restorePlaneMission);
+                    MissionNoteBookResearch noteBookResearchMission = new MissionNoteBookResearch();
+                    noteBookResearchMission.SetMapSquare(this);
+                    var noteBookResearchMissionTemplate = ConfigManager.Instance.BuildMenuConfig.GetItemById(10070);
+                    noteBookResearchMission.SetMissionTemplate(noteBookResearchMissionTemplate);
+                    ret.Add(noteBookResearchMission);
                 }
                 break;
             case MapSquareType.MapSquareType_Hospital:
