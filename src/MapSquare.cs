@@ -347,7 +347,7 @@ public class MapSquare
                 {
                     MissionRebuildAirport restorePlaneMission = new MissionRebuildAirport();
                     restorePlaneMission.SetMapSquare(this);
-                    var restorePlaneMissionTemplate = ConfigManager.Instance.BuildMenuConfig.GetItemById(10060);
+                    var restorePlaneMissionTemplate = ConfigManager.Instance.BuildMenuConfig.GetItemById((int)BaseMission.MissionType.MissionType_RebuildAirport);
                     restorePlaneMission.SetMissionTemplate(restorePlaneMissionTemplate);
                     ret.Add(restorePlaneMission);
                 }
@@ -357,7 +357,7 @@ public class MapSquare
                 {
                     MissionNoteBookResearch noteBookResearchMission = new MissionNoteBookResearch();
                     noteBookResearchMission.SetMapSquare(this);
-                    var noteBookResearchMissionTemplate = ConfigManager.Instance.BuildMenuConfig.GetItemById(10070);
+                    var noteBookResearchMissionTemplate = ConfigManager.Instance.BuildMenuConfig.GetItemById((int)BaseMission.MissionType.MissionType_NoteBookResarch);
                     noteBookResearchMission.SetMissionTemplate(noteBookResearchMissionTemplate);
                     ret.Add(noteBookResearchMission);
                 }
@@ -367,7 +367,7 @@ public class MapSquare
                 {
                     MissionVirusResearch virusResearchMission = new MissionVirusResearch();
                     virusResearchMission.SetMapSquare(this);
-                    var virusResearchMissionTemplate = ConfigManager.Instance.BuildMenuConfig.GetItemById(10071);
+                    var virusResearchMissionTemplate = ConfigManager.Instance.BuildMenuConfig.GetItemById((int)BaseMission.MissionType.MissionType_VirusResearch);
                     virusResearchMission.SetMissionTemplate(virusResearchMissionTemplate);
                     ret.Add(virusResearchMission);
                 }
@@ -382,7 +382,7 @@ public class MapSquare
                     {
                         MissionScoutMotherNest scoutMotherNestMission = new MissionScoutMotherNest();
                         scoutMotherNestMission.SetMapSquare(this);
-                        var scoutMotherNestMissionTemplate = ConfigManager.Instance.BuildMenuConfig.GetItemById(10072);
+                        var scoutMotherNestMissionTemplate = ConfigManager.Instance.BuildMenuConfig.GetItemById((int)BaseMission.MissionType.MissionType_MotherNestScout);
                         scoutMotherNestMission.SetMissionTemplate(scoutMotherNestMissionTemplate);
                         ret.Add(scoutMotherNestMission);
                     }
@@ -390,7 +390,7 @@ public class MapSquare
                     {
                         MissionDestroyMotherNest destroyMotherNestMission = new MissionDestroyMotherNest();
                         destroyMotherNestMission.SetMapSquare(this);
-                        var destroyMotherNestMissionTemplate = ConfigManager.Instance.BuildMenuConfig.GetItemById(10073);
+                        var destroyMotherNestMissionTemplate = ConfigManager.Instance.BuildMenuConfig.GetItemById((int)BaseMission.MissionType.MissionType_DestroyMotherNest);
                         destroyMotherNestMission.SetMissionTemplate(destroyMotherNestMissionTemplate);
                         ret.Add(destroyMotherNestMission);
                     }
@@ -401,7 +401,7 @@ public class MapSquare
                 {
                     MissionConstitution constitutionMission = new MissionConstitution();
                     constitutionMission.SetMapSquare(this);
-                    var constitutionMissionTemplate = ConfigManager.Instance.BuildMenuConfig.GetItemById(10080);
+                    var constitutionMissionTemplate = ConfigManager.Instance.BuildMenuConfig.GetItemById((int)BaseMission.MissionType.MissionType_Constitution);
                     constitutionMission.SetMissionTemplate(constitutionMissionTemplate);
                     ret.Add(constitutionMission);
                 }
