@@ -206,12 +206,12 @@ public class InformationData{
         str.Append(string.Format(WordSpace + 
             item.Value[2].Replace(RoomTotal,UIDataPackaging.RoomTotal.ToString()) + 
             "\n"));
-        string tangValue                    = item.Value[3];
-        tangValue                           = tangValue.Replace(RoomLiveSurvivor,
+        string lineValue                    = item.Value[3];
+        lineValue                           = lineValue.Replace(RoomLiveSurvivor,
             UIDataPackaging.RoomLiveSurvivor.ToString());
-        tangValue                           = tangValue.Replace(RoomIdle,
+        lineValue                           = lineValue.Replace(RoomIdle,
             UIDataPackaging.RoomIdle.ToString());
-        str.Append(string.Format(WordSpace + tangValue + WordTurnDounbleLine));
+        str.Append(string.Format(WordSpace + lineValue + WordTurnDounbleLine));
     }
 
     /// <summary>
@@ -230,32 +230,32 @@ public class InformationData{
             item.Value[2].Replace(SurvivorDied,UIDataPackaging.SurvivorDied.ToString()) +
             "\n"));
 
-        string tangValue                    = string.Copy(item.Value[3]);
+        string lineValue                    = string.Copy(item.Value[3]);
         // Underscores in this template become commas before any tag is replaced. The tags hold no
         // underscore, so they still match afterwards.
-        tangValue                           = tangValue.Replace('_',',');
+        lineValue                           = lineValue.Replace('_',',');
         // Each job count is followed by one space, so adjacent tags in the template come out
         // separated, e.g. "3 2 ".
-        tangValue                           = tangValue.Replace(LeaderAmount,
+        lineValue                           = lineValue.Replace(LeaderAmount,
             UIDataPackaging.GetJobCount(Player.PlayerClass.PlayerClass_Leader) + 
             " ");
-        tangValue                           = tangValue.Replace(SoldierAmount,
+        lineValue                           = lineValue.Replace(SoldierAmount,
             UIDataPackaging.GetJobCount(Player.PlayerClass.PlayerClass_Police) + 
             " ");
-        tangValue                           = tangValue.Replace(ScavengerAmount,
+        lineValue                           = lineValue.Replace(ScavengerAmount,
             UIDataPackaging.GetJobCount(Player.PlayerClass.PlayerClass_Explorer) + 
             " ");
-        tangValue                           = tangValue.Replace(BuilderAmount,
+        lineValue                           = lineValue.Replace(BuilderAmount,
             UIDataPackaging.GetJobCount(Player.PlayerClass.PlayerClass_Worker) + 
             " ");
-        tangValue                           = tangValue.Replace(ScientistAmount,
+        lineValue                           = lineValue.Replace(ScientistAmount,
             UIDataPackaging.GetJobCount(Player.PlayerClass.PlayerClass_Scientist) + 
             " ");
-        tangValue                           = tangValue.Replace(FreeAmount,
+        lineValue                           = lineValue.Replace(FreeAmount,
             UIDataPackaging.GetJobCount(Player.PlayerClass.PlayerClass_Free) + 
             " ");
 
-        str.Append(string.Format(WordSpace + tangValue + WordTurnDounbleLine));
+        str.Append(string.Format(WordSpace + lineValue + WordTurnDounbleLine));
     }
 
     /// <summary>
@@ -319,12 +319,12 @@ public class InformationData{
         str.Append(string.Format(WordSpace + 
             item.Value[0].Replace(FoodTotal,UIDataPackaging.FoodTotal.ToString()) + 
             "\n"));
-        string tangValue                    = string.Copy(item.Value[1]);
-        tangValue                           = tangValue.Replace(FarmAmount,
+        string lineValue                    = string.Copy(item.Value[1]);
+        lineValue                           = lineValue.Replace(FarmAmount,
             UIDataPackaging.FarmCount.ToString());
-        tangValue                           = tangValue.Replace(FarmProductFood,
+        lineValue                           = lineValue.Replace(FarmProductFood,
             UIDataPackaging.FarmProductFood.ToString());
-        str.Append(string.Format(WordSpace + tangValue + "\n"));
+        str.Append(string.Format(WordSpace + lineValue + "\n"));
         str.Append(string.Format(WordSpace + 
             item.Value[2].Replace(ExtraFood,UIDataPackaging.FarmExtraFood.ToString()) + 
             "\n"));
@@ -375,14 +375,14 @@ public class InformationData{
             // The fourth line, and the only read of item.Value[3], happens only when the count is
             // non-zero. A template list of three lines is then enough.
             if(UIDataPackaging.HappinessMissionCount != 0f){
-                string tangValue    = string.Copy(item.Value[3]);
-                tangValue           = tangValue.Replace(HappinessGainPerDay,
+                string lineValue    = string.Copy(item.Value[3]);
+                lineValue           = lineValue.Replace(HappinessGainPerDay,
                     UIDataPackaging.HappinessGainPerDay.ToString());
-                tangValue           = tangValue.Replace(LeaderOrBar,
+                lineValue           = lineValue.Replace(LeaderOrBar,
                     UIDataPackaging.HappinessMissionCount.ToString());
                 // No trailing newline, so the next section's title follows directly on the same
                 // line.
-                builder.Append(string.Format(WordSpace + tangValue));
+                builder.Append(string.Format(WordSpace + lineValue));
             }
         }
         
@@ -501,9 +501,9 @@ public class InformationData{
             // the localized TextNull text instead, once per section.
             if(UIDataPackaging.CurrentScientistAchievement.Count > 0){
                 foreach(var str in UIDataPackaging.CurrentScientistAchievement){
-                    string tangValue    = string.Copy(item.Value[0]);
+                    string lineValue    = string.Copy(item.Value[0]);
                     builder.Append(string.Format(WordSpace + 
-                        tangValue.Replace(CurrentScientistAchievement,str) + 
+                        lineValue.Replace(CurrentScientistAchievement,str) + 
                         "\n"));
                 }
             }else{
@@ -536,24 +536,24 @@ public class InformationData{
         KeyValuePair<string,List<string>> item){
         str.Append(string.Format(
             ConfigManager.Instance.GetGameInfomationTitleByTag(item.Key) + ":\n"));
-        string tangValue                    = string.Copy(item.Value[0]);
-        tangValue                           = tangValue.Replace(BuildingFromRecovered,
+        string lineValue                    = string.Copy(item.Value[0]);
+        lineValue                           = lineValue.Replace(BuildingFromRecovered,
             UIDataPackaging.BuildingRecovered.ToString());
-        tangValue                           = tangValue.Replace(BuildingNeedToRecover,
+        lineValue                           = lineValue.Replace(BuildingNeedToRecover,
             UIDataPackaging.TotalBuildCount.ToString());
-        str.Append(string.Format(WordSpace + tangValue + "\n"));
-        tangValue                           = item.Value[1];
+        str.Append(string.Format(WordSpace + lineValue + "\n"));
+        lineValue                           = item.Value[1];
         // Option list 20 must hold at least two entries. Entry 0 is used when the hall is
         // recovered and entry 1 otherwise.
         if(UIDataPackaging.HallRecovered){
-            tangValue                       = tangValue.Replace(CenterRecoverResult,
+            lineValue                       = lineValue.Replace(CenterRecoverResult,
                 ConfigManager.Instance.GetInformationOpitions(20)[0]);
         }else{
-            tangValue                       = tangValue.Replace(CenterRecoverResult,
+            lineValue                       = lineValue.Replace(CenterRecoverResult,
                 ConfigManager.Instance.GetInformationOpitions(20)[1]);
         }
         
-        str.Append(string.Format(WordSpace + tangValue + WordTurnDounbleLine));
+        str.Append(string.Format(WordSpace + lineValue + WordTurnDounbleLine));
                
     }
 
@@ -570,12 +570,12 @@ public class InformationData{
         if(dataList.Count > 0){
             foreach(var data in dataList){
                 // A fresh copy per mission keeps the tags intact for the next iteration.
-                string tangValue    = string.Copy(item.Value[0]);
-                tangValue           = tangValue.Replace(TaskSurvivorAmount,
+                string lineValue    = string.Copy(item.Value[0]);
+                lineValue           = lineValue.Replace(TaskSurvivorAmount,
                     data.count.ToString());
-                tangValue           = tangValue.Replace(TaskName,data.missionName);
-                tangValue           = tangValue.Replace(SquarName,data.squareName);
-                str.Append(string.Format(WordSpace + tangValue + "\n"));
+                lineValue           = lineValue.Replace(TaskName,data.missionName);
+                lineValue           = lineValue.Replace(SquarName,data.squareName);
+                str.Append(string.Format(WordSpace + lineValue + "\n"));
             }   
         }else{
             str.AppendLine(ConfigManager.Instance.GetGameTextByStringTag(TextNull));
