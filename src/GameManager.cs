@@ -195,16 +195,13 @@ class GameManager
         // Food is used up before the runs are queued, so AddHungerPlot sees the new stock.
         ConsumeFood();
         //僵尸
-        List<IRun> Runs = m_zombiesManager.GetRuns();
-        m_ListRun.AddRange(Runs);
+        m_ListRun.AddRange(m_zombiesManager.GetRuns());
        //剧情
-        List<IRun> Runs2 = PlotManager.Instance.GetRuns();
-        m_ListRun.AddRange(Runs2);
+        m_ListRun.AddRange(PlotManager.Instance.GetRuns());
         //没有床位的伤员: 每天再找空着的病床
         m_MapSquareManager.TryAddInjuredMission(m_PlayerManager.GetInjuredPlayer().FindAll(p => p.m_currentMission == null));
         //任务
-        List<IRun> missionrun = m_MissionManager.GetRuns();
-        m_ListRun.AddRange(missionrun);
+        m_ListRun.AddRange(m_MissionManager.GetRuns());
         AddHungerPlot();
 
         // Reset so GoNext can tell whether any run today waited on the player.
@@ -281,8 +278,7 @@ class GameManager
     public int IdleDefense()
     {
         int idleDef = 0;
-        List<Player> listPlayer = m_PlayerManager.m_listPlayer;
-        foreach(Player p in listPlayer)
+        foreach(Player p in m_PlayerManager.m_listPlayer)
         {
             if( p.m_State == Player.PlayerState.PlayerState_Idle)
             {
@@ -296,18 +292,17 @@ class GameManager
 
     public int DefencerDefense()
     {
-        int idleDef = 0;
-        List<Player> listPlayer = m_PlayerManager.m_listPlayer;
-        foreach (Player p in listPlayer)
+        int guardDef = 0;
+        foreach (Player p in m_PlayerManager.m_listPlayer)
         {
             // Only living players on a guard-post mission count here, scaled further by
             // G_fDefSquareMissionRatio.
             if (p.m_currentMission != null && p.m_State != Player.PlayerState.PlayerState_Death &&p.m_currentMission.m_Type == BaseMission.MissionType.MissionType_PostGuard)
             {
-                idleDef += (int)(p.GetIdleDefToZombies() * GameData.G_fPlayerDefRatio*GameData.G_fDefSquareMissionRatio);
+                guardDef += (int)(p.GetIdleDefToZombies() * GameData.G_fPlayerDefRatio*GameData.G_fDefSquareMissionRatio);
             }
         }
-        return idleDef;
+        return guardDef;
     }
 
     public int CalculateDanger(bool random = false)
@@ -322,7 +317,7 @@ class GameManager
         {
             return around > 0 ? 90 : 0;
         }
-        float dangerRatio = (float)around / (float)def - 1;
+        float dangerRatio = (float)around / def - 1;
         float maxDanger = 10f / 7f * 90;
         int dangerLevel = (int)(maxDanger * dangerRatio);
         dangerLevel = Tools.GameMinMax(dangerLevel, 0, 90); 
@@ -332,27 +327,25 @@ class GameManager
     //周围僵尸总数
     public int CalculateAroundZombies(bool random = false)
     {
-        int defence = 0;
-        List<MapSquare> list = m_MapSquareManager.m_listAdjoinSquare;
-        foreach (MapSquare p in list)
+        int zombies = 0;
+        foreach (MapSquare square in m_MapSquareManager.m_listAdjoinSquare)
         {
-            defence += p.m_iNumZombies;
+            zombies += square.m_iNumZombies;
         }
         // On a day with a group attack the attacking group is added to the adjoining zombies,
         // unless random is true.
         if(GetZombiesManager().ZombieAtkToday && !random)
         {
-            defence += GetZombiesManager().ZombiesGroupCount;
+            zombies += GetZombiesManager().ZombiesGroupCount;
         }
-        return defence;
+        return zombies;
     }
 
     //计算防御 (List<MapSquare>)
     public int CalculateDefense()
     {
         int defence = 0;
-        List<Player> listPlayer = m_PlayerManager.m_listPlayer;
-        foreach (Player p in listPlayer)
+        foreach (Player p in m_PlayerManager.m_listPlayer)
         {
             // An idle player is never also counted as a guard because of the else-if, so no one is
             // added twice.
