@@ -42,14 +42,14 @@ public class MissionLab : BaseMission
 	public override bool CanExecute()
 	{
 		/***********由于科技方面的原因,无法使用该实验室***********/
-		bool b = base.CanExecute();
-		if (b && !GameManager.GetScienceManager().MissionExecutable(m_TargetTechType))
+		bool canExecute = base.CanExecute();
+		if (canExecute && !GameManager.GetScienceManager().MissionExecutable(m_TargetTechType))
 		{
 			m_executeDeniedReason = m_MissionTemplate!=null ? m_MissionTemplate.dissatisfyDoc : string.Format("实验室任务开启失败,且未找到说明信息{0}", m_Type);
 			return false;
 		}
 
-		return b;
+		return canExecute;
 	}
 
 	private int CalculateFinishTime()

@@ -20,13 +20,13 @@ public abstract class MissionStory : BaseMission
 
     public override bool CanExecute()
     {
-        bool b = base.CanExecute();
-        if (b && !StoryAllows())
+        bool canExecute = base.CanExecute();
+        if (canExecute && !StoryAllows())
         {
             m_executeDeniedReason = GameText.GetTextByType(GameText.Tag_CannotExe);
             return false;
         }
-        return b;
+        return canExecute;
     }
 
     protected override void MissionAssessment()

@@ -12,16 +12,16 @@ public class MissionDestroyMotherNest : MissionAway
 
     public override bool CanExecute()
     {
-        bool b = base.CanExecute();
+        bool canExecute = base.CanExecute();
 
         // Base rules are checked first; the nest state can only veto a mission they allow.
-        if ( b && !MotherNestPlotMger.Instance.CanExeAction( MotherNestAction.DestroyMotherNest ) )
+        if ( canExecute && !MotherNestPlotMger.Instance.CanExeAction( MotherNestAction.DestroyMotherNest ) )
         {
             m_executeDeniedReason = GameText.GetTextByType( GameText.Tag_CannotExe );
             Tools.LogError( "当前不允许执行该任务" );
             return false;
         }
-        return b;
+        return canExecute;
     }
 
     public override bool CanBegin()
@@ -111,17 +111,17 @@ public class MissionScoutMotherNest : BaseMission
 
     public override bool CanExecute()
     {
-        bool b = base.CanExecute();
-        if ( b )
+        bool canExecute = base.CanExecute();
+        if ( canExecute )
         {
-            b = MotherNestPlotMger.Instance.CanExeAction( MotherNestAction.ScoutMotherNest );
-            if ( !b )
+            canExecute = MotherNestPlotMger.Instance.CanExeAction( MotherNestAction.ScoutMotherNest );
+            if ( !canExecute )
             {
                 m_executeDeniedReason = GameText.GetTextByType( GameText.Tag_CannotExe );
                 Tools.LogError( "当前不允许执行该任务" );
             }
         }
-        return b;
+        return canExecute;
     }
     /// <summary>
     /// Left empty so scouting offers no risk assessment.
