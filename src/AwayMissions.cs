@@ -235,7 +235,7 @@ public class MissionAwayClear : MissionAway
             var att = m_Executors[i].GetAttackToValue();
             // Each executor kills 2 plus two thirds of their attack value; for example attack 6
             // gives 6 kills, and the total is truncated only at the end.
-            numKillZombieValue += 2 + (2f / 3f) * m_Executors[i].GetAttackToValue();
+            numKillZombieValue += 2 + (2f / 3f) * att;
         }
 
         return (int)numKillZombieValue;
@@ -396,9 +396,8 @@ class MissionAwayFortify : MissionAway
                 if (OccupationMger.Instance.CanStartCreateConstituion)
                 {
                     Tools.Log("打开 市政厅立宪任务提示");
-                    MapSquare.MapSquareType mst = MapSquare.MapSquareType.MapSquareType_TownHall;
                     // 在地图上显示拍手标志
-                    GameManager.GetMapSquareManager().ActiveTypeSquareNotice(mst, true);
+                    GameManager.GetMapSquareManager().ActiveTypeSquareNotice(MapSquare.MapSquareType.MapSquareType_TownHall, true);
                     _BranchID = 100;
                 }
                 else

@@ -74,16 +74,13 @@ public class CreateGameManager
     //按规则随机名字
     public static string RandomName()
     {
-        string name = ConfigManager.Instance.GetRandomName(m_LeadPlayer.m_Sex == Player.PlayerSex.PlayerSex_Male);
-
-        return name;
+        return ConfigManager.Instance.GetRandomName(m_LeadPlayer.m_Sex == Player.PlayerSex.PlayerSex_Male);
     }
 
     //随机城市名
     public static string RandomCityName()
     {
-        string name = ConfigManager.Instance.GetRandomCityName();
-        return name;
+        return ConfigManager.Instance.GetRandomCityName();
     }
 
 
@@ -92,7 +89,6 @@ public class CreateGameManager
     {
         m_CityName = strName;
         m_CityLevel = cityLevel;
-        m_GameDifficulty = GameDifficulty;
         m_GameDifficulty = GameDifficulty;
     }
 

@@ -56,7 +56,7 @@ public class EquipManager
             }
             AddEquip(equip);
         }
-        m_equipId = MaxId = MaxId + 1;
+        m_equipId = MaxId + 1;
         return;
     }
     public void Save(Save loadData)

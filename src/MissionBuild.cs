@@ -150,8 +150,7 @@ public class MissionBuild : BaseMission
     {
         if (m_Square == null)
         {
-            string text = string.Format("错误：任务结算时发现所出区域为空,{0}", m_Type.ToString());
-            GuiLog.Log(text);
+            GuiLog.Log(string.Format("错误：任务结算时发现所出区域为空,{0}", m_Type.ToString()));
             return;
         }
 

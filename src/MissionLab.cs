@@ -247,7 +247,6 @@ public class MissionLab : BaseMission
 				break;
 		}
 
-		int iBrancheID = GameManager.GetScienceManager().GetProgress(m_TargetTechType);
 		// On completion, progress is forced to 100 whatever rounding the daily steps left.
 		GameManager.GetScienceManager().SetProgress(m_TargetTechType, 100);
 		// The tech enum value is reused as the result branch ID.

@@ -73,10 +73,9 @@ public class PlotReadyRebuildAirport : Plot
     protected override bool OnPlotCalculate()
     {
         _BranchID = 0;
-        MapSquare.MapSquareType type = MapSquare.MapSquareType.MapSquareType_BrokenAirport;
         // Turns on the notice for the broken airport squares so the player can find the rebuild
         // site.
-        GameManager.GetMapSquareManager().ActiveTypeSquareNotice( type, true );
+        GameManager.GetMapSquareManager().ActiveTypeSquareNotice( MapSquare.MapSquareType.MapSquareType_BrokenAirport, true );
 
         return true;
     }

@@ -90,8 +90,7 @@ public class PlotReadyForVirusResearch : Plot
     {
         _BranchID = 0;
 
-        MapSquare.MapSquareType type = MapSquare.MapSquareType.MapSquareType_Hospital;
-        GameManager.GetMapSquareManager().ActiveTypeSquareNotice(type, true);
+        GameManager.GetMapSquareManager().ActiveTypeSquareNotice(MapSquare.MapSquareType.MapSquareType_Hospital, true);
         return true;
     }
     protected override bool OnPlotOver()
@@ -131,8 +130,7 @@ public class PlotVirusSource : Plot
     {
         _BranchID = 0;
 
-        MapSquare.MapSquareType type = MapSquare.MapSquareType.MapSquareType_Research;
-        GameManager.GetMapSquareManager().ActiveTypeSquareNotice(type, true);
+        GameManager.GetMapSquareManager().ActiveTypeSquareNotice(MapSquare.MapSquareType.MapSquareType_Research, true);
         Tools.Log("打开研究任务提示");
         // Marking MotherNestAction.Source here lets later mother-nest checks see that the source
         // event has fired.
@@ -175,8 +173,7 @@ public class PlotConstitution : Plot
         if (haveTownHall)
         {
             Tools.Log("打开 市政厅立宪任务提示");
-            MapSquare.MapSquareType type = MapSquare.MapSquareType.MapSquareType_TownHall;
-            GameManager.GetMapSquareManager().ActiveTypeSquareNotice(type, true);
+            GameManager.GetMapSquareManager().ActiveTypeSquareNotice(MapSquare.MapSquareType.MapSquareType_TownHall, true);
         }
         return true;
     }
@@ -372,8 +369,7 @@ public class PlotJoinUs : Plot
     }
 
     public override bool CheckPlotNecessary() {
-        bool can = GameData.MoreHappyThan(50) && GameData.G_iMaxPeople > GameData.G_iCurrentPeople;
-        return can;
+        return GameData.MoreHappyThan(50) && GameData.G_iMaxPeople > GameData.G_iCurrentPeople;
     }
 
     protected override bool OnPlotCalculate()
@@ -406,7 +402,6 @@ public class PlotLoneRanger : Plot
     }
     protected override bool OnPlotCalculate()
     {
-        ZombiesManager zMa = GameManager.GetZombiesManager();
         // The requested kill count is 5 to 14, but the number actually killed is what is recorded.
         // That number can be lower, or zero if no zombies are around.
         int killCount =  ZombiesAttackEvent.KillSurroundingZombies(UnityEngine.Random.Range(5, 15));

@@ -100,8 +100,7 @@ public class ZombiesAttackEvent
     public static int KillSurroundingZombies(int count)
     {
         int killed = 0;
-        List<MapSquare> list = GameManager.GetMapSquareManager().m_listAdjoinSquare;
-        foreach (MapSquare square in list)
+        foreach (MapSquare square in GameManager.GetMapSquareManager().m_listAdjoinSquare)
         {
             if (killed >= count)
             {
