@@ -59,7 +59,7 @@ public class EquipManager
         m_equipId = MaxId + 1;
         return;
     }
-    public void Save(Save loadData)
+    public void Save(Save tSave)
     {
         // Writes nothing for an empty list. A holder id of 0 or less is stored as -1.
         if(Tools.IsListNullOrEmpty(ListEquip))
@@ -75,7 +75,7 @@ public class EquipManager
                 iUserId = equip.m_UserId>0?equip.m_UserId:-1,
                 templateId = equip.m_TemplateData.id
             };
-            loadData.m_listEquip.Add(save);
+            tSave.m_listEquip.Add(save);
         }
     }
 
@@ -97,17 +97,17 @@ public class EquipManager
             cumulativeNumbers.Add(total);
         }
 
-        equipsItem item8Return = null;
+        equipsItem picked = null;
         int randomNumber = UnityEngine.Random.Range(0, total);
         for (int i = 0; i < cumulativeNumbers.Count; i++)
         {
             if (randomNumber < cumulativeNumbers[i])
             {
-                item8Return = items[i];
+                picked = items[i];
                 break;
             }
         }
-        return CreateEquipByTempData(item8Return);
+        return CreateEquipByTempData(picked);
     }
 
     private Equip CreateEquipByTempData(equipsItem templeData)
@@ -134,17 +134,17 @@ public class EquipManager
             cumulativeNumbers.Add(total);
         }
 
-        equipsItem item8Return = null;
+        equipsItem picked = null;
         int randomNumber = UnityEngine.Random.Range(0, total);
         for (int i = 0; i < cumulativeNumbers.Count; i++)
         {
             if (randomNumber < cumulativeNumbers[i])
             {
-                item8Return = dataList[i];
+                picked = dataList[i];
                 break;
             }
         }
-        return CreateEquipByTempData(item8Return);
+        return CreateEquipByTempData(picked);
     }
 
 	public Equip CreateEquipByTemplateID( int templateID)

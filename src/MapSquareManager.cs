@@ -56,9 +56,9 @@ public class MapSquareManager
 	/// Stores a reference to this manager, so later map changes stay visible through the save
 	/// object.
 	/// </summary>
-	public void Save(Save loadData)
+	public void Save(Save tSave)
 	{
-		loadData.m_listMap = this;
+		tSave.m_listMap = this;
 	}
 
 	/// <summary>

@@ -116,19 +116,19 @@ public class MissionBuild : BaseMission
 
         if (m_iMinBuildPoint > 0)
         {
-            bool bCanExe = true;
+            bool noneQualified = true;
             // Denial stays set only when no idle survivor reaches m_iMinBuildPoint; one qualified
             // survivor is enough to allow the task.
             for (int i = 0; i < idles.Count; i++)
             {
                 if (idles[i].GetBuilderToValue() >= m_iMinBuildPoint)
                 {
-                    bCanExe = false;
+                    noneQualified = false;
                     break;
                 }
             }
 
-            if (bCanExe == true)
+            if (noneQualified == true)
             {
                 m_executeDeniedReason = m_MissionTemplate.dissatisfyDoc;
                 return false;

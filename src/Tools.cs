@@ -43,7 +43,7 @@ public class Tools
         return list[indexRandom];
     }
 
-    public static List<T> Clone<T>(List<T> List)
+    public static List<T> Clone<T>(List<T> source)
     {
         // The check covers only T itself; a serializable T holding a non-serializable field still
         // fails inside Serialize.
@@ -53,7 +53,7 @@ public class Tools
         }
 
         // Don't serialize a null object, simply return the default for that object
-        if (System.Object.ReferenceEquals(List, null))
+        if (System.Object.ReferenceEquals(source, null))
         {
             return null;
         }
@@ -61,7 +61,7 @@ public class Tools
         using (Stream stream = new MemoryStream())
         {
             System.Runtime.Serialization.IFormatter formatter = new BinaryFormatter();
-            formatter.Serialize(stream, List);
+            formatter.Serialize(stream, source);
             // The stream must be rewound after writing, or Deserialize would start reading at the
             // end.
             stream.Seek(0, SeekOrigin.Begin);
@@ -82,13 +82,13 @@ public class Tools
             return default(T);
         }
 
-        using (Stream Stream = new MemoryStream())
+        using (Stream stream = new MemoryStream())
         {
             System.Runtime.Serialization.IFormatter formatter = new BinaryFormatter();
-            formatter.Serialize(Stream, source);
-            Stream.Seek(0, SeekOrigin.Begin);
+            formatter.Serialize(stream, source);
+            stream.Seek(0, SeekOrigin.Begin);
             // A null source never reaches here, so the cast only sees a freshly built copy.
-            return (T)formatter.Deserialize(Stream);
+            return (T)formatter.Deserialize(stream);
         }
     }
 
