@@ -7,7 +7,7 @@ using UnityEngine;
 [Serializable]
 public abstract class MissionAway : BaseMission
 {
-    public MissionAway(MissionType type, MissionAttri attri) : base(type, attri, 10)
+    public MissionAway(MissionType type, MissionAttri attri) : base(type, attri, MaxExecutorCount)
     {
         m_MissionElements.Add(MissionElement.DangerChance, 100);
     }

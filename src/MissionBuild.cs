@@ -10,7 +10,7 @@ public class MissionBuild : BaseMission
 
     public int m_iMinBuildPoint { get; private set; }
 
-    public MissionBuild() : base(MissionType.MissionType_Build, MissionAttri.Builder, 10)
+    public MissionBuild() : base(MissionType.MissionType_Build, MissionAttri.Builder, MaxExecutorCount)
     {
     }
 

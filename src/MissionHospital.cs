@@ -9,7 +9,7 @@ using UnityEngine;
 public class MissionHospital : BaseMission
 {
     public MissionHospital()
-        : base(MissionType.MissionType_Hospital, MissionAttri.None, 10)
+        : base(MissionType.MissionType_Hospital, MissionAttri.None, MaxExecutorCount)
     {
         m_iNeedDays = 3;
     }

@@ -23,7 +23,7 @@ public class MissionLab : BaseMission
 	}
 
 	public MissionLab(ScienceTech techType)
-		: base(MissionType.MissionType_Lab, MissionAttri.Scientist, 10)
+		: base(MissionType.MissionType_Lab, MissionAttri.Scientist, MaxExecutorCount)
 	{
 		m_TargetTechType = techType;
 		m_fLvPower = GameManager.GetScienceManager().MissionTechLevelMultiplier(m_TargetTechType);

@@ -13,7 +13,7 @@ public abstract class MissionPost : BaseMission
 	protected int m_iOutput; //任务产出
 
 	public MissionPost(MissionType type, MissionAttri attri)
-		: base(type, attri, 10)
+		: base(type, attri, MaxExecutorCount)
 	{
 		this.m_MaxExecutorCount = 1;
 		// With -1 days the mission never ends by counting days, only through the stop checks in

@@ -9,7 +9,7 @@ public class MissionPostGuard : MissionPost
     {
         // Up to ten guards; assessment runs in the constructor so danger figures exist before
         // anyone is assigned.
-        m_MaxExecutorCount = 10;
+        m_MaxExecutorCount = MaxExecutorCount;
 
         MissionAssessment();
     }

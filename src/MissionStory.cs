@@ -7,7 +7,7 @@ using System;
 public abstract class MissionStory : BaseMission
 {
     protected MissionStory(MissionType type, MissionAttri attri, int needDays)
-        : base(type, attri, 10)
+        : base(type, attri, MaxExecutorCount)
     {
         m_iNeedDays = needDays;
     }

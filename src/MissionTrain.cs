@@ -6,7 +6,7 @@ public class MissionTrain : BaseMission
     public Player.PlayerAttribute TrainType { get; private set; }
 
     public MissionTrain(Player.PlayerAttribute type)
-        : base(MissionType.MissionType_Train, MissionAttri.None, 10)
+        : base(MissionType.MissionType_Train, MissionAttri.None, MaxExecutorCount)
     {
         // This default is overwritten by the constructor argument two lines below.
         TrainType = Player.PlayerAttribute.PlayerAttribute_Leader;
