@@ -153,9 +153,8 @@ public class MissionManager : IManager
         // m_listMission may be null here when Init was never called; then the foreach throws.
         foreach (BaseMission mission in m_listMission)
         {
-            // The cast throws InvalidCastException if a mission does not implement IRun; a null
-            // entry is added as null.
-            runs.Add((IRun)mission);
+            // A null entry is added as null.
+            runs.Add(mission);
         }
         return runs;
     }
