@@ -602,7 +602,7 @@ public abstract class BaseMission : IRun
     {
         // Returns -1 only when nothing has been stored at all. For a key missing from a non-empty
         // table, TryGetValue writes 0, so callers see 0 rather than NullElementCode.
-        int ret = -1;
+        int ret = NullElementCode;
         if (null == m_MissionElements || 0 == m_MissionElements.Count)
         {
             return ret;
