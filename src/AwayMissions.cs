@@ -100,17 +100,17 @@ public abstract class MissionAway : BaseMission
             var injureNum = Tools.GameMinMax(Mathf.CeilToInt(day / 6), 1, playerNum);
             // At least one executor is always hit once the danger roll succeeds.
             var injureCount = Tools.GameMinMax(Mathf.CeilToInt(injureValue * GameData.lossMultiplier()), 1, injureNum);
-            List<Player> temp = new List<Player>();
+            List<Player> hitPlayers = new List<Player>();
             for (int i = 0; i < injureCount; i++)
             {
-                var player = Tools.RandomListItem(m_Executors.FindAll(p => !temp.Contains(p)));
+                var player = Tools.RandomListItem(m_Executors.FindAll(p => !hitPlayers.Contains(p)));
                 if (player == null) continue;
-                temp.Add(player);
+                hitPlayers.Add(player);
             }
 
-            if (temp.Count > 0)
+            if (hitPlayers.Count > 0)
             {
-                TaskInjureSurvivor(temp);
+                TaskInjureSurvivor(hitPlayers);
             }
         }
 
