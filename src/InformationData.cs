@@ -230,7 +230,7 @@ public class InformationData{
             item.Value[2].Replace(SurvivorDied,UIDataPackaging.SurvivorDied.ToString()) +
             "\n"));
 
-        string lineValue                    = string.Copy(item.Value[3]);
+        string lineValue                    = item.Value[3];
         // Underscores in this template become commas before any tag is replaced. The tags hold no
         // underscore, so they still match afterwards.
         lineValue                           = lineValue.Replace('_',',');
@@ -319,7 +319,7 @@ public class InformationData{
         str.Append(string.Format(WordSpace + 
             item.Value[0].Replace(FoodTotal,UIDataPackaging.FoodTotal.ToString()) + 
             "\n"));
-        string lineValue                    = string.Copy(item.Value[1]);
+        string lineValue                    = item.Value[1];
         lineValue                           = lineValue.Replace(FarmAmount,
             UIDataPackaging.FarmCount.ToString());
         lineValue                           = lineValue.Replace(FarmProductFood,
@@ -375,7 +375,7 @@ public class InformationData{
             // The fourth line, and the only read of item.Value[3], happens only when the count is
             // non-zero. A template list of three lines is then enough.
             if(UIDataPackaging.HappinessMissionCount != 0f){
-                string lineValue    = string.Copy(item.Value[3]);
+                string lineValue    = item.Value[3];
                 lineValue           = lineValue.Replace(HappinessGainPerDay,
                     UIDataPackaging.HappinessGainPerDay.ToString());
                 lineValue           = lineValue.Replace(LeaderOrBar,
@@ -501,7 +501,7 @@ public class InformationData{
             // the localized TextNull text instead, once per section.
             if(UIDataPackaging.CurrentScientistAchievement.Count > 0){
                 foreach(var str in UIDataPackaging.CurrentScientistAchievement){
-                    string lineValue    = string.Copy(item.Value[0]);
+                    string lineValue    = item.Value[0];
                     builder.Append(string.Format(WordSpace + 
                         lineValue.Replace(CurrentScientistAchievement,str) + 
                         "\n"));
@@ -536,7 +536,7 @@ public class InformationData{
         KeyValuePair<string,List<string>> item){
         str.Append(string.Format(
             ConfigManager.Instance.GetGameInfomationTitleByTag(item.Key) + ":\n"));
-        string lineValue                    = string.Copy(item.Value[0]);
+        string lineValue                    = item.Value[0];
         lineValue                           = lineValue.Replace(BuildingFromRecovered,
             UIDataPackaging.BuildingRecovered.ToString());
         lineValue                           = lineValue.Replace(BuildingNeedToRecover,
@@ -570,7 +570,7 @@ public class InformationData{
         if(dataList.Count > 0){
             foreach(var data in dataList){
                 // A fresh copy per mission keeps the tags intact for the next iteration.
-                string lineValue    = string.Copy(item.Value[0]);
+                string lineValue    = item.Value[0];
                 lineValue           = lineValue.Replace(TaskSurvivorAmount,
                     data.count.ToString());
                 lineValue           = lineValue.Replace(TaskName,data.missionName);
